@@ -1,0 +1,114 @@
+using UnityEngine;
+
+/// <summary>
+/// Connector for the Coolpad store. Init must run before any other member, because every call uses
+/// the Java class created there.
+/// </summary>
+public class CoolpadBridge : CNPlatformSingleton<CoolpadBridge> {
+	private AndroidJavaClass _pluginClass;
+
+	override public void Init() {
+		this._pluginClass = new AndroidJavaClass("com.battlespheres.coolpad.Coolpad");
+		this._pluginClass.CallStatic("doInit");
+	}
+
+	override public void Login() {
+		_pluginClass.CallStatic("doLogin");
+		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateIn();
+	}
+
+	override public void Logout() {
+		_pluginClass.CallStatic("doLogout");
+	}
+
+	override public void Pay(string productId, string packageId) {
+		base.Pay(productId, packageId);
+		// This payment flow sends two server addresses, one for the payment callback and one for
+		// order creation. Both switch to staging together on Local connections.
+		string serverCallbackUrl = "https://servercn.game-backend.example/iapServerCallback_Coolpad.php";
+		string createSubscriptionOrderUrl = "https://servercn.game-backend.example/iapOrderCreate_Coolpad.php";
+		
+		if(GameGlobals.ConnectionType == ConnectionType.Local) {
+			serverCallbackUrl = "https://staging.game-backend.example/iapServerCallback_Coolpad.php";
+			createSubscriptionOrderUrl = "https://staging.game-backend.example/iapOrderCreate_Coolpad.php";
+		}
+		PurchasableItem iapItem = (PurchasableItem)SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
+		// The price is rounded with banker's rounding (2.5 becomes 2, 3.5 becomes 4) and then
+		// passed as a double.
+		_pluginClass.CallStatic("doPay", iapItem.CoolpadWareId, SolvaraMonoSingleton<PersistentDataController>.Instance.User.MongoId, productId, packageId, decimal.ToDouble(decimal.Round(iapItem.priceInLocalCurrency)), serverCallbackUrl, createSubscriptionOrderUrl);
+	}
+
+	override public bool IsLoggedIn () {
+		return this._pluginClass.CallStatic<bool>("isLoggedIn");
+	}
+
+	override public string GetPlatformUserId () {
+		return this._pluginClass.CallStatic<string>("getPlatformUserId");
+	}
+
+	override public string GetPlatformUsername () {
+		return this._pluginClass.CallStatic<string>("getPlatformUsername");
+	}
+
+	override public string GetPlatformSessionKey () {
+		return this._pluginClass.CallStatic<string>("getPlatformSessionKey");
+	}
+
+	override public void SetDebugMode() {
+		this._pluginClass.CallStatic("setDebugMode");
+	}
+
+	/// <summary>
+	/// Callbacks are invoked by name from the Java plugin. An empty or null payload is treated as
+	/// failure.
+	/// </summary>
+	private void LoginCallback(string data) {
+		Debug.Log("LoginCallback: " + data);
+
+		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
+
+		if(!string.IsNullOrEmpty(data)) {
+			if(OnLoginComplete != null) OnLoginComplete(true);
+		}
+		else {
+			if(OnLoginComplete != null) OnLoginComplete(false);
+		}
+	}
+
+	private void LogoutCallback(string data) {
+		Debug.Log("LogoutCallback: " + data);
+
+		if(!string.IsNullOrEmpty(data)) {
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true);
+		}
+		else {
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false);
+		}
+	}
+
+	private void SwitchAccountCallback(string data) {
+		Debug.Log("SwitchAccountCallback: " + data);
+
+		if(!string.IsNullOrEmpty(data)) {
+			if(OnLogoutComplete != null) OnLogoutComplete(true);
+		}
+		else {
+			if(OnLogoutComplete != null) OnLogoutComplete(false);
+		}
+	}
+
+	private void PayCallback(string data) {
+		Debug.Log("PayCallback: " + data);
+
+		if(!string.IsNullOrEmpty(data)) {
+			// The purchase dialog opens before listeners are told, whether or not any listener is
+			// attached.
+			this.ShowPurchaseCompleteDialog();
+
+			if(OnPayComplete != null) OnPayComplete(true);
+		}
+		else {
+			if(OnPayComplete != null) OnPayComplete(false);
+		}
+	}
+}
