@@ -1,0 +1,61 @@
+/// <summary>
+/// Records held by the editor data assets, the shop items, the calendar and the mail list.
+/// </summary>
+[System.Serializable]
+public class StageData
+{
+}
+
+[System.Serializable]
+public class UserUnitData
+{
+}
+
+[System.Serializable]
+public class RewardData
+{
+}
+
+[System.Serializable]
+public class CreepUnitData
+{
+}
+
+[System.Serializable]
+public class WorldData
+{
+}
+
+[System.Serializable]
+public class ChapterData
+{
+}
+
+[System.Serializable]
+public class CreepUnitFSData
+{
+}
+
+[System.Serializable]
+public class CreepUnitPassiveData
+{
+}
+
+[System.Serializable]
+public class MailData
+{
+}
+
+public enum ColliderTypeEnum
+{
+    Circle,
+    Capsule,
+}
+
+namespace SolvaraPublicShopMartSystem
+{
+    public enum UserUnitChatBroadcastType
+    {
+        Obtained,
+    }
+}

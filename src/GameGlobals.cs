@@ -1,0 +1,68 @@
+/// <summary>
+/// Build settings of this game build. The defaults are the live build's; the host sets them per run.
+/// </summary>
+public static class GameGlobals
+{
+    public static ReleaseRegion Region = ReleaseRegion.World;
+    public static ConnectionType ConnectionType = ConnectionType.Live;
+    public static CNPlatformTypes CNPlatform = CNPlatformTypes.None;
+
+    /// <summary>
+    /// Base address of the game server; each service appends its php file name.
+    /// </summary>
+    public static string WebServerAddr = "https://live.server.invalid/";
+    public static string AndroidProjectNumber = "YOUR_ANDROID_PROJECT_NUMBER";
+    public static int Build = 1;
+    public static bool ActivateAnalytics = true;
+    public static float PressAndHoldDuration = 0.5f;
+
+    public const string APP_STORE_URL = "market://details";
+}
+
+public enum ConnectionType
+{
+    Live,
+    Beta,
+    Local,
+}
+
+public enum ReleaseRegion
+{
+    World,
+    US,
+    EU,
+    MiddleEast,
+    China,
+}
+
+/// <summary>
+/// The Chinese store platform of a China build. The names double as logo sprite prefixes.
+/// </summary>
+public enum CNPlatformTypes
+{
+    None,
+    CN360,
+    Xiaomi,
+    M4399,
+    WDJ,
+    Lenovo,
+    Oppo,
+    Baidu,
+    Coolpad,
+    UC,
+    Mz,
+    Kuwo,
+    Huawei,
+    baishan,
+}
+
+public enum Language
+{
+    Undefined,
+    English,
+    Arabic,
+    ChineseSimplified,
+    ChineseTraditional,
+    Vietnamese,
+    Thai,
+}

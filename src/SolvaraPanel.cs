@@ -1,0 +1,93 @@
+using UnityEngine;
+
+/// <summary>
+/// Common base of the panels: shown between AnimateIn and AnimateOut, with an optional back button.
+/// </summary>
+public abstract class SolvaraPanel : SolvaraMonoBehaviour
+{
+    [SerializeField]
+    protected tk2dUIItem _backBtn;
+
+    public tk2dUIItem BackBtn
+    {
+        get { return _backBtn; }
+    }
+
+    public bool IsShowing { get; private set; }
+
+    public virtual void AnimateIn(float offset = 0)
+    {
+        gameObject.SetActive(true);
+        IsShowing = true;
+    }
+
+    public virtual void AnimateOut(bool setInactiveAfterAnimateOut = true)
+    {
+        IsShowing = false;
+        if (setInactiveAfterAnimateOut)
+            gameObject.SetActive(false);
+    }
+}
+
+// T is type of class to derived from
+public abstract class SolvaraMonoSingletonPanel<T> : SolvaraPanel where T : SolvaraMonoSingletonPanel<T>
+{
+    protected static T _instance;
+
+    public static T Instance
+    {
+        get
+        {
+            if (!_instance)
+            {
+                _instance = FindObjectOfType(typeof(T)) as T;
+                if (!_instance)
+                    _instance = new GameObject(typeof(T).ToString(), typeof(T)).GetComponent<T>();
+            }
+            return _instance;
+        }
+    }
+
+    /// <summary>
+    /// Returns the current instance without creating one, and may be null.
+    /// </summary>
+    public static T Reference
+    {
+        get { return _instance; }
+    }
+
+    protected virtual void Awake()
+    {
+        if (!_instance)
+            _instance = this as T;
+    }
+}
+
+/// <summary>
+/// A panel that replaces whatever non-stackable panel was displayed.
+/// </summary>
+public abstract class NonStackablePanel<T> : SolvaraMonoSingletonPanel<T> where T : NonStackablePanel<T>
+{
+    public override void AnimateIn(float offset = 0)
+    {
+        base.AnimateIn(offset);
+        NonStackablePanelCurrentDisplay.CurrentDisplayedPanel = this;
+    }
+
+    public override void AnimateOut(bool setInactiveAfterAnimateOut = true)
+    {
+        base.AnimateOut(setInactiveAfterAnimateOut);
+        if (NonStackablePanelCurrentDisplay.CurrentDisplayedPanel == this)
+            NonStackablePanelCurrentDisplay.CurrentDisplayedPanel = null;
+    }
+}
+
+public static class NonStackablePanelCurrentDisplay
+{
+    public static SolvaraPanel CurrentDisplayedPanel;
+}
+
+public static class StackablePanelStacks
+{
+    public static SolvaraPanel[] Stacks = new SolvaraPanel[1];
+}

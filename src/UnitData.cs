@@ -1,0 +1,7 @@
+/// <summary>
+/// A unit's data record.
+/// </summary>
+[System.Serializable]
+public class UnitData
+{
+}

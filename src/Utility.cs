@@ -1,0 +1,33 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public static class Utility
+{
+    /// <summary>
+    /// Rounds to the nearest whole number.
+    /// </summary>
+    public static int FloatToInt(float value)
+    {
+        return Mathf.RoundToInt(value);
+    }
+
+    /// <summary>
+    /// Waits the given time, then calls back. Meant to be stepped as a fixed-update enumerator.
+    /// </summary>
+    public static IEnumerator WaitForSecondsCallBackCoroutine(float seconds, Action callback)
+    {
+        float elapsed = 0;
+        while (elapsed < seconds)
+        {
+            elapsed += Time.fixedDeltaTime;
+            yield return null;
+        }
+        callback();
+    }
+
+    public static DateTime UnixTimestampToDateTime(long timestamp)
+    {
+        return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(timestamp);
+    }
+}
