@@ -63,7 +63,7 @@ public class LoginPanel : NonStackablePanel<LoginPanel>
 
 				LoginMethodNode.gameObject.SetActive(false);
 
-				if (GameGlobals.CNPlatform == BSSdk.BSNetworkPlatform.baishan)
+				if (GameGlobals.CNPlatform == CNPlatformTypes.baishan)
 				{
 					// Keep the e-mail field's scene position, because the lost-password view moves
 					// it onto the password slot and SetInitialBSLoginDisplay puts it back.

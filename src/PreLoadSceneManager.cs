@@ -133,7 +133,7 @@ public class PreLoadSceneManager : SolvaraMonoBehaviour
 
         // An undefined language means this is the first run. EU and MiddleEast show a picker;
         // China forces Simplified Chinese and starts the pack download itself.
-        if (PersistentDataController.Instance.User.PreferredLanguage == PreferredLanguageEnum.Undefined)
+        if (PersistentDataController.Instance.User.PreferredLanguage == Language.Undefined)
         {
             _loadingMessage = string.Empty;
 
@@ -241,7 +241,7 @@ public class PreLoadSceneManager : SolvaraMonoBehaviour
                 {
                     // With no Chinese platform, no restore is possible. With a platform, its logo
                     // replaces the GoPlay button.
-                    if (GameGlobals.CNPlatform == CNPlatform.None)
+                    if (GameGlobals.CNPlatform == CNPlatformTypes.None)
                         RestoreGroupGO.SetActive(false);
                     else
                         GoPlayRestoreBtn.gameObject.SetActive(false);
@@ -342,7 +342,7 @@ public class PreLoadSceneManager : SolvaraMonoBehaviour
 
         // Chinese platform builds must be logged in before user data is synced. The loop waits
         // without a timeout.
-        if (GameGlobals.Region == ReleaseRegion.China && GameGlobals.CNPlatform != CNPlatform.None && !CNPlatformsManager.IsLoggedIn())
+        if (GameGlobals.Region == ReleaseRegion.China && GameGlobals.CNPlatform != CNPlatformTypes.None && !CNPlatformsManager.IsLoggedIn())
         {
             _loadingMessage = "User Data";
             yield return null;
