@@ -1,0 +1,5 @@
+public enum DeviceTypeEnum
+{
+    IOS,
+    Android,
+}

@@ -1,0 +1,13 @@
+/// <summary>
+/// An in-app purchase item as the server lists it, with the stores' own ids.
+/// </summary>
+public class PurchasableItem
+{
+    public string Id;
+    public string name;
+    public string description;
+    public decimal priceInLocalCurrency;
+    public int M4399Id;
+    public string LenovoWareId;
+    public string CoolpadWareId;
+}
