@@ -74,10 +74,10 @@ public class BaiduBridge : CNPlatformSingleton<BaiduBridge> {
 
 		// Any non-empty payload counts as success. Its content is only logged, never parsed.
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnLoginComplete != null) OnLoginComplete(true);
+			if(OnLoginComplete != null) OnLoginComplete(true, null);
 		}
 		else {
-			if(OnLoginComplete != null) OnLoginComplete(false);
+			if(OnLoginComplete != null) OnLoginComplete(false, null);
 		}
 	}
 
@@ -85,10 +85,10 @@ public class BaiduBridge : CNPlatformSingleton<BaiduBridge> {
 		Debug.Log("LogoutCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true, null);
 		}
 		else {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false, null);
 		}
 	}
 
@@ -97,7 +97,7 @@ public class BaiduBridge : CNPlatformSingleton<BaiduBridge> {
 
 		if(!string.IsNullOrEmpty(data)) {
 			if(OnLogoutComplete != null) {
-				OnLogoutComplete(true);
+				OnLogoutComplete(true, null);
 
 				// The dialog is shown only when a listener is attached, because it sits inside the
 				// null check.
@@ -105,7 +105,7 @@ public class BaiduBridge : CNPlatformSingleton<BaiduBridge> {
 			}
 		}
 		else {
-			if(OnLogoutComplete != null) OnLogoutComplete(false);
+			if(OnLogoutComplete != null) OnLogoutComplete(false, null);
 		}
 	}
 
@@ -119,10 +119,10 @@ public class BaiduBridge : CNPlatformSingleton<BaiduBridge> {
 		if(!string.IsNullOrEmpty(data)) {
 			this.ShowPurchaseCompleteDialog();
 
-			if(OnPayComplete != null) OnPayComplete(true);
+			if(OnPayComplete != null) OnPayComplete(true, null);
 		}
 		else {
-			if(OnPayComplete != null) OnPayComplete(false);
+			if(OnPayComplete != null) OnPayComplete(false, null);
 		}
 	}
 }

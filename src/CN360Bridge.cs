@@ -88,10 +88,10 @@ public class CN360Bridge : CNPlatformSingleton<CN360Bridge> {
 		Debug.Log("LogoutCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(this.OnLogoutComplete != null) this.OnLogoutComplete(true);
+			if(this.OnLogoutComplete != null) this.OnLogoutComplete(true, null);
 		}
 		else {
-			if(this.OnLogoutComplete != null) this.OnLogoutComplete(false);
+			if(this.OnLogoutComplete != null) this.OnLogoutComplete(false, null);
 		}
 	}
 
@@ -101,10 +101,10 @@ public class CN360Bridge : CNPlatformSingleton<CN360Bridge> {
 		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(this.OnLoginComplete != null) this.OnLoginComplete(true);
+			if(this.OnLoginComplete != null) this.OnLoginComplete(true, null);
 		}
 		else {
-			if(this.OnLoginComplete != null) this.OnLoginComplete(false);
+			if(this.OnLoginComplete != null) this.OnLoginComplete(false, null);
 		}
 	}
 
@@ -112,10 +112,10 @@ public class CN360Bridge : CNPlatformSingleton<CN360Bridge> {
 		Debug.Log("SwitchAccountCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(this.OnLogoutComplete != null) this.OnLogoutComplete(true);
+			if(this.OnLogoutComplete != null) this.OnLogoutComplete(true, null);
 		}
 		else {
-			if(this.OnLogoutComplete != null) this.OnLogoutComplete(false);
+			if(this.OnLogoutComplete != null) this.OnLogoutComplete(false, null);
 		}
 	}
 
@@ -128,10 +128,10 @@ public class CN360Bridge : CNPlatformSingleton<CN360Bridge> {
 		if(!string.IsNullOrEmpty(data)) {
 			this.ShowPurchaseCompleteDialog();
 
-			if(OnPayComplete != null) OnPayComplete(true);
+			if(OnPayComplete != null) OnPayComplete(true, null);
 		}
 		else {
-			if(OnPayComplete != null) OnPayComplete(false);
+			if(OnPayComplete != null) OnPayComplete(false, null);
 		}
 	}
 

@@ -319,7 +319,7 @@ public class OppoBridge : CNPlatformSingleton<OppoBridge>
         // The address the store server notifies about the payment. Staging connections use the
         // staging host, and every other connection type uses the production host.
         var notifyUrl = "https://servercn.game.example/iapServerCallback_Oppo.php";
-        if (GameGlobals.ConnectionType == GameConnectionType.Staging) notifyUrl = "https://staging.game.example/iapServerCallback_Oppo.php";
+        if (GameGlobals.ConnectionType == ConnectionType.Local) notifyUrl = "https://staging.game.example/iapServerCallback_Oppo.php";
 
         var iap = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);        
         // The argument order must match the Java doPay signature: name, description, notify
@@ -468,7 +468,7 @@ public class UCBridge : CNPlatformSingleton<UCBridge>
         base.Pay(productId, packageId);
         
         var notifyUrl = "https://servercn.game.example/iapServerCallback_UC.php";
-        if (GameGlobals.ConnectionType == GameConnectionType.Staging) notifyUrl = "https://staging.game.example/iapServerCallback_UC.php";
+        if (GameGlobals.ConnectionType == ConnectionType.Local) notifyUrl = "https://staging.game.example/iapServerCallback_UC.php";
 
         var iap = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);        
 
@@ -613,7 +613,7 @@ public class MzBridge : CNPlatformSingleton<MzBridge>
         // For Mz the address points at an order-creation endpoint rather than a notify callback.
         // Staging switches the host the same way.
         var notifyUrl = "https://servercn.game.example/iapOrderCreate_Mz.php";
-        if (GameGlobals.ConnectionType == GameConnectionType.Staging) notifyUrl = "https://staging.game.example/iapOrderCreate_Mz.php";
+        if (GameGlobals.ConnectionType == ConnectionType.Local) notifyUrl = "https://staging.game.example/iapOrderCreate_Mz.php";
         
         var iap = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
         // The argument order must match the Java doPay signature: name, description, user id,

@@ -68,10 +68,10 @@ public class CoolpadBridge : CNPlatformSingleton<CoolpadBridge> {
 		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnLoginComplete != null) OnLoginComplete(true);
+			if(OnLoginComplete != null) OnLoginComplete(true, null);
 		}
 		else {
-			if(OnLoginComplete != null) OnLoginComplete(false);
+			if(OnLoginComplete != null) OnLoginComplete(false, null);
 		}
 	}
 
@@ -79,10 +79,10 @@ public class CoolpadBridge : CNPlatformSingleton<CoolpadBridge> {
 		Debug.Log("LogoutCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true, null);
 		}
 		else {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false, null);
 		}
 	}
 
@@ -90,10 +90,10 @@ public class CoolpadBridge : CNPlatformSingleton<CoolpadBridge> {
 		Debug.Log("SwitchAccountCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnLogoutComplete != null) OnLogoutComplete(true);
+			if(OnLogoutComplete != null) OnLogoutComplete(true, null);
 		}
 		else {
-			if(OnLogoutComplete != null) OnLogoutComplete(false);
+			if(OnLogoutComplete != null) OnLogoutComplete(false, null);
 		}
 	}
 
@@ -105,10 +105,10 @@ public class CoolpadBridge : CNPlatformSingleton<CoolpadBridge> {
 			// attached.
 			this.ShowPurchaseCompleteDialog();
 
-			if(OnPayComplete != null) OnPayComplete(true);
+			if(OnPayComplete != null) OnPayComplete(true, null);
 		}
 		else {
-			if(OnPayComplete != null) OnPayComplete(false);
+			if(OnPayComplete != null) OnPayComplete(false, null);
 		}
 	}
 }

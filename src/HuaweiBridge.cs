@@ -69,10 +69,10 @@ public class HuaweiBridge : CNPlatformSingleton<HuaweiBridge> {
 		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnLoginComplete != null) OnLoginComplete(true);
+			if(OnLoginComplete != null) OnLoginComplete(true, null);
 		}
 		else {
-			if(OnLoginComplete != null) OnLoginComplete(false);
+			if(OnLoginComplete != null) OnLoginComplete(false, null);
 		}
 	}
 
@@ -80,10 +80,10 @@ public class HuaweiBridge : CNPlatformSingleton<HuaweiBridge> {
 		Debug.Log("LogoutCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true, null);
 		}
 		else {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false, null);
 		}
 	}
 
@@ -91,10 +91,10 @@ public class HuaweiBridge : CNPlatformSingleton<HuaweiBridge> {
 		Debug.Log("SwitchAccountCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnLogoutComplete != null) OnLogoutComplete(true);
+			if(OnLogoutComplete != null) OnLogoutComplete(true, null);
 		}
 		else {
-			if(OnLogoutComplete != null) OnLogoutComplete(false);
+			if(OnLogoutComplete != null) OnLogoutComplete(false, null);
 		}
 	}
 
@@ -105,10 +105,10 @@ public class HuaweiBridge : CNPlatformSingleton<HuaweiBridge> {
 			// The purchase dialog opens before listeners are told.
 			this.ShowPurchaseCompleteDialog();
 
-			if(OnPayComplete != null) OnPayComplete(true);
+			if(OnPayComplete != null) OnPayComplete(true, null);
 		}
 		else {
-			if(OnPayComplete != null) OnPayComplete(false);
+			if(OnPayComplete != null) OnPayComplete(false, null);
 		}
 	}
 }

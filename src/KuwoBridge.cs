@@ -66,10 +66,10 @@ public class KuwoBridge : CNPlatformSingleton<KuwoBridge> {
 		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnLoginComplete != null) OnLoginComplete(true);
+			if(OnLoginComplete != null) OnLoginComplete(true, null);
 		}
 		else {
-			if(OnLoginComplete != null) OnLoginComplete(false);
+			if(OnLoginComplete != null) OnLoginComplete(false, null);
 		}
 	}
 
@@ -77,10 +77,10 @@ public class KuwoBridge : CNPlatformSingleton<KuwoBridge> {
 		Debug.Log("LogoutCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true, null);
 		}
 		else {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false, null);
 		}
 	}
 
@@ -88,10 +88,10 @@ public class KuwoBridge : CNPlatformSingleton<KuwoBridge> {
 		Debug.Log("SwitchAccountCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnLogoutComplete != null) OnLogoutComplete(true);
+			if(OnLogoutComplete != null) OnLogoutComplete(true, null);
 		}
 		else {
-			if(OnLogoutComplete != null) OnLogoutComplete(false);
+			if(OnLogoutComplete != null) OnLogoutComplete(false, null);
 		}
 	}
 
@@ -102,10 +102,10 @@ public class KuwoBridge : CNPlatformSingleton<KuwoBridge> {
 			// The purchase dialog opens before listeners are told.
 			this.ShowPurchaseCompleteDialog();
 
-			if(OnPayComplete != null) OnPayComplete(true);
+			if(OnPayComplete != null) OnPayComplete(true, null);
 		}
 		else {
-			if(OnPayComplete != null) OnPayComplete(false);
+			if(OnPayComplete != null) OnPayComplete(false, null);
 		}
 	}
 }

@@ -72,10 +72,10 @@ public class LenovoBridge : CNPlatformSingleton<LenovoBridge> {
 		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnLoginComplete != null) OnLoginComplete(true);
+			if(OnLoginComplete != null) OnLoginComplete(true, null);
 		}
 		else {
-			if(OnLoginComplete != null) OnLoginComplete(false);
+			if(OnLoginComplete != null) OnLoginComplete(false, null);
 		}
 	}
 
@@ -83,10 +83,10 @@ public class LenovoBridge : CNPlatformSingleton<LenovoBridge> {
 		Debug.Log("LogoutCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true, null);
 		}
 		else {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false, null);
 		}
 	}
 
@@ -94,10 +94,10 @@ public class LenovoBridge : CNPlatformSingleton<LenovoBridge> {
 		Debug.Log("SwitchAccountCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnLogoutComplete != null) OnLogoutComplete(true);
+			if(OnLogoutComplete != null) OnLogoutComplete(true, null);
 		}
 		else {
-			if(OnLogoutComplete != null) OnLogoutComplete(false);
+			if(OnLogoutComplete != null) OnLogoutComplete(false, null);
 		}
 	}
 
@@ -107,10 +107,10 @@ public class LenovoBridge : CNPlatformSingleton<LenovoBridge> {
 		if(!string.IsNullOrEmpty(data)) {
 			this.ShowPurchaseCompleteDialog();
 
-			if(OnPayComplete != null) OnPayComplete(true);
+			if(OnPayComplete != null) OnPayComplete(true, null);
 		}
 		else {
-			if(OnPayComplete != null) OnPayComplete(false);
+			if(OnPayComplete != null) OnPayComplete(false, null);
 		}
 	}
 

@@ -61,32 +61,32 @@ public class M4399Bridge : CNPlatformSingleton<M4399Bridge> {
 		Debug.Log("LoginCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnLoginComplete != null) OnLoginComplete(true);
+			if(OnLoginComplete != null) OnLoginComplete(true, null);
 		}
 		else {
-			if(OnLoginComplete != null) OnLoginComplete(false);
+			if(OnLoginComplete != null) OnLoginComplete(false, null);
 		}
 	}
 
 	private void LogoutCallback(string data) {
 		Debug.Log("LogoutCallback: " + data);
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true, null);
 		}
 		else {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false, null);
 		}
 	}
 	
 	private void SwitchAccountCallback(string data) {
 		Debug.Log("SwitchAccountCallback: " + data);
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnLogoutComplete != null) OnLogoutComplete(true);
+			if(OnLogoutComplete != null) OnLogoutComplete(true, null);
 			// The account-switch dialog opens on success even when no listener is attached.
 			ShowAccountSwitchCompleteDialog();
 		}
 		else {
-			if(OnLogoutComplete != null) OnLogoutComplete(false);
+			if(OnLogoutComplete != null) OnLogoutComplete(false, null);
 		}
 	}
 	
@@ -96,12 +96,12 @@ public class M4399Bridge : CNPlatformSingleton<M4399Bridge> {
 			// The purchase dialog opens only when a listener is attached, and only after that
 			// listener has run.
 			if(OnPayComplete != null) {
-				OnPayComplete(true);
+				OnPayComplete(true, null);
 				ShowPurchaseCompleteDialog();
 			}
 		}
 		else {
-			if(OnPayComplete != null) OnPayComplete(false);
+			if(OnPayComplete != null) OnPayComplete(false, null);
 		}
 	}
 }

@@ -38,7 +38,7 @@ public class NotificationService : SolvaraMonoSingleton<NotificationService>
 			yield return null;
 		}
 
-		if (GameGlobals.Region == Region.US)
+		if (GameGlobals.Region == ReleaseRegion.US)
 		{
 			GoogleCloudMessagingManager.notificationReceivedEvent += notificationReceivedEvent;
 			GoogleCloudMessagingManager.registrationSucceededEvent += registrationSucceededEvent;
