@@ -1,4 +1,7 @@
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
+using Newtonsoft.Json;
 
 /// <summary>
 /// Pulls the asset bundles and the language pack from the server, and loads the game's assets.
@@ -11,4 +14,131 @@ public partial class DynamicAssetsManager : SolvaraMonoSingleton<DynamicAssetsMa
     public static string ChineseTraditionalPHPFilePath = "language_zht.php";
     public static string VietPHPFilePath = "language_vi.php";
     public static string ThaiPHPFilePath = "language_th.php";
+
+    public bool IsLanguageLoadingComplete;
+    public bool IsLoadingComplete;
+
+    // The download in progress, for the loading text.
+    public WWW CurrentWWW;
+    public string CurrentLoadingBundleType;
+    public int CurrentWWWIdx;
+    public int TotalBundles;
+
+    public Dictionary<string, byte[]> Bundles = new Dictionary<string, byte[]>();
+
+    int _languagePulls;
+
+    class BundleInfo
+    {
+        public string Type;
+        public string File;
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        DontDestroyOnLoad(gameObject);
+        enabled = false;
+    }
+
+    IEnumerator Start()
+    {
+        PullLanguagePack(false);
+        while (!IsLanguageLoadingComplete)
+            yield return null;
+
+        List<BundleInfo> bundles = null;
+        WWWUtility.PostToServer("assetBundles.php", new Dictionary<string, string>(), (error, json) =>
+        {
+            if (error != null)
+                Debug.LogError("assetBundles.php: " + error);
+            else
+                bundles = JsonConvert.DeserializeObject<List<BundleInfo>>(json);
+        });
+        while (bundles == null)
+            yield return null;
+
+        TotalBundles = bundles.Count;
+        for (CurrentWWWIdx = 0; CurrentWWWIdx < bundles.Count; CurrentWWWIdx++)
+        {
+            CurrentLoadingBundleType = bundles[CurrentWWWIdx].Type;
+            do
+            {
+                CurrentWWW = new WWW(GameGlobals.WebServerAddr + bundles[CurrentWWWIdx].File);
+                while (!CurrentWWW.isDone)
+                    yield return null;
+            } while (CurrentWWW.error != null);
+            Bundles[CurrentLoadingBundleType] = CurrentWWW.bytes;
+        }
+        CurrentWWW = null;
+        IsLoadingComplete = true;
+    }
+
+    /// <summary>
+    /// The Chinese builds play in Simplified Chinese.
+    /// </summary>
+    public void LoadChineseSimplifiedResources()
+    {
+        PersistentDataController.Instance.User.PreferredLanguage = Language.ChineseSimplified;
+        PersistentDataController.Instance.SaveLocalData();
+    }
+
+    /// <summary>
+    /// Pulls the pack of the player's language, unless the device already holds it and no fresh
+    /// copy is asked for. English needs none. A later call supersedes one still running.
+    /// </summary>
+    public void PullLanguagePack(bool forceDownload)
+    {
+        IsLanguageLoadingComplete = false;
+        StartCoroutine(PullLanguagePackCoroutine(++_languagePulls, forceDownload));
+    }
+
+    IEnumerator PullLanguagePackCoroutine(int pull, bool forceDownload)
+    {
+        Language language = PersistentDataController.Instance.User.PreferredLanguage;
+        string file = LanguagePHPFilePath(language);
+        TranslationData pack = PersistentDataController.Instance.LanguagePack;
+
+        if (file == null)
+            PersistentDataController.Instance.LanguagePack = new TranslationData { CurrentLanguage = language };
+        else if (forceDownload || pack == null || pack.CurrentLanguage != language || pack.Dictionary == null)
+        {
+            WWW www;
+            do
+            {
+                www = new WWW(GameGlobals.WebServerAddr + file);
+                CurrentWWW = www;
+                while (!www.isDone)
+                    yield return null;
+            } while (www.error != null);
+            CurrentWWW = null;
+
+            if (pull != _languagePulls)
+                yield break;
+            PersistentDataController.Instance.LanguagePack = JsonConvert.DeserializeObject<TranslationData>(www.text);
+            PersistentDataController.Instance.SaveLocalData();
+        }
+
+        if (pull == _languagePulls)
+            IsLanguageLoadingComplete = true;
+    }
+
+    static string LanguagePHPFilePath(Language language)
+    {
+        switch (language)
+        {
+            case Language.Arabic:
+                return ArabicPHPFilePath;
+            case Language.ChineseSimplified:
+                return ChineseSimplifiedPHPFilePath;
+            case Language.ChineseTraditional:
+                return ChineseTraditionalPHPFilePath;
+            case Language.Vietnamese:
+                return VietPHPFilePath;
+            case Language.Thai:
+                return ThaiPHPFilePath;
+            default:
+                return null;
+        }
+    }
 }

@@ -1,0 +1,255 @@
+// The host's part: does what Unity does for the game and prints what the player would see.
+//
+//   dotnet run --project example -- boot [options]      boots PreLoadScene
+//   dotnet run --project example -- battle <file>       a battle from a file (BattleHost)
+//
+// boot options: --data DIR (persistentDataPath, default ./device), --server FILE (the game server's
+// accounts, default DIR.server.json), --region World|US|EU|MiddleEast|China, --platform None|Baidu|...
+// (GameGlobals.CNPlatform), --connection Live|Beta|Local, --facebook ID|none (the device's Facebook
+// account), --editor, --net off.
+// Player input, one action a line on standard input:
+//   tap <Field>            taps the button in that field of the dialog, a shown panel or the scene manager
+//   type <Field> <text>    types text into that input field
+//   back                   the back key
+//   net off | net on       the device loses or regains the network
+//   frames N               lets N frames pass
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+    static PreLoadSceneManager _boot;
+    static readonly Dictionary<string, string> _shown = new Dictionary<string, string>();
+    static int _quietFrames;
+    static bool _stop;
+
+    public static int Main(string[] args)
+    {
+        if (args.Length == 0 || args[0] != "boot")
+        {
+            Console.WriteLine("usage: boot [options] | battle <file> (see the top of example/Program.cs)");
+            return 1;
+        }
+
+        var options = new Dictionary<string, string>();
+        for (int i = 1; i + 1 < args.Length; i += 2)
+            options[args[i].TrimStart('-')] = args[i + 1];
+        string data = Path.GetFullPath(Option(options, "data", "device"));
+
+        Host.Reset();
+        StoreKit.Install();
+        Application.persistentDataPath = data;
+        Application.isEditor = options.ContainsKey("editor");
+        Application.internetReachability = Option(options, "net", "on") == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+        GameGlobals.Region = (ReleaseRegion)Enum.Parse(typeof(ReleaseRegion), Option(options, "region", "World"));
+        GameGlobals.CNPlatform = (CNPlatformTypes)Enum.Parse(typeof(CNPlatformTypes), Option(options, "platform", "None"));
+        GameGlobals.ConnectionType = (ConnectionType)Enum.Parse(typeof(ConnectionType), Option(options, "connection", "Live"));
+        string facebook = Option(options, "facebook", SolvaraFacebook.DeviceUserId);
+        SolvaraFacebook.DeviceUserId = facebook == "none" ? null : facebook;
+
+        GameServer.AccountsFile = Path.GetFullPath(Option(options, "server", data + ".server.json"));
+        GameServer.Start(GameServer.FreePort());
+        GameGlobals.WebServerAddr = GameServer.Address;
+
+        Host.SceneLoaded += BuildScene;
+        Console.WriteLine("[scene] PreLoadScene");
+        BuildScene("PreLoadScene");
+
+        RunUntilQuiet();
+        string line;
+        while (!_stop && (line = Console.ReadLine()) != null)
+        {
+            if (line.Trim().Length == 0 || line.StartsWith("#"))
+                continue;
+            Console.WriteLine("> " + line);
+            Act(line.Trim());
+            RunUntilQuiet();
+        }
+        GameServer.Stop();
+        return 0;
+    }
+
+    static string Option(Dictionary<string, string> options, string name, string fallback)
+    {
+        string value;
+        return options.TryGetValue(name, out value) ? value : fallback;
+    }
+
+    static void BuildScene(string scene)
+    {
+        if (scene != "PreLoadScene")
+            Console.WriteLine("[scene] " + scene);
+        _boot = null;
+        if (scene == "PreLoadScene")
+            _boot = new GameObject("PreLoadSceneManager").AddComponent<PreLoadSceneManager>();
+        else if (scene == "MainMenuScene")
+            _stop = true;
+    }
+
+    static void Act(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, 3);
+        switch (words[0])
+        {
+            case "tap":
+                var item = Find<tk2dUIItem>(words[1]);
+                if (item == null || !item.gameObject.activeInHierarchy)
+                    Console.WriteLine("  (no button " + words[1] + " on screen)");
+                else
+                    item.SimulateClick();
+                break;
+            case "type":
+                var input = Find<TMPro.TextMeshProTextInput>(words[1]);
+                if (input == null || !input.gameObject.activeInHierarchy)
+                    Console.WriteLine("  (no input " + words[1] + " on screen)");
+                else
+                    input.Text = words.Length > 2 ? words[2] : string.Empty;
+                break;
+            case "back":
+                Host.PressKey(KeyCode.Escape);
+                break;
+            case "net":
+                Application.internetReachability = words[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+                break;
+            case "frames":
+                RunFrames(int.Parse(words[1]));
+                break;
+            default:
+                Console.WriteLine("  (unknown action)");
+                break;
+        }
+    }
+
+    /// <summary>
+    /// What the player can touch, topmost first: the dialog, the shown panels, the scene manager.
+    /// </summary>
+    static List<Component> Screens()
+    {
+        var screens = new List<Component>();
+        foreach (var panel in ShownPanels().OrderBy(p => p is DialogPanel ? 0 : 1))
+            screens.Add(panel);
+        if (_boot != null)
+            screens.Add(_boot);
+        return screens;
+    }
+
+    static IEnumerable<SolvaraPanel> ShownPanels()
+    {
+        foreach (Type type in typeof(SolvaraPanel).Assembly.GetTypes())
+        {
+            if (type.IsAbstract || !typeof(SolvaraPanel).IsAssignableFrom(type))
+                continue;
+            Type singleton = type;
+            while (!singleton.IsGenericType || singleton.GetGenericTypeDefinition() != typeof(SolvaraMonoSingletonPanel<>))
+                singleton = singleton.BaseType;
+            var panel = singleton.GetProperty("Reference").GetValue(null) as SolvaraPanel;
+            if (panel != null && panel.IsShowing)
+                yield return panel;
+        }
+    }
+
+    static IEnumerable<FieldInfo> Fields(Component screen)
+    {
+        return screen.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+    }
+
+    static T Find<T>(string field) where T : Component
+    {
+        foreach (var screen in Screens())
+            foreach (var f in Fields(screen))
+                if (f.Name == field && f.GetValue(screen) is T)
+                    return (T)f.GetValue(screen);
+        return null;
+    }
+
+    /// <summary>
+    /// The visible buttons and inputs of a screen, as the player sees them.
+    /// </summary>
+    static string Describe(Component screen)
+    {
+        var parts = new List<string>();
+        foreach (var f in Fields(screen))
+        {
+            var value = f.GetValue(screen) as Component;
+            if (value == null || !value.gameObject.activeInHierarchy)
+                continue;
+            if (value is tk2dUIItem)
+                parts.Add("[" + f.Name + "]");
+            else if (value is TMPro.TextMeshProTextInput)
+                parts.Add(f.Name + "='" + ((TMPro.TextMeshProTextInput)value).Text + "'");
+        }
+        var dialog = screen as DialogPanel;
+        if (dialog != null)
+            return dialog.Title + ": " + dialog.Message + "  " + string.Join(" ", parts) + " (" + dialog.OkText + (dialog.CancelText != null ? "/" + dialog.CancelText : "") + ")";
+        return string.Join(" ", parts);
+    }
+
+    static void Show(string key, string text)
+    {
+        string old;
+        if (_shown.TryGetValue(key, out old) && old == text)
+            return;
+        _shown[key] = text;
+        _quietFrames = 0;
+        if (text != null)
+            Console.WriteLine("[" + key + "] " + text);
+        else if (old != null)
+            Console.WriteLine("[" + key + "] closed");
+    }
+
+    static void Print()
+    {
+        var shown = new HashSet<string>();
+        foreach (var panel in ShownPanels())
+        {
+            string key = panel is DialogPanel ? "dialog" : panel.GetType().Name;
+            shown.Add(key);
+            Show(key, Describe(panel));
+        }
+        foreach (var key in _shown.Keys.ToList())
+            if (key != "loading" && key != "screen" && !shown.Contains(key))
+                Show(key, null);
+
+        if (_boot != null)
+        {
+            bool loading = _boot.LoadingText != null && _boot.LoadingText.gameObject.activeInHierarchy;
+            Show("loading", loading ? _boot.LoadingText.text.TrimEnd('.') : null);
+            string buttons = Describe(_boot);
+            Show("screen", buttons.Length > 0 ? buttons : null);
+        }
+    }
+
+    static void RunFrames(int n)
+    {
+        for (int i = 0; i < n && !_stop; i++)
+            Step();
+    }
+
+    /// <summary>
+    /// Runs frames until nothing new has been shown for a while (network answers take real time).
+    /// </summary>
+    static void RunUntilQuiet()
+    {
+        _quietFrames = 0;
+        for (int i = 0; i < 20000 && _quietFrames < 300 && !_stop; i++)
+            Step();
+    }
+
+    static void Step()
+    {
+        Host.Frame();
+        _quietFrames++;
+        Thread.Sleep(1);
+        Print();
+        if (Host.QuitRequested)
+        {
+            Console.WriteLine("[quit] the game closed itself");
+            _stop = true;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Fades the screen to black over the given time, then calls back.
+/// </summary>
+public class FadeCamera : SolvaraMonoBehaviour
+{
+    public float Alpha;
+
+    static FadeCamera _instance;
+
+    public static void FadeOut(float duration, Action onComplete)
+    {
+        if (!_instance)
+            _instance = new GameObject("FadeCamera", typeof(FadeCamera)).GetComponent<FadeCamera>();
+        _instance.StartCoroutine(_instance.Fade(duration, onComplete));
+    }
+
+    IEnumerator Fade(float duration, Action onComplete)
+    {
+        for (float t = 0; t < duration; t += Time.deltaTime)
+        {
+            Alpha = t / duration;
+            yield return null;
+        }
+        Alpha = 1;
+        onComplete();
+    }
+}

@@ -1,0 +1,63 @@
+using GoPlaySDK;
+using TMPro;
+
+/// <summary>
+/// GoPlay log-in: for a new player it signs up on LoginPanel with the GoPlay account, for a
+/// returning one it restores the account bound to it.
+/// </summary>
+public class GoPlayLoginPanel : SolvaraMonoSingletonPanel<GoPlayLoginPanel>
+{
+    public enum ModeEnum
+    {
+        NewUser,
+        Restore,
+    }
+
+    public ModeEnum Mode;
+
+    public TextMeshProTextInput UserNameInput;
+    public TextMeshProTextInput PasswordInput;
+    public tk2dUIItem LoginBtn;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        LoginBtn.OnClick += HandleLoginOnClick;
+    }
+
+    void HandleLoginOnClick()
+    {
+        GoPlaySdk.Instance.Login(UserNameInput.Text, PasswordInput.Text, result =>
+        {
+            if (!result.Succeeded)
+            {
+                ShowError(result.Message);
+                return;
+            }
+
+            if (Mode == ModeEnum.NewUser)
+            {
+                AnimateOut(true);
+                LoginPanel.Instance.AfterGoPlayNewUserShortcutCall();
+                return;
+            }
+
+            UserDataService.Instance.RestoreUsingGoPlay(GoPlaySdk.Instance.UserSession.CurrentUser.Id, (success, msg) =>
+            {
+                if (!success)
+                {
+                    ShowError(msg);
+                    return;
+                }
+                AnimateOut(true);
+                DynamicAssetsManager.Instance.PullLanguagePack(true);
+            });
+        });
+    }
+
+    void ShowError(string msg)
+    {
+        DialogPanel.Instance.AnimateIn(0);
+        DialogPanel.Instance.UpdatePanel("Error", msg, "Ok");
+    }
+}

@@ -1,0 +1,27 @@
+/// <summary>
+/// First-run language choice of the EU build. A choice is kept, its pack pulled, and the panel closes.
+/// </summary>
+public class LanguagePanel : SolvaraMonoSingletonPanel<LanguagePanel>
+{
+    public tk2dUIItem EnglishBtn;
+    public tk2dUIItem ChineseTraditionalBtn;
+    public tk2dUIItem VietnameseBtn;
+    public tk2dUIItem ThaiBtn;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        EnglishBtn.OnClick += () => SelectLanguage(Language.English);
+        ChineseTraditionalBtn.OnClick += () => SelectLanguage(Language.ChineseTraditional);
+        VietnameseBtn.OnClick += () => SelectLanguage(Language.Vietnamese);
+        ThaiBtn.OnClick += () => SelectLanguage(Language.Thai);
+    }
+
+    void SelectLanguage(Language language)
+    {
+        PersistentDataController.Instance.User.PreferredLanguage = language;
+        PersistentDataController.Instance.SaveLocalData();
+        DynamicAssetsManager.Instance.PullLanguagePack(false);
+        AnimateOut(true);
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The units the tutorial gives a new player: one to fuse, one to evolve and its material.
+/// </summary>
+public static class TutorialUnits
+{
+    public const int FUSION_UNIT = 4;
+    public const int EVOLVE_UNIT = 5;
+    public const int EVOLVE_MAT_1 = 6;
+}

@@ -1,0 +1,1 @@
+{ "Version": 1, "CurrentLanguage": "ChineseSimplified", "Dictionary": { "Pouch of Gems": "一袋宝石", "Sack of Gems": "一麻袋宝石", "Chest of Gems": "一箱宝石", "60 gems": "60颗宝石", "330 gems": "330颗宝石", "1500 gems": "1500颗宝石", "Login": "登录" } }
