@@ -86,9 +86,24 @@ public static class Program
             Console.WriteLine("[scene] " + scene);
         _boot = null;
         if (scene == "PreLoadScene")
+        {
+            // The scene file's wiring: the restore buttons sit in their group, the sign-up buttons
+            // and fields in their nodes, and the sign-up panel starts hidden.
+            var login = LoginPanel.Instance;
+            Parent(login.LoginMethodNode, login.PlatformLoginBtn, login.PlatformLoginSprite, login.PlatformLoginText, login.FacebookLoginBtn, login.GuestLoginBtn, login.BindYourAcountText, login.NoSocialBindingText);
+            Parent(login.RegisterMethodNode, login.PasswordInputField, login.EmailInputField, login.BSRegisterBtn, login.BSLoginBtn, login.BSResetPasswordBtn, login.BSForgetPasswordBtn);
+            login.gameObject.SetActive(false);
             _boot = new GameObject("PreLoadSceneManager").AddComponent<PreLoadSceneManager>();
+            Parent(_boot.RestoreGroupGO, _boot.FBRestoreBtn, _boot.GoPlayRestoreBtn, _boot.PlatformRestoreBtnSprite);
+        }
         else if (scene == "MainMenuScene")
             _stop = true;
+    }
+
+    static void Parent(GameObject node, params Component[] children)
+    {
+        foreach (var child in children)
+            child.transform.parent = node.transform;
     }
 
     static void Act(string line)
@@ -217,8 +232,9 @@ public static class Program
 
         if (_boot != null)
         {
-            bool loading = _boot.LoadingText != null && _boot.LoadingText.gameObject.activeInHierarchy;
-            Show("loading", loading ? _boot.LoadingText.text.TrimEnd('.') : null);
+            string loading = _boot.LoadingText.gameObject.activeInHierarchy ? _boot.LoadingText.text.TrimEnd('.') : "";
+            if (loading.Length > 0)
+                Show("loading", loading);
             string buttons = Describe(_boot);
             Show("screen", buttons.Length > 0 ? buttons : null);
         }

@@ -1,0 +1,35 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Tween helpers.
+/// </summary>
+public static class SolvaraGoKit
+{
+    class Tween : MonoBehaviour
+    {
+    }
+
+    /// <summary>
+    /// Moves the alpha of every sprite and text under root from one value to the other over the duration.
+    /// </summary>
+    public static void TweenTk2dTextMeshProInstancesAlphaRecursively(GameObject root, float duration, float from, float to)
+    {
+        root.AddComponent<Tween>().StartCoroutine(TweenAlpha(root, duration, from, to));
+    }
+
+    static IEnumerator TweenAlpha(GameObject root, float duration, float from, float to)
+    {
+        for (float t = 0; ; t += Time.deltaTime)
+        {
+            float alpha = Mathf.Lerp(from, to, t / duration);
+            foreach (var sprite in root.GetComponentsInChildren<tk2dSprite>())
+                sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, alpha);
+            foreach (var text in root.GetComponentsInChildren<TMPro.TextMeshPro>())
+                text.color = new Color(text.color.r, text.color.g, text.color.b, alpha);
+            if (t >= duration)
+                yield break;
+            yield return null;
+        }
+    }
+}
