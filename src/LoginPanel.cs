@@ -465,7 +465,7 @@ public class LoginPanel : NonStackablePanel<LoginPanel>
 	bool BSNameCheckValid()
 	{
 		bool valid = true;
-		string emailRegex = @"^[a-zA-Z0-9.\-\_]+$";
+		string emailRegex = @"^[a-zA-Z0-9.\-_]+$";
 		// The character set applies to World only, so China names may use other scripts.
 		if (!Regex.IsMatch(NameInput.Text, emailRegex) && GameGlobals.Region == ReleaseRegion.World)
 		{
