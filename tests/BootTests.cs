@@ -1,0 +1,534 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using GoPlaySDK;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The boot scene (PreLoadSceneManager, LoginPanel and the services) against the game server
+/// stand-in, each test on a fresh device folder and a fresh server.
+/// </summary>
+public class BootTests : IDisposable
+{
+    readonly string _dir = Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N"));
+    PreLoadSceneManager _boot;
+
+    public BootTests()
+    {
+        GameGlobals.Region = ReleaseRegion.World;
+        GameGlobals.CNPlatform = CNPlatformTypes.None;
+        GameServer.AccountsFile = null;
+        GameServer.Start(GameServer.FreePort());
+        GameGlobals.WebServerAddr = GameServer.Address;
+        SolvaraFacebook.DeviceUserId = "100001";
+        CoreGameTutorialManager.RunDemoGame = false;
+        GoPlaySdk.Instance.LogOut();
+        Host.SceneLoaded += OnSceneLoaded;
+        Reset();
+    }
+
+    public void Dispose()
+    {
+        Host.SceneLoaded -= OnSceneLoaded;
+        GameServer.Stop();
+        if (Directory.Exists(_dir))
+            Directory.Delete(_dir, true);
+    }
+
+    // A new app start on the same device: the engine, the store kit and the store manager start over.
+    void Reset()
+    {
+        Host.Reset();
+        StoreKit.Install();
+        typeof(CNPlatformsManager).GetField("_init", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        typeof(CNPlatformsManager).GetField("_platform", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        CNPlatformsManager.OnLoginComplete = null;
+        CoreGameManager.IsLoadingSavedGame = false;
+        Application.persistentDataPath = _dir;
+        Application.isEditor = false;
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+    }
+
+    // Builds PreLoadScene as its scene file has it: the sign-up panel with its back button, and the scene manager.
+    void OnSceneLoaded(string scene)
+    {
+        if (scene == "PreLoadScene")
+            Boot();
+    }
+
+    void Boot()
+    {
+        ScenePanel().gameObject.SetActive(false);
+        _boot = new GameObject("PreLoadSceneManager").AddComponent<PreLoadSceneManager>();
+    }
+
+    static LoginPanel ScenePanel()
+    {
+        var backBtn = new GameObject("BackBtn").AddComponent<tk2dUIItem>();
+        backBtn.transform.parent = LoginPanel.Instance.transform;
+        typeof(SolvaraPanel).GetField("_backBtn", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(LoginPanel.Instance, backBtn);
+        return LoginPanel.Instance;
+    }
+
+    static void Until(Func<bool> condition)
+    {
+        var watch = Stopwatch.StartNew();
+        while (!condition() && watch.Elapsed.TotalSeconds < 20)
+        {
+            Host.Frame();
+            Thread.Sleep(1);
+        }
+        Assert.True(condition());
+    }
+
+    static PersistentDataController Data
+    {
+        get { return PersistentDataController.Instance; }
+    }
+
+    static DialogPanel Dialog
+    {
+        get { return DialogPanel.Instance; }
+    }
+
+    static bool Scene(string name)
+    {
+        return Application.loadedLevelName == name;
+    }
+
+    ServerAccount Account(string name)
+    {
+        var account = new ServerAccount();
+        account.User.MongoId = "id-" + name;
+        account.User.Name = name;
+        account.User.PreferredLanguage = Language.English;
+        GameServer.Accounts[account.User.MongoId] = account;
+        return account;
+    }
+
+    // The device of a player who has played the demo; with an account when one is given.
+    void Device(ServerAccount account = null, Language language = Language.English)
+    {
+        Data.User.PreferredLanguage = language;
+        Data.UserPref.WentThroughDemoGame = true;
+        if (account != null)
+        {
+            Data.User.MongoId = account.User.MongoId;
+            Data.User.Name = account.User.Name;
+        }
+        Data.SaveLocalData();
+    }
+
+    void OpenLoginPanel()
+    {
+        Boot();
+        Until(() => InitialUnitSelectionPanel.Instance.IsShowing);
+        InitialUnitSelectionPanel.Instance.Unit2Btn.SimulateClick();
+        Assert.True(LoginPanel.Instance.IsShowing);
+    }
+
+    [Fact]
+    public void Job1_ReturningPlayerBootsToMainMenuAndBacksUpTheMongoId()
+    {
+        Device(Account("ret"));
+        Boot();
+        var messages = new System.Collections.Generic.List<string>();
+        var message = typeof(PreLoadSceneManager).GetField("_loadingMessage", BindingFlags.NonPublic | BindingFlags.Instance);
+        Until(() =>
+        {
+            string text = _boot ? (string)message.GetValue(_boot) : null;
+            if (text != null && (messages.Count == 0 || messages.Last() != text))
+                messages.Add(text);
+            return Scene("MainMenuScene");
+        });
+
+        int sync = messages.IndexOf("Syncing Time"), units = messages.IndexOf("Unit Sprites 1/2 (100.00%)"), sounds = messages.IndexOf("Sounds 2/2 (100.00%)");
+        Assert.True(0 < sync && sync < units && units < sounds, string.Join(", ", messages));
+        Assert.Equal("Loading Main Menu", messages.Last());
+        Assert.Equal(2, DynamicAssetsManager.Instance.Bundles.Count);
+        Assert.Equal(2, WorldDataService.Instance.ChapterImages.Count);
+        Assert.Equal("id-ret", SolvaraAES.Instance.Decrypt(PlayerPrefs.GetString("MongoId")));
+    }
+
+    [Theory]
+    [InlineData(ReleaseRegion.EU, "VietnameseBtn", Language.Vietnamese)]
+    [InlineData(ReleaseRegion.MiddleEast, "ArabicBtn", Language.Arabic)]
+    [InlineData(ReleaseRegion.China, null, Language.ChineseSimplified)]
+    public void Job2_FirstRunPicksTheLanguageAndPullsItsPack(ReleaseRegion region, string button, Language language)
+    {
+        GameGlobals.Region = region;
+        Boot();
+        if (button != null)
+        {
+            SolvaraPanel panel = region == ReleaseRegion.EU ? (SolvaraPanel)LanguagePanel.Instance : LanguagePanelMENA.Instance;
+            Until(() => panel.IsShowing);
+            ((tk2dUIItem)panel.GetType().GetField(button).GetValue(panel)).SimulateClick();
+            Assert.False(panel.IsShowing);
+        }
+        Until(() => _boot.StartGameBtn.gameObject.activeSelf);
+
+        Assert.Equal(language, Data.User.PreferredLanguage);
+        Assert.Equal(language, Data.LanguagePack.CurrentLanguage);
+        Assert.NotEqual("Pouch of Gems", Data.LanguagePack.Translate("Pouch of Gems"));
+    }
+
+    [Fact]
+    public void Job3_NewPlayerStartsTheDemoThenSignsUpAsGuest()
+    {
+        Boot();
+        Until(() => _boot.StartGameBtn.gameObject.activeSelf);
+        Assert.True(_boot.RestoreGroupGO.activeSelf);
+        _boot.StartGameBtn.SimulateClick();
+        Until(() => Scene("CoreGameScene"));
+        Assert.True(CoreGameTutorialManager.RunDemoGame);
+
+        // The demo's end: boot again with the demo played.
+        Data.UserPref.WentThroughDemoGame = true;
+        Data.SaveLocalData();
+        Application.LoadLevelAsync("PreLoadScene").allowSceneActivation = true;
+        Until(() => InitialUnitSelectionPanel.Instance.IsShowing);
+        InitialUnitSelectionPanel.Instance.Unit2Btn.SimulateClick();
+        string name = LoginPanel.Instance.NameInput.Text;
+        LoginPanel.Instance.GuestLoginBtn.SimulateClick();
+        Until(() => Scene("MainMenuScene"));
+
+        var account = GameServer.Accounts[Data.User.MongoId];
+        Assert.Equal(name, account.User.Name);
+        Assert.Equal(new[] { 2, TutorialUnits.FUSION_UNIT, TutorialUnits.EVOLVE_UNIT, TutorialUnits.EVOLVE_MAT_1 }, Data.User.Records.ServerUpdated.UnitsOwnBefore);
+    }
+
+    [Theory]
+    [InlineData("Facebook")]
+    [InlineData("GoPlay")]
+    [InlineData("Lenovo")]
+    public void Job4_SignUpWithFacebookGoPlayOrTheStorePlatform(string method)
+    {
+        if (method == "Lenovo")
+        {
+            GameGlobals.Region = ReleaseRegion.China;
+            GameGlobals.CNPlatform = CNPlatformTypes.Lenovo;
+        }
+        Device();
+        OpenLoginPanel();
+        var login = LoginPanel.Instance;
+        if (method == "Facebook")
+            login.FacebookLoginBtn.SimulateClick();
+        else
+        {
+            login.PlatformLoginBtn.SimulateClick();
+            if (method == "GoPlay")
+            {
+                Assert.True(GoPlayLoginPanel.Instance.IsShowing);
+                GoPlayLoginPanel.Instance.UserNameInput.Text = "gp-signup";
+                GoPlayLoginPanel.Instance.PasswordInput.Text = "secret";
+                GoPlayLoginPanel.Instance.LoginBtn.SimulateClick();
+            }
+        }
+        Until(() => Scene("MainMenuScene"));
+
+        var account = GameServer.Accounts[Data.User.MongoId];
+        if (method == "Facebook")
+            Assert.Equal("100001", account.User.FacebookId);
+        else if (method == "GoPlay")
+            Assert.Equal(GoPlaySdk.Instance.UserSession.CurrentUser.Id, account.GoPlayId);
+        else
+            Assert.Equal(StoreKit.UserId, account.PlatformUserId);
+    }
+
+    [Fact]
+    public void Job6_BaishanLogsInRegistersAndResetsThePassword()
+    {
+        GameGlobals.Region = ReleaseRegion.China;
+        GameGlobals.CNPlatform = CNPlatformTypes.baishan;
+        var existing = Account("bsold");
+        existing.Password = "oldpass";
+        existing.Email = "old@mail.cn";
+        Device(null, Language.ChineseSimplified);
+        OpenLoginPanel();
+        var login = LoginPanel.Instance;
+
+        // Forgotten password, then the back key returns to the start view.
+        login.NameInput.Text = "bsold";
+        login.BSForgetPasswordBtn.SimulateClick();
+        Assert.False(login.PasswordInputField.gameObject.activeSelf);
+        login.EmailInputField.Text = "old@mail.cn";
+        login.BSResetPasswordBtn.SimulateClick();
+        Until(() => Dialog.IsShowing);
+        Assert.Equal("A new password has been sent to old@mail.cn.", Dialog.Message);
+        Assert.True(login.BSLoginBtn.gameObject.activeSelf);
+        Dialog.OkBtn.SimulateClick();
+
+        // Register takes two presses: the first shows the e-mail field; the back key hides it again.
+        login.BSRegisterBtn.SimulateClick();
+        Assert.True(login.EmailInputField.gameObject.activeSelf);
+        Host.PressKey(KeyCode.Escape);
+        Host.Frame();
+        Assert.False(login.EmailInputField.gameObject.activeSelf);
+        login.BSRegisterBtn.SimulateClick();
+        login.NameInput.Text = "bsnew";
+        login.PasswordInputField.Text = "newpass";
+        login.EmailInputField.Text = "new@mail.cn";
+        login.BSRegisterBtn.SimulateClick();
+        Until(() => !login.IsShowing);
+        Assert.Equal("new@mail.cn", GameServer.Accounts[Data.User.MongoId].Email);
+
+        // Log in with name and password on a new device.
+        Reset();
+        Directory.Delete(_dir, true);
+        Device(null, Language.ChineseSimplified);
+        OpenLoginPanel();
+        login = LoginPanel.Instance;
+        login.NameInput.Text = "bsold";
+        login.PasswordInputField.Text = "oldpass";
+        login.BSLoginBtn.SimulateClick();
+        Until(() => !login.IsShowing);
+        Assert.Equal("id-bsold", Data.User.MongoId);
+    }
+
+    [Theory]
+    [InlineData("Facebook", true)]
+    [InlineData("Facebook", false)]
+    [InlineData("Lenovo", true)]
+    [InlineData("GoPlay", true)]
+    public void Job7_RestoreFromTheBootScreen(string method, bool known)
+    {
+        var account = Account("restored");
+        if (method == "Facebook")
+        {
+            GameGlobals.Region = ReleaseRegion.EU;
+            account.User.FacebookId = known ? "100001" : "other";
+        }
+        if (method == "Lenovo")
+        {
+            GameGlobals.Region = ReleaseRegion.China;
+            GameGlobals.CNPlatform = CNPlatformTypes.Lenovo;
+        }
+        if (method == "GoPlay")
+        {
+            GoPlaySdk.Instance.Login("gp-restore", "pw", r => { });
+            account.GoPlayId = GoPlaySdk.Instance.UserSession.CurrentUser.Id;
+            GoPlaySdk.Instance.LogOut();
+        }
+        Data.User.PreferredLanguage = Language.English;
+        Boot();
+        Until(() => _boot.StartGameBtn.gameObject.activeSelf);
+
+        if (method == "GoPlay")
+        {
+            _boot.GoPlayRestoreBtn.SimulateClick();
+            GoPlayLoginPanel.Instance.UserNameInput.Text = "gp-restore";
+            GoPlayLoginPanel.Instance.PasswordInput.Text = "pw";
+            GoPlayLoginPanel.Instance.LoginBtn.SimulateClick();
+        }
+        else
+        {
+            // Lenovo logs in early at boot: the account is bound to that store user.
+            account.Platform = "Lenovo";
+            account.PlatformUserId = StoreKit.UserId;
+            _boot.FBRestoreBtn.SimulateClick();
+        }
+
+        if (known)
+        {
+            Until(() => Scene("MainMenuScene"));
+            Assert.Equal("id-restored", Data.User.MongoId);
+        }
+        else
+        {
+            Until(() => Dialog.IsShowing);
+            Assert.Equal("No player is linked to this Facebook account.", Dialog.Message);
+            Assert.Null(Data.User.MongoId);
+        }
+    }
+
+    [Fact]
+    public void Job8_ResumeDialogYesResumesNoReportsTheEarnings()
+    {
+        foreach (bool resume in new[] { true, false })
+        {
+            Reset();
+            Device(Account("fighter"));
+            Data.SaveGame = new SaveGameData { Setup = new GameSetup { WorldType = WorldTypeEnum.Adventure }, Earnings = 70, Team1CurHp = 10 };
+            Data.SaveLocalData();
+            Boot();
+            Until(() => Dialog.IsShowing && Dialog.Title == "Resume");
+
+            (resume ? Dialog.OkBtn : Dialog.CancelBtn).SimulateClick();
+            Until(() => Scene(resume ? "CoreGameScene" : "MainMenuScene"));
+            Assert.Equal(resume, CoreGameManager.IsLoadingSavedGame);
+            if (!resume)
+            {
+                Until(() => GameServer.Accounts["id-fighter"].IncompleteGameEarnings.Count > 0);
+                Assert.Equal(70, GameServer.Accounts["id-fighter"].IncompleteGameEarnings[0]);
+                Assert.Null(Data.SaveGame);
+            }
+        }
+    }
+
+    [Fact]
+    public void Job9_RetryDialogStaysUntilTheNetworkIsBack()
+    {
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Boot();
+        Until(() => Dialog.IsShowing);
+        Assert.Equal("No network access detected", Dialog.Message);
+        Dialog.OkBtn.SimulateClick();
+        Host.Frames(200);
+        Assert.True(Dialog.IsShowing);
+
+        Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+        Until(() => _boot.StartGameBtn.gameObject.activeSelf);
+        Assert.False(Dialog.IsShowing);
+    }
+
+    [Fact]
+    public void Job10_BackKeyAsksToQuitOrHandsOverToTheStoresQuit()
+    {
+        Boot();
+        Until(() => _boot.StartGameBtn.gameObject.activeSelf);
+        Host.PressKey(KeyCode.Escape);
+        Host.Frame();
+        Assert.Equal("Quit?", Dialog.Title);
+        Dialog.CancelBtn.SimulateClick();
+        Assert.False(Dialog.IsShowing);
+        Assert.False(Host.QuitRequested);
+        Host.PressKey(KeyCode.Escape);
+        Host.Frame();
+        Dialog.OkBtn.SimulateClick();
+        Assert.True(Host.QuitRequested);
+
+        Reset();
+        GameGlobals.Region = ReleaseRegion.China;
+        GameGlobals.CNPlatform = CNPlatformTypes.Lenovo;
+        Boot();
+        Until(() => _boot.StartGameBtn.gameObject.activeSelf);
+        Host.PressKey(KeyCode.Escape);
+        Until(() => Host.QuitRequested);
+        Assert.False(Dialog.IsShowing);
+        Assert.Single(StoreKit.CallsOf("doQuit"));
+    }
+
+    // The rules the sign-up and log-in buttons check first.
+
+    [Theory]
+    [InlineData(ReleaseRegion.World, Language.English, "ab!cd", "Your username can contain only alphanumeric and the following special characters [-/./_].")]
+    [InlineData(ReleaseRegion.World, Language.Arabic, "ab!cd", "Your username should contain only alphanumeric characters.")]
+    [InlineData(ReleaseRegion.World, Language.English, "", "Your username can contain only alphanumeric and the following special characters [-/./_].")]
+    [InlineData(ReleaseRegion.EU, Language.English, "", "Username cannot be empty.")]
+    [InlineData(ReleaseRegion.World, Language.English, "abc", "Your username should have 4 to 16 characters.")]
+    [InlineData(ReleaseRegion.World, Language.English, "abcdefghijklmnopq", "Your username should have 4 to 16 characters.")]
+    [InlineData(ReleaseRegion.China, Language.ChineseSimplified, "王", "Your username should have 2 to 16 characters.")]
+    [InlineData(ReleaseRegion.China, Language.ChineseSimplified, "王王王王王王王王王王王王王王王王王", "Your username should have 2 to 16 characters.")]
+    [InlineData(ReleaseRegion.EU, Language.English, "abcd ", "Your username should not contain spaces at the end.")]
+    [InlineData(ReleaseRegion.World, Language.English, "a.b-c_d", null)]
+    [InlineData(ReleaseRegion.EU, Language.English, "x", null)]
+    [InlineData(ReleaseRegion.China, Language.ChineseSimplified, "王王", null)]
+    public void NameRulesPerRegionWithTheirMessages(ReleaseRegion region, Language language, string name, string message)
+    {
+        GameGlobals.Region = region;
+        Data.User.PreferredLanguage = language;
+        ScenePanel().AnimateIn();
+        string defaultName = LoginPanel.Instance.NameInput.Text;
+        LoginPanel.Instance.NameInput.Text = name;
+        (region == ReleaseRegion.China ? LoginPanel.Instance.PlatformLoginBtn : LoginPanel.Instance.GuestLoginBtn).SimulateClick();
+
+        if (message != null)
+        {
+            Assert.Equal("Invalid Username", Dialog.Title);
+            Assert.Equal(message, Dialog.Message);
+            Assert.Equal(defaultName, LoginPanel.Instance.NameInput.Text);
+        }
+        else
+        {
+            Assert.False(Dialog.IsShowing);
+            Assert.Equal(name, LoginPanel.Instance.NameInput.Text);
+        }
+    }
+
+    [Theory]
+    [InlineData("abc", null, "Invalid Password")]
+    [InlineData("abcdefghijklmnopq", null, "Invalid Password")]
+    [InlineData("pass", "a@b", "Invalid Email")]
+    [InlineData("pass", "abcde", "Invalid Email")]
+    [InlineData("pass", "abc@de", "Invalid Email")]
+    [InlineData("pass", "abc@def", null)]
+    public void PasswordAndEmailRulesOfBaishanRegister(string password, string email, string title)
+    {
+        GameGlobals.Region = ReleaseRegion.China;
+        GameGlobals.CNPlatform = CNPlatformTypes.baishan;
+        var login = ScenePanel();
+        login.AnimateIn();
+        login.NameInput.Text = "player";
+        login.PasswordInputField.Text = password;
+        login.BSRegisterBtn.SimulateClick();
+        login.EmailInputField.Text = email ?? "me@mail.cn";
+        login.BSRegisterBtn.SimulateClick();
+
+        if (title != null)
+        {
+            Assert.Equal(title, Dialog.Title);
+            Assert.Equal(title == "Invalid Email" ? "Invalid email." : "Your password should have 4 to 16 characters.", Dialog.Message);
+        }
+        else
+            Until(() => GameServer.Accounts.Values.Any(a => a.Email == email));
+    }
+
+    [Theory]
+    [InlineData(WorldTypeEnum.BattleTower, 10, 0)]
+    [InlineData(WorldTypeEnum.Adventure, 0, 0)]
+    [InlineData(WorldTypeEnum.Adventure, 10, 1)]
+    public void SaveThatBreaksAResumeRuleIsDropped(WorldTypeEnum world, int hp, int resumeCount)
+    {
+        Device(Account("saver"));
+        Data.SaveGame = new SaveGameData { Setup = new GameSetup { WorldType = world }, Team1CurHp = hp, ResumeCount = resumeCount };
+        Data.SaveLocalData();
+        Boot();
+        Until(() => Scene("MainMenuScene"));
+        Assert.Null(Data.SaveGame);
+        Assert.Empty(GameServer.Accounts["id-saver"].IncompleteGameEarnings);
+    }
+
+    [Fact]
+    public void LostMongoIdIsRecoveredFromPlayerPrefsExceptInTheEditor()
+    {
+        Device(Account("backup"));
+        Data.User.MongoId = null;
+        Data.SaveLocalData();
+        PlayerPrefs.SetString("MongoId", SolvaraAES.Instance.Encrypt("id-backup"));
+        PlayerPrefs.Save();
+        Application.isEditor = true;
+        Boot();
+        Until(() => InitialUnitSelectionPanel.Instance.IsShowing);
+        Assert.Null(Data.User.MongoId);
+
+        Reset();
+        Boot();
+        Until(() => Scene("MainMenuScene"));
+        Assert.Equal("id-backup", Data.User.MongoId);
+    }
+
+    [Fact]
+    public void FailedSignUpShowsTheErrorAndRenewsOnlyTheDefaultName()
+    {
+        ScenePanel().AnimateIn();
+        string defaultName = LoginPanel.Instance.NameInput.Text;
+        Account(defaultName);
+        Account("taken");
+        LoginPanel.Instance.GuestLoginBtn.SimulateClick();
+        Until(() => Dialog.IsShowing);
+        Assert.Equal("This username is already taken.", Dialog.Message);
+        Assert.StartsWith("user", LoginPanel.Instance.NameInput.Text);
+        Assert.NotEqual(defaultName, LoginPanel.Instance.NameInput.Text);
+
+        Dialog.OkBtn.SimulateClick();
+        LoginPanel.Instance.NameInput.Text = "taken";
+        LoginPanel.Instance.GuestLoginBtn.SimulateClick();
+        Until(() => Dialog.IsShowing);
+        Assert.Equal("taken", LoginPanel.Instance.NameInput.Text);
+        Assert.True(LoginPanel.Instance.IsShowing);
+    }
+}
