@@ -9,7 +9,7 @@
 // account), --editor, --net off.
 // Player input, one action a line on standard input:
 //   tap <Field>            taps the button in that field of the dialog, a shown panel or the scene manager
-//   type <Field> <text>    types text into that input field
+//   type <Field> <text>    types text into that input field (quotes keep spaces: type NameInput "bob ")
 //   back                   the back key
 //   net off | net on       the device loses or regains the network
 //   frames N               lets N frames pass
@@ -67,7 +67,7 @@ public static class Program
             if (line.Trim().Length == 0 || line.StartsWith("#"))
                 continue;
             Console.WriteLine("> " + line);
-            Act(line.Trim());
+            Act(line.TrimStart());
             RunUntilQuiet();
         }
         GameServer.Stop();
@@ -126,7 +126,7 @@ public static class Program
                 if (input == null || !input.gameObject.activeInHierarchy)
                     Console.WriteLine("  (no input " + words[1] + " on screen)");
                 else
-                    input.Text = words.Length > 2 ? words[2] : string.Empty;
+                    input.Text = words.Length > 2 ? words[2].Trim('"') : string.Empty;
                 break;
             case "back":
                 Host.PressKey(KeyCode.Escape);
@@ -197,13 +197,13 @@ public static class Program
             if (value == null || !value.gameObject.activeInHierarchy)
                 continue;
             if (value is tk2dUIItem)
-                parts.Add("[" + f.Name + "]");
+                parts.Add("[" + f.Name + (screen is DialogPanel ? ": " + (f.Name == "OkBtn" ? ((DialogPanel)screen).OkText : ((DialogPanel)screen).CancelText) : "") + "]");
             else if (value is TMPro.TextMeshProTextInput)
                 parts.Add(f.Name + "='" + ((TMPro.TextMeshProTextInput)value).Text + "'");
         }
         var dialog = screen as DialogPanel;
         if (dialog != null)
-            return dialog.Title + ": " + dialog.Message + "  " + string.Join(" ", parts) + " (" + dialog.OkText + (dialog.CancelText != null ? "/" + dialog.CancelText : "") + ")";
+            return dialog.Title + ": " + dialog.Message + "  " + string.Join(" ", parts);
         return string.Join(" ", parts);
     }
 

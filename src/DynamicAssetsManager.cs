@@ -62,13 +62,15 @@ public partial class DynamicAssetsManager : SolvaraMonoSingleton<DynamicAssetsMa
         for (CurrentWWWIdx = 0; CurrentWWWIdx < bundles.Count; CurrentWWWIdx++)
         {
             CurrentLoadingBundleType = bundles[CurrentWWWIdx].Type;
+            WWW www;
             do
             {
-                CurrentWWW = new WWW(GameGlobals.WebServerAddr + bundles[CurrentWWWIdx].File);
-                while (!CurrentWWW.isDone)
+                www = new WWW(GameGlobals.WebServerAddr + bundles[CurrentWWWIdx].File);
+                CurrentWWW = www;
+                while (!www.isDone)
                     yield return null;
-            } while (CurrentWWW.error != null);
-            Bundles[CurrentLoadingBundleType] = CurrentWWW.bytes;
+            } while (www.error != null);
+            Bundles[CurrentLoadingBundleType] = www.bytes;
         }
         CurrentWWW = null;
         IsLoadingComplete = true;
@@ -111,7 +113,8 @@ public partial class DynamicAssetsManager : SolvaraMonoSingleton<DynamicAssetsMa
                 while (!www.isDone)
                     yield return null;
             } while (www.error != null);
-            CurrentWWW = null;
+            if (CurrentWWW == www)
+                CurrentWWW = null;
 
             if (pull != _languagePulls)
                 yield break;
