@@ -8,15 +8,15 @@ namespace UnityEngine
 {
     internal static class Placeholders
     {
-        // Gives each null public Object-typed field of target a blank placeholder, as a wired prefab would have it.
+        // Gives each null serialized (public or [SerializeField]) Object-typed field of target a blank placeholder, as a wired prefab would have it.
         internal static void Fill(Object target, GameObject owner, bool asset, int depth)
         {
             if (depth <= 0) return;
             Type own = target.GetType();
-            foreach (FieldInfo f in own.GetFields(BindingFlags.Instance | BindingFlags.Public))
+            foreach (FieldInfo f in own.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
                 Type ft = f.FieldType;
-                if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract || ft == own
+                if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract || ft == own
                     || ft.ContainsGenericParameters || f.GetValue(target) != null) continue;
                 Object value;
                 if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
