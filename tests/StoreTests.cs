@@ -1,0 +1,209 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 11-13: the Chinese store platforms through CNPlatformsManager, on the store-kit and game
+/// server stand-ins.
+/// </summary>
+public class StoreTests : IDisposable
+{
+    public StoreTests()
+    {
+        Host.Reset();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "store-tests-" + Guid.NewGuid().ToString("N"));
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        GameServer.Start(GameServer.FreePort());
+        GameGlobals.WebServerAddr = GameServer.Address;
+        GameGlobals.Region = ReleaseRegion.China;
+        GameGlobals.ConnectionType = ConnectionType.Live;
+        StoreKit.Install();
+        // CNPlatformsManager picks its platform once a run; each test is a fresh run.
+        typeof(CNPlatformsManager).GetField("_init", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        typeof(CNPlatformsManager).GetField("_platform", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        CNPlatformsManager.OnLoginComplete = CNPlatformsManager.OnLogoutComplete = CNPlatformsManager.OnPayComplete = null;
+
+        PersistentDataController.Instance.User.MongoId = "user-1";
+        PersistentDataController.Instance.User.Name = "Tester";
+        PersistentDataController.Instance.LanguagePack.Dictionary = new Dictionary<string, string> { { "Chest of Gems", "宝箱" }, { "1500 gems", "1500宝石" } };
+        GameServer.Accounts["user-1"] = new ServerAccount();
+    }
+
+    public void Dispose()
+    {
+        GameServer.Stop();
+    }
+
+    static void StartStore(CNPlatformTypes platform)
+    {
+        GameGlobals.CNPlatform = platform;
+        GeneralService.Instance.enabled = true;
+        IAPService.Instance.enabled = true;
+        Assert.True(Host.RunUntil(() => IAPService.Instance.IsIAPDataPulled && !IAPService.Instance.UnclaimedPackagesPending && GeneralService.Instance.IsServerClockLoaded));
+        CNPlatformsManager.Init();
+    }
+
+    [Fact]
+    public void Cn360LoginGoesThroughUserInfoWithSpinnerAndIsRelayed()
+    {
+        StartStore(CNPlatformTypes.CN360);
+        bool? loggedIn = null;
+        CNPlatformsManager.OnLoginComplete = (success, msg) => loggedIn = success;
+
+        CNPlatformsManager.Login();
+        Assert.True(LoadSpinnerDialogPanel.Instance.IsShowing);
+        Assert.True(Host.RunUntil(() => loggedIn != null));
+
+        Assert.True(loggedIn);
+        Assert.False(LoadSpinnerDialogPanel.Instance.IsShowing);
+        Assert.Equal(new[] { "doLogin", "doGetUserInfo" }, StoreKit.Calls.Select(c => c.Method));
+        Assert.True(CNPlatformsManager.IsLoggedIn());
+        Assert.Equal(StoreKit.UserId, CNPlatformsManager.GetPlatformUserId());
+        Assert.Equal(StoreKit.SessionKey, CNPlatformsManager.GetPlatformSessionKey());
+    }
+
+    [Fact]
+    public void UnpaidPaymentReportsFailureWithoutRecord()
+    {
+        StartStore(CNPlatformTypes.Baidu);
+        bool? paid = null;
+        CNPlatformsManager.OnPayComplete = (success, msg) => paid = success;
+
+        CNPlatformsManager.Pay("gems_60", "pkg");
+        Assert.True(Host.RunUntil(() => paid != null));
+
+        Assert.False(paid);
+        Assert.Equal(new object[] { "Pouch of Gems", "60 gems", "https://servercn.game-backend.example/iapServerCallback_Baidu.php", "user-1", "gems_60", "pkg", 6 },
+            StoreKit.CallsOf("doPay").Single().Args);
+        Assert.Empty(PersistentDataController.Instance.User.IAPRecords.IAPPurchased);
+        Assert.False(DialogPanel.Instance.IsShowing);
+    }
+
+    [Fact]
+    public void AccountSwitchDialogOkClearsUserAndPrefsAndQuits()
+    {
+        StartStore(CNPlatformTypes.M4399);
+        PlayerPrefs.SetString("MongoId", "backup");
+        PersistentDataController.Instance.SaveLocalData();
+        bool? loggedOut = null;
+        CNPlatformsManager.OnLogoutComplete = (success, msg) => loggedOut = success;
+
+        StoreKit.SwitchAccount();
+        Assert.True(Host.RunUntil(() => loggedOut != null));
+
+        Assert.True(loggedOut);
+        Assert.True(DialogPanel.Instance.IsShowing);
+        Assert.Equal("Account switch detected. Please restart the game.", DialogPanel.Instance.Message);
+        Assert.False(Host.QuitRequested);
+
+        DialogPanel.Instance.OkBtn.SimulateClick();
+        Assert.Null(PersistentDataController.Instance.User.MongoId);
+        Assert.Equal("", PlayerPrefs.GetString("MongoId"));
+        Assert.DoesNotContain("user-1", File.ReadAllText(Path.Combine(Application.persistentDataPath, "PersistentData.json")));
+        Assert.True(Host.QuitRequested);
+    }
+
+    [Fact]
+    public void StoreQuitFlowClosesTheAppOnItsCallback()
+    {
+        StartStore(CNPlatformTypes.Oppo);
+
+        Assert.True(CNPlatformsManager.Quit());
+        Assert.False(Host.QuitRequested);
+        Assert.True(Host.RunUntil(() => Host.QuitRequested));
+    }
+
+    public static IEnumerable<object[]> PayArguments()
+    {
+        const string staging = "https://staging.game-backend.example/";
+        yield return new object[] { CNPlatformTypes.Xiaomi, new object[] { "user-1", "gems_1500", "pkg", 128 } };
+        yield return new object[] { CNPlatformTypes.WDJ, new object[] { "宝箱", "gems_1500,pkg", 127L } };
+        yield return new object[] { CNPlatformTypes.Oppo, new object[] { "宝箱", "1500宝石", "https://staging.game.example/iapServerCallback_Oppo.php", "user-1", "gems_1500", "pkg", 128 } };
+        yield return new object[] { CNPlatformTypes.UC, new object[] { "user-1", "Tester", "gems_1500", "pkg", 128f, "https://staging.game.example/iapServerCallback_UC.php" } };
+        yield return new object[] { CNPlatformTypes.Mz, new object[] { "宝箱", "1500宝石", "user-1", "gems_1500", "pkg", 128, "https://staging.game.example/iapOrderCreate_Mz.php" } };
+        yield return new object[] { CNPlatformTypes.Baidu, new object[] { "宝箱", "1500宝石", staging + "iapServerCallback_Baidu.php", "user-1", "gems_1500", "pkg", 128 } };
+        yield return new object[] { CNPlatformTypes.CN360, new object[] { "BattleSpheres", "user-1", "宝箱", "gems_1500", staging + "iapServerCallback_CN360.php", "pkg", "", "12,750" } };
+        yield return new object[] { CNPlatformTypes.Coolpad, new object[] { "CW103", "user-1", "gems_1500", "pkg", 128.0, staging + "iapServerCallback_Coolpad.php", staging + "iapOrderCreate_Coolpad.php" } };
+        yield return new object[] { CNPlatformTypes.Huawei, new object[] { "宝箱", "1500宝石", "user-1", "gems_1500", "pkg", 128, staging + "iapOrderCreate_Huawei.php" } };
+        yield return new object[] { CNPlatformTypes.Kuwo, new object[] { "CW103", "user-1", "gems_1500", "pkg", 128.0, staging + "iapServerCallback_Coolpad.php", staging + "iapOrderCreate_Coolpad.php" } };
+        yield return new object[] { CNPlatformTypes.Lenovo, new object[] { "LW103", "user-1", "gems_1500", "pkg", 128 } };
+        yield return new object[] { CNPlatformTypes.M4399, new object[] { "103", "pkg", "宝箱", 127 } };
+    }
+
+    // The item costs 127.5: rounded to even (128) where the bridge rounds, cut to 127 where it does not.
+    [Theory]
+    [MemberData(nameof(PayArguments))]
+    public void EachBridgeSendsItsOwnPayArgumentsOnStaging(CNPlatformTypes platform, object[] expected)
+    {
+        GameGlobals.ConnectionType = ConnectionType.Local;
+        StartStore(platform);
+
+        CNPlatformsManager.Pay("gems_1500", "pkg");
+
+        Assert.Equal(expected, StoreKit.CallsOf("doPay").Single().Args);
+    }
+
+    [Theory]
+    [InlineData(CNPlatformTypes.Xiaomi, false)]
+    [InlineData(CNPlatformTypes.Kuwo, false)]
+    [InlineData(CNPlatformTypes.CN360, true)]
+    public void LogoutAndSwitchAccountCallbacksPairAsWritten(CNPlatformTypes platform, bool logoutRaisesLogout)
+    {
+        StartStore(platform);
+        var bridge = GameObject.Find(platform + "Bridge").GetComponent<CNPlatform>();
+        var raised = new List<string>();
+        bridge.OnSwitchAccountComplete += (success, msg) => raised.Add("switch");
+        CNPlatformsManager.OnLogoutComplete = (success, msg) => raised.Add("logout");
+
+        CNPlatformsManager.Logout();
+        Assert.True(Host.RunUntil(() => raised.Count == 1));
+        Assert.Equal(logoutRaisesLogout ? "logout" : "switch", raised[0]);
+
+        StoreKit.SwitchAccount();
+        Assert.True(Host.RunUntil(() => raised.Count == 2));
+        Assert.Equal("logout", raised[1]);
+    }
+
+    [Fact]
+    public void PaidPaymentShowsDialogRecordsWithServerTimeRefreshesShopAndInformsIAPService()
+    {
+        StartStore(CNPlatformTypes.Xiaomi);
+        ShopPanel.Instance.AnimateIn();
+        bool? paid = null;
+        CNPlatformsManager.OnPayComplete = (success, msg) => paid = success;
+        int pullsBefore = GameServer.Requests.Count(r => r.Php == "iapData.php");
+
+        StoreKit.PayNext();
+        CNPlatformsManager.Pay("gems_330", "pkg");
+        Assert.True(Host.RunUntil(() => paid != null));
+
+        Assert.True(paid);
+        Assert.True(DialogPanel.Instance.IsShowing);
+        Assert.Equal("Shop", DialogPanel.Instance.Title);
+        var record = PersistentDataController.Instance.User.IAPRecords.IAPPurchased.Single();
+        Assert.Equal("gems_330", record.Id);
+        long serverTime = GeneralService.Instance.TryGetServerTime;
+        Assert.InRange(record.Timestamp, serverTime - 1, serverTime);
+        Assert.Equal(3, ShopPanel.Instance.GemItems.Count);
+        Assert.True(IAPService.Instance.UnclaimedPackagesPending);
+        Assert.True(Host.RunUntil(() => !IAPService.Instance.UnclaimedPackagesPending));
+        Assert.Equal(pullsBefore + 1, GameServer.Requests.Count(r => r.Php == "iapData.php"));
+    }
+
+    [Fact]
+    public void PendingPackagesAreClaimedIntoTheMailboxBeforeBootGoesOn()
+    {
+        GameServer.Accounts["user-1"].UnclaimedPackages.Add("gems_60");
+
+        StartStore(CNPlatformTypes.None);
+
+        Assert.Empty(GameServer.Accounts["user-1"].UnclaimedPackages);
+        Assert.Equal(new[] { "gems_60" }, GameServer.Accounts["user-1"].Mailbox);
+        Assert.Equal(6.5m, IAPService.Instance.GetIAPItem("gems_60").priceInLocalCurrency);
+    }
+}
