@@ -1,6 +1,6 @@
 // Stands in for the game's web server: an HttpListener on 127.0.0.1 that speaks the game's
 // protocol (POST build, iv, data = SolvaraAES(json, iv); reply SolvaraAES(json, iv) or "error:"),
-// keeps accounts in memory and serves data files. Endpoints are registered by php file name.
+// keeps accounts in memory and serves data files (GET <path> = Data/<path>). Endpoints are registered by php file name.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -107,11 +107,22 @@ public static partial class GameServer
             {
                 return;
             }
-            string reply;
-            lock (_lock)
-                reply = Answer(context.Request);
-            var bytes = Encoding.UTF8.GetBytes(reply);
-            context.Response.ContentType = "text/plain; charset=utf-8";
+            byte[] bytes;
+            if (context.Request.HttpMethod == "GET")
+            {
+                // Files (language packs, bundles, images) are served as they are, without the protocol.
+                string path = Path.Combine(AppContext.BaseDirectory, "Data", context.Request.Url.AbsolutePath.TrimStart('/'));
+                bytes = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
+                if (!File.Exists(path))
+                    context.Response.StatusCode = 404;
+            }
+            else
+            {
+                string reply;
+                lock (_lock)
+                    reply = Answer(context.Request);
+                bytes = Encoding.UTF8.GetBytes(reply);
+            }
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
         }

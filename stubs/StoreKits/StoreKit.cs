@@ -40,6 +40,7 @@ public static class StoreKit
         Calls.Clear();
         LoggedIn = false;
         UserId = Username = SessionKey = string.Empty;
+        _accounts = 0;
         _payNextPaid = false;
         LaterFrame.Clear();
         foreach (var className in ClassNames)
@@ -58,7 +59,7 @@ public static class StoreKit
     /// <summary>The player switches to another account in the store's own UI.</summary>
     public static void SwitchAccount()
     {
-        SignIn();
+        SignIn(true);
         Answer(_lastClass, "SwitchAccountCallback", "{\"uid\":\"" + UserId + "\"}");
     }
 
@@ -74,7 +75,7 @@ public static class StoreKit
         switch (method)
         {
             case "doLogin":
-                SignIn();
+                SignIn(false);
                 Answer(className, "LoginCallback", "{\"uid\":\"" + UserId + "\",\"session\":\"" + SessionKey + "\"}");
                 break;
             case "doGetUserInfo":
@@ -103,13 +104,17 @@ public static class StoreKit
         return null;
     }
 
-    static void SignIn()
+    // The device's store account signs back in; only a switch moves to another account.
+    static void SignIn(bool otherAccount)
     {
-        _accounts++;
+        if (otherAccount || string.IsNullOrEmpty(UserId))
+        {
+            _accounts++;
+            UserId = "store-user-" + _accounts;
+            Username = "StorePlayer" + _accounts;
+        }
         LoggedIn = true;
-        UserId = "store-user-" + _accounts;
-        Username = "StorePlayer" + _accounts;
-        SessionKey = "session-" + _accounts + "-" + System.Guid.NewGuid().ToString("N");
+        SessionKey = "session-" + System.Guid.NewGuid().ToString("N");
     }
 
     static void Answer(string className, string callback, string data)
