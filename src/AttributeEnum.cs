@@ -1,0 +1,7 @@
+public enum AttributeEnum
+{
+	HP,
+	ATK,
+	REC,
+	SPD,
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// The player's flick launches the active unit; EnableUserInput gates the flick and the icons.
+/// </summary>
+public class CoreGameInputController : SolvaraMonoSingleton<CoreGameInputController>
+{
+	public bool EnableUserInput;
+
+	public void Flick(Vector2 direction)
+	{
+		var unit = CoreGameManager.Instance.CurActivePlayerUnit;
+		if (!EnableUserInput || unit == null || direction.sqrMagnitude == 0) return;
+		EnableUserInput = false;
+		unit.Body.velocity = direction.normalized * unit.TotSuDu;
+		CoreGameManager.Instance.UnitLaunched();
+	}
+}

@@ -1,0 +1,16 @@
+/// <summary>
+/// An explosion from the pool: Init sets it off around where it was placed.
+/// </summary>
+public class ExplosionEntity : FriendshipSkillEntity
+{
+	public int Damage;
+	public int NumberOfHits = 1;
+	public float DelayBetwHits;
+	public bool ActivateOthersFS;
+	public float VisualIntensity = 1f;
+
+	public void Init(UnitEntity unitEntity, float radius)
+	{
+		CoreGameFixedUpdateController.Instance.AddFixedEnumerator(HitUnitsInRadius(unitEntity, radius, Damage, NumberOfHits, DelayBetwHits, ActivateOthersFS));
+	}
+}

@@ -1,0 +1,31 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Base of the support (friendship) skills: a teammate's bump or a creep's countdown fires them.
+/// </summary>
+public abstract class FriendshipSkillBase : SkillBase
+{
+	[Newtonsoft.Json.JsonIgnore]
+	public Action<FriendshipSkillEntity> OnInitialiseFSProjectile;
+
+	public virtual void Activate()
+	{
+	}
+
+	/// <summary>
+	/// Takes an explosion from the pool at the given place and sets it off for this skill's unit.
+	/// </summary>
+	protected ExplosionEntity FireExplosion(ExplosionEntity prefab, Vector3 position, float percentOfAtk, int numberOfHits, float delayBetwHits, float radius)
+	{
+		var explosion = ObjectPoolManager.InstantiateGO(prefab.gameObject, position, Quaternion.identity).GetComponent<ExplosionEntity>();
+		if (OnInitialiseFSProjectile != null) OnInitialiseFSProjectile(explosion);
+
+		explosion.Damage = ModifierTypeHelper.CalculateDamageBasedOnModifier(ModifierTypeEnum.ATK, percentOfAtk, _unitEntity);
+		explosion.NumberOfHits = numberOfHits;
+		explosion.DelayBetwHits = delayBetwHits;
+		explosion.ActivateOthersFS = false;
+		explosion.Init(_unitEntity, radius);
+		return explosion;
+	}
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Common base of the passive, special and support skills. Each skill is an asset (a data file)
+/// loaded by DynamicAssetsManager.LoadSkill, then bound to its unit with Init.
+/// </summary>
+public abstract class SkillBase : ScriptableObject
+{
+	protected UnitEntity _unitEntity;
+	protected int _skillLvl;
+
+	public int SkillLvl
+	{
+		get { return _skillLvl; }
+	}
+
+	public abstract string GetDescription(int skillLvl, bool creepVersion = false);
+
+	public virtual void Init(UnitEntity unitEntity, int skillLvl)
+	{
+		_unitEntity = unitEntity;
+		_skillLvl = skillLvl;
+	}
+
+	public virtual bool IsActive
+	{
+		get { return false; }
+	}
+}
+
+public enum SkillType
+{
+	ps,
+	ss,
+	fs,
+}

@@ -1,0 +1,26 @@
+public enum StatusTypeEnum
+{
+	Poison,
+	Bleed,
+}
+
+/// <summary>
+/// Sets the named health-loss status on a target, or restarts the one it already has.
+/// </summary>
+public static class StatusTypeHelper
+{
+	public static void SetStatusOnTarget(UnitEntity target, StatusTypeEnum status, UnitEntity originator, string name, int duration)
+	{
+		HealthLossStatus current = status == StatusTypeEnum.Poison ? (HealthLossStatus)target.StatusControl.Find<PoisonStatus>(name, originator) : target.StatusControl.Find<BleedStatus>(name, originator);
+		if (current != null)
+		{
+			current.Duration = duration;
+			current.Remaining = duration;
+			return;
+		}
+		current = status == StatusTypeEnum.Poison ? (HealthLossStatus)new PoisonStatus { OriginatorElem = originator.AssignedUnitData.Elem } : new BleedStatus();
+		current.Name = name;
+		current.Duration = duration;
+		target.StatusControl.Add(current, originator);
+	}
+}
