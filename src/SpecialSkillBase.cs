@@ -20,7 +20,6 @@ public abstract class SpecialSkillBase : SkillBase
 	public override void Init(UnitEntity unitEntity, int skillLvl)
 	{
 		base.Init(unitEntity, skillLvl);
-		TurnsToReady = Cooldown;
 		_auraEffect = new GameObject(name + "Aura").AddComponent<UnitEntitySSAuraAnimationEffect>();
 		_auraEffect.transform.position = unitEntity.transform.position;
 		_auraEffect.transform.parent = unitEntity.transform;

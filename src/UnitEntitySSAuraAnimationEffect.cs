@@ -22,7 +22,7 @@ public class UnitEntitySSAuraAnimationEffect : MonoBehaviour
 	{
 		if (_target == null) return;
 		_elapsed += Time.deltaTime;
-		transform.position = Vector3.Lerp(_from, _target.transform.position, _elapsed / TransferTweenDuration);
+		transform.position = _from + (_target.transform.position - _from) * Mathf.Clamp01(_elapsed / TransferTweenDuration);
 		if (_elapsed >= TransferTweenDuration)
 		{
 			transform.parent = _target.transform;
