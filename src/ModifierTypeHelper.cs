@@ -36,13 +36,19 @@ public static class ModifierTypeHelper
 		{
 			if ((modifiers & _all[i]) == 0) continue;
 			var status = Find(target, _all[i], originator, name);
-			bool isNew = status == null;
-			if (isNew) status = new ModifierStatus { Name = name, Modifier = _all[i], ShortForm = _all[i].ToString() };
-			status.Percent = percent;
-			status.BuffType = percent < 0 ? StatusData.BuffTypeEnum.Negative : StatusData.BuffTypeEnum.Positive;
-			status.Duration = duration;
-			if (isNew) target.StatusControl.Add(status, originator);
-			else status.Remaining = duration;
+			var buffType = percent < 0 ? StatusData.BuffTypeEnum.Negative : StatusData.BuffTypeEnum.Positive;
+			if (status == null)
+			{
+				status = new ModifierStatus { Name = name, Modifier = _all[i], ShortForm = _all[i].ToString(), Percent = percent, BuffType = buffType, Duration = duration };
+				target.StatusControl.Add(status, originator);
+			}
+			else if (!target.StatusControl.IsImmuneTo(buffType))
+			{
+				status.Percent = percent;
+				status.BuffType = buffType;
+				status.Duration = duration;
+				status.Remaining = duration;
+			}
 		}
 	}
 

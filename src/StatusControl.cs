@@ -16,11 +16,19 @@ public class StatusControl
 
 	public void Add(StatusData status, UnitEntity originator)
 	{
-		if (status.BuffType == StatusData.BuffTypeEnum.Negative && Find<ImmunityStatus>() != null) return;
+		if (IsImmuneTo(status.BuffType)) return;
 		status.Originator = originator;
 		status.Remaining = status.Duration;
 		Statuses.Add(status);
 		Refresh();
+	}
+
+	/// <summary>
+	/// Immunity keeps negative statuses off, new or renewed.
+	/// </summary>
+	public bool IsImmuneTo(StatusData.BuffTypeEnum buffType)
+	{
+		return buffType == StatusData.BuffTypeEnum.Negative && Find<ImmunityStatus>() != null;
 	}
 
 	public void Remove(StatusData status)

@@ -14,6 +14,7 @@ public static class StatusTypeHelper
 		HealthLossStatus current = status == StatusTypeEnum.Poison ? (HealthLossStatus)target.StatusControl.Find<PoisonStatus>(name, originator) : target.StatusControl.Find<BleedStatus>(name, originator);
 		if (current != null)
 		{
+			if (target.StatusControl.IsImmuneTo(current.BuffType)) return;
 			current.Duration = duration;
 			current.Remaining = duration;
 			return;
