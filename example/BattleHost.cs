@@ -139,7 +139,7 @@ public static class BattleHost
 	static void Settle()
 	{
 		Host.Frame();
-		Host.RunUntil(() => _scene != null || CoreGameFixedUpdateController.Instance.IsIdle, 5000);
+		Host.RunUntil(() => _scene != null || (CoreGameFixedUpdateController.Instance.IsIdle && !CoreGameManager.Instance.IsBattleOver), 5000);
 	}
 
 	static void Frames(int n)
