@@ -11,6 +11,6 @@ public class ExplosionEntity : FriendshipSkillEntity
 
 	public void Init(UnitEntity unitEntity, float radius)
 	{
-		CoreGameFixedUpdateController.Instance.AddFixedEnumerator(HitUnitsInRadius(unitEntity, radius, Damage, NumberOfHits, DelayBetwHits, ActivateOthersFS));
+		CoreGameFixedUpdateController.Instance.AddFixedEnumerator(HitUnitsInRadius(unitEntity, radius, Damage, NumberOfHits, DelayBetwHits));
 	}
 }

@@ -24,7 +24,6 @@ public abstract class FriendshipSkillBase : SkillBase
 		explosion.Damage = ModifierTypeHelper.CalculateDamageBasedOnModifier(ModifierTypeEnum.ATK, percentOfAtk, _unitEntity);
 		explosion.NumberOfHits = numberOfHits;
 		explosion.DelayBetwHits = delayBetwHits;
-		explosion.ActivateOthersFS = false;
 		explosion.Init(_unitEntity, radius);
 		return explosion;
 	}

@@ -14,7 +14,7 @@ public class FriendshipSkillEntity : MonoBehaviour
 	public event Action<FriendshipSkillEntity, DamageObject, bool> BeforeFSDamageTarget;
 	public event Action<FriendshipSkillEntity, DamageObject, bool> AfterFSDamageTarget;
 
-	protected IEnumerator HitUnitsInRadius(UnitEntity owner, float radius, int damage, int numberOfHits, float delayBetwHits, bool activateOthersFS)
+	protected IEnumerator HitUnitsInRadius(UnitEntity owner, float radius, int damage, int numberOfHits, float delayBetwHits)
 	{
 		int team = owner.TeamIndex;
 		var enemies = new List<UnitEntity>();
@@ -24,7 +24,6 @@ public class FriendshipSkillEntity : MonoBehaviour
 			if (units[i] == null || Vector2.Distance(units[i].transform.position, transform.position) > radius) continue;
 			if (FindUnitsInFS != null) FindUnitsInFS(this, units[i]);
 			if (units[i].TeamIndex != team) enemies.Add(units[i]);
-			else if (activateOthersFS && units[i] is WanJiaQiu) ((WanJiaQiu)units[i]).ActivateFriendSkill(owner);
 		}
 
 		for (int hit = 0; hit < numberOfHits; hit++)

@@ -44,8 +44,7 @@ public class SporeBurstFS : FriendshipSkillBase
 			}
 			if (_unitEntity == null) yield break;
 			if (ActivateSkillSfx != null) tk2dUIAudioManager.Instance.Play(ActivateSkillSfx);
-			var explosion = FireExplosion(ExplosionPrefab, _unitEntity.transform.position, PercentageOfUnitAttack + PercentGainPerLvl * (_skillLvl - 1), NumberOfHitsPerShot, DelayBetweenHits, Radius);
-			explosion.VisualIntensity = VisualIntensity;
+			FireExplosion(ExplosionPrefab, _unitEntity.transform.position, PercentageOfUnitAttack + PercentGainPerLvl * (_skillLvl - 1), NumberOfHitsPerShot, DelayBetweenHits, Radius);
 		}
 	}
 }
