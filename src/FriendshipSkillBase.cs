@@ -16,7 +16,7 @@ public abstract class FriendshipSkillBase : SkillBase
 	/// <summary>
 	/// Takes an explosion from the pool at the given place and sets it off for this skill's unit.
 	/// </summary>
-	protected ExplosionEntity FireExplosion(ExplosionEntity prefab, Vector3 position, float percentOfAtk, int numberOfHits, float delayBetwHits, float radius)
+	protected void FireExplosion(ExplosionEntity prefab, Vector3 position, float percentOfAtk, int numberOfHits, float delayBetwHits, float radius)
 	{
 		var explosion = ObjectPoolManager.InstantiateGO(prefab.gameObject, position, Quaternion.identity).GetComponent<ExplosionEntity>();
 		if (OnInitialiseFSProjectile != null) OnInitialiseFSProjectile(explosion);
@@ -25,6 +25,5 @@ public abstract class FriendshipSkillBase : SkillBase
 		explosion.NumberOfHits = numberOfHits;
 		explosion.DelayBetwHits = delayBetwHits;
 		explosion.Init(_unitEntity, radius);
-		return explosion;
 	}
 }
