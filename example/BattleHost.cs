@@ -81,12 +81,10 @@ public static class BattleHost
 				Contact(unit, null, new Vector2(float.Parse(words[1]), float.Parse(words[2])));
 				break;
 			case "hit":
-				var creep = gm.Creeps[int.Parse(words[1])];
-				Contact(unit, creep, creep.transform.position);
-				break;
 			case "bump":
-				var mate = gm.PlayerUnits[int.Parse(words[1])];
-				Contact(unit, mate, mate.transform.position);
+				var other = words[0] == "hit" ? (UnitEntity)gm.Creeps[int.Parse(words[1])] : gm.PlayerUnits[int.Parse(words[1])];
+				if (other == null) Console.WriteLine("  (that unit has left the field)");
+				else Contact(unit, other, other.transform.position);
 				break;
 			case "rest":
 				foreach (var u in gm.GetAllUnits()) if (u != null) u.Body.velocity = Vector2.zero;
@@ -128,7 +126,11 @@ public static class BattleHost
 	/// </summary>
 	static void Contact(UnitEntity unit, UnitEntity other, Vector2 point)
 	{
-		if (unit == null) return;
+		if (unit == null || unit.Body.velocity.sqrMagnitude == 0)
+		{
+			Console.WriteLine("  (no unit is moving)");
+			return;
+		}
 		unit.transform.position = point;
 		var collision = new Collision2D { gameObject = other != null ? other.gameObject : (GameObject.Find("Wall") ?? new GameObject("Wall")) };
 		collision.contacts = new[] { new ContactPoint2D { point = point } };
