@@ -16,7 +16,7 @@ public static class WWWUtility
 
     static Runner _runner;
 
-    static Runner Host
+    static Runner CoroutineHost
     {
         get
         {
@@ -34,7 +34,7 @@ public static class WWWUtility
     /// </summary>
     public static void RepeatIfUnsucessfulJob(string url, WWWForm form, Func<WWW, bool> onResponse)
     {
-        Host.StartCoroutine(RepeatIfUnsucessful(url, form, onResponse));
+        CoroutineHost.StartCoroutine(RepeatIfUnsucessful(url, form, onResponse));
     }
 
     static IEnumerator RepeatIfUnsucessful(string url, WWWForm form, Func<WWW, bool> onResponse)
