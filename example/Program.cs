@@ -92,9 +92,6 @@ public static class Program
             var login = LoginPanel.Instance;
             Parent(login.LoginMethodNode, login.PlatformLoginBtn, login.PlatformLoginSprite, login.PlatformLoginText, login.FacebookLoginBtn, login.GuestLoginBtn, login.BindYourAcountText, login.NoSocialBindingText);
             Parent(login.RegisterMethodNode, login.PasswordInputField, login.EmailInputField, login.BSRegisterBtn, login.BSLoginBtn, login.BSResetPasswordBtn, login.BSForgetPasswordBtn);
-            var backBtn = new GameObject("BackBtn").AddComponent<tk2dUIItem>();
-            backBtn.transform.parent = login.transform;
-            typeof(SolvaraPanel).GetField("_backBtn", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(login, backBtn);
             login.gameObject.SetActive(false);
             _boot = new GameObject("PreLoadSceneManager").AddComponent<PreLoadSceneManager>();
             Parent(_boot.RestoreGroupGO, _boot.FBRestoreBtn, _boot.GoPlayRestoreBtn, _boot.PlatformRestoreBtnSprite);
