@@ -31,6 +31,9 @@ public static class BattleHost
 
 	public static void BuildScene()
 	{
+		_scene = null;
+		_units.Clear();
+		_toastsShown = 0;
 		new GameObject("ObjectPoolManager").AddComponent<ObjectPoolManager>();
 		new GameObject("GameField").AddComponent<GameField>();
 		new GameObject("CoreGameFixedUpdateController").AddComponent<CoreGameFixedUpdateController>();
@@ -66,6 +69,23 @@ public static class BattleHost
 		if (_scene != null) Console.WriteLine("[scene] " + _scene);
 		return 0;
 	}
+
+	/// <summary>
+	/// The boot host's battles (scene built by BuildScene): one move, or none, then what the player sees.
+	/// </summary>
+	public static void Act(string line)
+	{
+		if (!_hooked)
+			Host.SceneLoaded += s => _scene = s;
+		_hooked = true;
+		if (_units.Count == 0)
+			_units.AddRange(CoreGameManager.Instance.GetAllUnits());
+		if (line.Length > 0)
+			Move(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+		Print();
+	}
+
+	static bool _hooked;
 
 	static void Move(string[] words)
 	{

@@ -13,6 +13,7 @@
 //   back                   the back key
 //   net off | net on       the device loses or regains the network
 //   frames N               lets N frames pass
+// In CoreGameScene (the demo or a resumed battle) the lines are the battle's moves: see BattleHost.cs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,9 +28,12 @@ public static class Program
     static readonly Dictionary<string, string> _shown = new Dictionary<string, string>();
     static int _quietFrames;
     static bool _stop;
+    static bool _battleBuilt;
 
     public static int Main(string[] args)
     {
+        if (args.Length > 1 && args[0] == "battle")
+            return BattleHost.Run(args.Skip(1).ToArray());
         if (args.Length == 0 || args[0] != "boot")
         {
             Console.WriteLine("usage: boot [options] | battle <file> (see the top of example/Program.cs)");
@@ -57,7 +61,6 @@ public static class Program
         GameGlobals.WebServerAddr = GameServer.Address;
 
         Host.SceneLoaded += BuildScene;
-        Console.WriteLine("[scene] PreLoadScene");
         BuildScene("PreLoadScene");
 
         RunUntilQuiet();
@@ -67,7 +70,10 @@ public static class Program
             if (line.Trim().Length == 0 || line.StartsWith("#"))
                 continue;
             Console.WriteLine("> " + line);
-            Act(line.TrimStart());
+            if (Application.loadedLevelName == "CoreGameScene" && !line.StartsWith("net "))
+                BattleHost.Act(line.Trim());
+            else
+                Act(line.TrimStart());
             RunUntilQuiet();
         }
         GameServer.Stop();
@@ -82,8 +88,7 @@ public static class Program
 
     static void BuildScene(string scene)
     {
-        if (scene != "PreLoadScene")
-            Console.WriteLine("[scene] " + scene);
+        Console.WriteLine("[scene] " + scene);
         _boot = null;
         if (scene == "PreLoadScene")
         {
@@ -95,6 +100,11 @@ public static class Program
             login.gameObject.SetActive(false);
             _boot = new GameObject("PreLoadSceneManager").AddComponent<PreLoadSceneManager>();
             Parent(_boot.RestoreGroupGO, _boot.FBRestoreBtn, _boot.GoPlayRestoreBtn, _boot.PlatformRestoreBtnSprite);
+        }
+        else if (scene == "CoreGameScene")
+        {
+            BattleHost.BuildScene();
+            _battleBuilt = true;
         }
         else if (scene == "MainMenuScene")
             _stop = true;
@@ -191,7 +201,7 @@ public static class Program
         foreach (var f in Fields(screen))
         {
             var value = f.GetValue(screen) as Component;
-            if (value == null || !value.gameObject.activeInHierarchy)
+            if (value == null || !value.gameObject.activeInHierarchy || (f.Name == "_backBtn" && screen != NonStackablePanelCurrentDisplay.CurrentDisplayedPanel))
                 continue;
             if (value is tk2dUIItem)
                 parts.Add("[" + f.Name + (screen is DialogPanel ? ": " + (f.Name == "OkBtn" ? ((DialogPanel)screen).OkText : ((DialogPanel)screen).CancelText) : "") + "]");
@@ -260,6 +270,9 @@ public static class Program
     {
         Host.Frame();
         _quietFrames++;
+        if (_battleBuilt)
+            BattleHost.Act("");
+        _battleBuilt = false;
         Thread.Sleep(1);
         Print();
         if (Host.QuitRequested)

@@ -34,7 +34,13 @@ public class CoreGameManager : SolvaraMonoSingleton<CoreGameManager>
 
 	void Start()
 	{
+		if (CoreGameTutorialManager.RunDemoGame)
+			Setup = CoreGameTutorialManager.LoadDemoGameSetup();
+		else if (IsLoadingSavedGame)
+			Setup = PersistentDataController.Instance.SaveGame.Setup;
 		BuildBattle(Setup);
+		if (IsLoadingSavedGame && !CoreGameTutorialManager.RunDemoGame)
+			PersistentDataController.Instance.SaveGame.Resume(this);
 	}
 
 	/// <summary>
@@ -243,16 +249,25 @@ public class CoreGameManager : SolvaraMonoSingleton<CoreGameManager>
 			CurActivePlayerUnitIdx = (CurActivePlayerUnitIdx + 1) % PlayerUnits.Length;
 		} while (CurActivePlayerUnit == null);
 		RefreshUnitIcons();
+		SaveGameData.Write(this);
 		CoreGameInputController.Instance.EnableUserInput = true;
 	}
 
 	/// <summary>
-	/// A team is empty: back to the main menu.
+	/// A team is empty: the save is cleared, then back to the main menu, or to boot after the demo.
 	/// </summary>
 	private void EndBattle()
 	{
 		_battleEnded = true;
 		CoreGameInputController.Instance.EnableUserInput = false;
+		IsLoadingSavedGame = false;
+		PersistentDataController.Instance.SaveGame = null;
+		if (CoreGameTutorialManager.RunDemoGame)
+		{
+			CoreGameTutorialManager.EndDemoGame();
+			return;
+		}
+		PersistentDataController.Instance.SaveLocalData();
 		Application.LoadLevelAsync("MainMenuScene");
 	}
 

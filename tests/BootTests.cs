@@ -34,6 +34,8 @@ public class BootTests : IDisposable
     public void Dispose()
     {
         Host.SceneLoaded -= OnSceneLoaded;
+        CoreGameTutorialManager.RunDemoGame = false;
+        CoreGameManager.IsLoadingSavedGame = false;
         GameServer.Stop();
         if (Directory.Exists(_dir))
             Directory.Delete(_dir, true);
@@ -58,6 +60,8 @@ public class BootTests : IDisposable
     {
         if (scene == "PreLoadScene")
             Boot();
+        if (scene == "CoreGameScene")
+            new GameObject("CoreGameManager").AddComponent<CoreGameManager>();
     }
 
     void Boot()
@@ -177,13 +181,19 @@ public class BootTests : IDisposable
         Assert.True(_boot.RestoreGroupGO.activeSelf);
         _boot.StartGameBtn.SimulateClick();
         Until(() => Scene("CoreGameScene"));
-        Assert.True(CoreGameTutorialManager.RunDemoGame);
 
-        // The demo's end: boot again with the demo played.
-        Data.UserPref.WentThroughDemoGame = true;
-        Data.SaveLocalData();
-        Application.LoadLevelAsync("PreLoadScene").allowSceneActivation = true;
+        // The demo battle: its turn change writes the save, its end clears it and boot goes on.
+        var slime = CoreGameManager.Instance.Creeps[0];
+        Arena.Flick();
+        Arena.Touch(slime);
+        Arena.Rest();
+        Assert.Equal(new[] { 1000, 1200, 200 }, Data.SaveGame.UnitHp);
+        Arena.Flick();
+        Arena.Touch(slime);
         Until(() => InitialUnitSelectionPanel.Instance.IsShowing);
+        Assert.True(Data.UserPref.WentThroughDemoGame);
+        Assert.False(CoreGameTutorialManager.RunDemoGame);
+        Assert.Null(Data.SaveGame);
         InitialUnitSelectionPanel.Instance.Unit2Btn.SimulateClick();
         string name = LoginPanel.Instance.NameInput.Text;
         LoginPanel.Instance.GuestLoginBtn.SimulateClick();
@@ -339,21 +349,32 @@ public class BootTests : IDisposable
     }
 
     [Fact]
-    public void Job8_ResumeDialogYesResumesNoReportsTheEarnings()
+    public void Job8_ResumeDialogYesResumesTheSavedBattleNoReportsTheEarnings()
     {
         foreach (bool resume in new[] { true, false })
         {
             Reset();
             Device(Account("fighter"));
-            Data.SaveGame = new SaveGameData { Setup = new GameSetup { WorldType = WorldTypeEnum.Adventure }, Earnings = 70, Team1CurHp = 10 };
+            Data.SaveGame = new SaveGameData { Setup = CoreGameTutorialManager.LoadDemoGameSetup(), Earnings = 70, Team1CurHp = 2200, UnitHp = new[] { 1000, 1200, 200 }, SSTurnsToReady = new[] { 2, 0 }, TurnNumber = 2, CurActivePlayerUnitIdx = 1 };
             Data.SaveLocalData();
             Boot();
             Until(() => Dialog.IsShowing && Dialog.Title == "Resume");
 
             (resume ? Dialog.OkBtn : Dialog.CancelBtn).SimulateClick();
             Until(() => Scene(resume ? "CoreGameScene" : "MainMenuScene"));
-            Assert.Equal(resume, CoreGameManager.IsLoadingSavedGame);
-            if (!resume)
+            if (resume)
+            {
+                var game = CoreGameManager.Instance;
+                Assert.Equal(new[] { 2, 200 }, new[] { game.TurnNumber, game.Creeps[0].CurHp });
+                Assert.Equal("Bramble", game.CurActivePlayerUnit.name);
+                Assert.Equal(2, game.PlayerUnits[0].SSSkill.TurnsToReady);
+                Assert.Equal(1, Data.SaveGame.ResumeCount);
+                Arena.Flick();
+                Arena.Touch(game.Creeps[0]);
+                Until(() => Scene("MainMenuScene"));
+                Assert.Null(Data.SaveGame);
+            }
+            else
             {
                 Until(() => GameServer.Accounts["id-fighter"].IncompleteGameEarnings.Count > 0);
                 Assert.Equal(70, GameServer.Accounts["id-fighter"].IncompleteGameEarnings[0]);
