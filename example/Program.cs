@@ -234,7 +234,8 @@ public static class Program
         {
             string key = panel is DialogPanel ? "dialog" : panel.GetType().Name;
             shown.Add(key);
-            Show(key, Describe(panel));
+            string text = Describe(panel);
+            Show(key, text.Length > 0 ? text : "shown");
         }
         foreach (var key in _shown.Keys.ToList())
             if (key != "loading" && key != "screen" && !shown.Contains(key))

@@ -2,12 +2,13 @@ using UnityEngine;
 
 /// <summary>
 /// The battle's state at its last turn change: each unit's HP (0 once it left the field), the
-/// special skills' cooldowns, the turn and the active unit.
+/// special skills' cooldowns, the creeps' attack countdowns, the turn and the active unit.
 /// </summary>
 public partial class SaveGameData
 {
     public int[] UnitHp;
     public int[] SSTurnsToReady;
+    public int[] CreepTurnsToAttack;
     public int TurnNumber;
     public int CurActivePlayerUnitIdx;
 
@@ -32,6 +33,10 @@ public partial class SaveGameData
             if (game.PlayerUnits[i].SSSkill != null)
                 save.SSTurnsToReady[i] = game.PlayerUnits[i].SSSkill.TurnsToReady;
         }
+        save.CreepTurnsToAttack = new int[game.Creeps.Length];
+        for (int i = 0; i < game.Creeps.Length; i++)
+            if (game.Creeps[i] != null)
+                save.CreepTurnsToAttack[i] = game.Creeps[i].TurnsToAttack;
         PersistentDataController.Instance.SaveGame = save;
         PersistentDataController.Instance.SaveLocalData();
     }
@@ -54,6 +59,9 @@ public partial class SaveGameData
         for (int i = 0; i < game.PlayerUnits.Length; i++)
             if (game.PlayerUnits[i] != null && game.PlayerUnits[i].SSSkill != null)
                 game.PlayerUnits[i].SSSkill.TurnsToReady = SSTurnsToReady[i];
+        for (int i = 0; i < game.Creeps.Length; i++)
+            if (game.Creeps[i] != null)
+                game.Creeps[i].TurnsToAttack = CreepTurnsToAttack[i];
         game.TurnNumber = TurnNumber;
         game.CurActivePlayerUnitIdx = CurActivePlayerUnitIdx;
         ResumeCount++;

@@ -355,7 +355,7 @@ public class BootTests : IDisposable
         {
             Reset();
             Device(Account("fighter"));
-            Data.SaveGame = new SaveGameData { Setup = CoreGameTutorialManager.LoadDemoGameSetup(), Earnings = 70, Team1CurHp = 2200, UnitHp = new[] { 1000, 1200, 200 }, SSTurnsToReady = new[] { 2, 0 }, TurnNumber = 2, CurActivePlayerUnitIdx = 1 };
+            Data.SaveGame = new SaveGameData { Setup = CoreGameTutorialManager.LoadDemoGameSetup(), Earnings = 70, Team1CurHp = 2200, UnitHp = new[] { 1000, 1200, 200 }, SSTurnsToReady = new[] { 2, 0 }, CreepTurnsToAttack = new[] { 1 }, TurnNumber = 2, CurActivePlayerUnitIdx = 1 };
             Data.SaveLocalData();
             Boot();
             Until(() => Dialog.IsShowing && Dialog.Title == "Resume");
@@ -365,7 +365,7 @@ public class BootTests : IDisposable
             if (resume)
             {
                 var game = CoreGameManager.Instance;
-                Assert.Equal(new[] { 2, 200 }, new[] { game.TurnNumber, game.Creeps[0].CurHp });
+                Assert.Equal(new[] { 2, 200, 1 }, new[] { game.TurnNumber, game.Creeps[0].CurHp, game.Creeps[0].TurnsToAttack });
                 Assert.Equal("Bramble", game.CurActivePlayerUnit.name);
                 Assert.Equal(2, game.PlayerUnits[0].SSSkill.TurnsToReady);
                 Assert.Equal(1, Data.SaveGame.ResumeCount);
