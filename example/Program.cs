@@ -4,7 +4,7 @@
 //   dotnet run --project example -- battle <file>       a battle from a file (BattleHost)
 //
 // boot options: --data DIR (persistentDataPath, default ./device), --server FILE (the game server's
-// accounts, default DIR.server.json), --region World|US|EU|MiddleEast|China, --platform None|Baidu|...
+// accounts, default DIR.server.json), --region World|US|EU|MiddleEast|China (US also prints the push token), --platform None|Baidu|...
 // (GameGlobals.CNPlatform), --connection Live|Beta|Local, --facebook ID|none (the device's Facebook
 // account), --editor, --net off.
 // Player input, one action a line on standard input:
@@ -75,6 +75,15 @@ public static class Program
             else
                 Act(line.TrimStart());
             RunUntilQuiet();
+        }
+        if (GameGlobals.Region == ReleaseRegion.US && Application.loadedLevelName == "MainMenuScene")
+        {
+            // Push registration ends after the boot: the token the device and the server keep.
+            for (int i = 0; i < 3000 && PersistentDataController.Instance.UserPref.DeviceToken == null; i++)
+                Step();
+            ServerAccount account;
+            GameServer.Accounts.TryGetValue(PersistentDataController.Instance.User.MongoId, out account);
+            Console.WriteLine("[push] device token " + PersistentDataController.Instance.UserPref.DeviceToken + ", on the server " + (account != null ? account.DeviceToken : null));
         }
         GameServer.Stop();
         return 0;
