@@ -3,7 +3,7 @@
 //   dotnet run --project example -- boot [options]      boots PreLoadScene
 //   dotnet run --project example -- battle <file>       a battle from a file (BattleHost)
 //
-// boot options: --data DIR (persistentDataPath, default ./device), --server FILE (the game server's
+// boot options: --data DIR (persistentDataPath, default <temp>/game-device), --server FILE (the game server's
 // accounts, default DIR.server.json), --region World|US|EU|MiddleEast|China (US also prints the push token), --platform None|Baidu|...
 // (GameGlobals.CNPlatform), --connection Live|Beta|Local, --facebook ID|none (the device's Facebook
 // account), --editor, --net off.
@@ -43,7 +43,7 @@ public static class Program
         var options = new Dictionary<string, string>();
         for (int i = 1; i + 1 < args.Length; i += 2)
             options[args[i].TrimStart('-')] = args[i + 1];
-        string data = Path.GetFullPath(Option(options, "data", "device"));
+        string data = Path.GetFullPath(Option(options, "data", Path.Combine(Path.GetTempPath(), "game-device")));
 
         Host.Reset();
         StoreKit.Install();
