@@ -6,7 +6,7 @@
 // boot options: --data DIR (persistentDataPath, default <temp>/game-device), --server FILE (the game server's
 // accounts, default DIR.server.json), --region World|US|EU|MiddleEast|China (US also prints the push token), --platform None|Baidu|...
 // (GameGlobals.CNPlatform), --connection Live|Beta|Local, --facebook ID|none (the device's Facebook
-// account), --editor, --net off.
+// account), --editor true, --net off.
 // Player input, one action a line on standard input:
 //   tap <Field>            taps the button in that field of the dialog, a shown panel or the scene manager
 //   type <Field> <text>    types text into that input field (quotes keep spaces: type NameInput "bob ")
@@ -48,7 +48,7 @@ public static class Program
         Host.Reset();
         StoreKit.Install();
         Application.persistentDataPath = data;
-        Application.isEditor = options.ContainsKey("editor");
+        Application.isEditor = Option(options, "editor", "false") == "true";
         Application.internetReachability = Option(options, "net", "on") == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
         GameGlobals.Region = (ReleaseRegion)Enum.Parse(typeof(ReleaseRegion), Option(options, "region", "World"));
         GameGlobals.CNPlatform = (CNPlatformTypes)Enum.Parse(typeof(CNPlatformTypes), Option(options, "platform", "None"));
