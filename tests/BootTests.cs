@@ -55,7 +55,8 @@ public class BootTests : IDisposable
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
     }
 
-    // Builds PreLoadScene as its scene file has it: the sign-up panel (hidden) and the scene manager.
+    // Builds the scenes as their files have them: PreLoadScene the sign-up panel (hidden) and the scene
+    // manager, CoreGameScene its manager.
     void OnSceneLoaded(string scene)
     {
         if (scene == "PreLoadScene")
