@@ -49,7 +49,6 @@ public class CoreGameManager : SolvaraMonoSingleton<CoreGameManager>
 	/// </summary>
 	private void BuildBattle(GameSetup setup)
 	{
-		UnityEngine.Random.seed = setup.RandomSeed;
 		int playerCount = setup.UserUnits.Length;
 		PlayerUnits = new WanJiaQiu[playerCount];
 		for (int i = 0; i < playerCount; i++)

@@ -21,6 +21,8 @@ public class UnitEntity : MonoBehaviour
 	public PassiveSkillBase[] Passives = new PassiveSkillBase[0];
 	public bool IsRemoved;
 
+	private UnityRandom _critRand;
+
 	public event Action<DamageObject> BeforeDamageTarget;
 	public event Action<DamageObject> AfterStrikeHit;
 	public event Action<DamageObject> BeforeTakingDamage;
@@ -54,7 +56,8 @@ public class UnitEntity : MonoBehaviour
 	{
 		var dmgObj = new DamageObject { Attacker = this, Target = target, WorldPos = worldPos, Type = type };
 		float dmg = TotGongJi * multiplier;
-		if (UnityEngine.Random.Range(0f, 1f) < StatusControl.Parameters.CriticalPctChance)
+		if (_critRand == null) _critRand = new UnityRandom(UnitIdx + CoreGameManager.Setup.RandomSeed);
+		if (_critRand.Range(0f, 1f) < StatusControl.Parameters.CriticalPctChance)
 		{
 			dmg *= 1.5f;
 			dmgObj.IsCritical = true;
