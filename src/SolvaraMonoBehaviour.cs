@@ -5,6 +5,16 @@ using UnityEngine;
 /// </summary>
 public class SolvaraMonoBehaviour : MonoBehaviour
 {
+    /// <summary>
+    /// The scene's T, or, when there is none, a new object with a T attached.
+    /// </summary>
+    protected static T FindOrCreate<T>() where T : Component
+    {
+        T found = FindObjectOfType(typeof(T)) as T;
+        if (!found)
+            found = new GameObject(typeof(T).ToString(), typeof(T)).GetComponent<T>();
+        return found;
+    }
 }
 
 // T is type of class to derived from
@@ -18,15 +28,9 @@ public abstract class SolvaraMonoSingleton<T> : SolvaraMonoBehaviour where T : S
     {
         get
         {
-            // instance required for the first time, search for it
+            // instance required for the first time, search for it or make it
             if (!_instance)
-            {
-                _instance = FindObjectOfType(typeof(T)) as T;
-
-                // not found?, so make a new object with 'this' type attached
-                if (!_instance)
-                    _instance = new GameObject(typeof(T).ToString(), typeof(T)).GetComponent<T>();
-            }
+                _instance = FindOrCreate<T>();
 
             return _instance;
         }

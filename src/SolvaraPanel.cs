@@ -39,11 +39,7 @@ public abstract class SolvaraMonoSingletonPanel<T> : SolvaraPanel where T : Solv
         get
         {
             if (!_instance)
-            {
-                _instance = FindObjectOfType(typeof(T)) as T;
-                if (!_instance)
-                    _instance = new GameObject(typeof(T).ToString(), typeof(T)).GetComponent<T>();
-            }
+                _instance = FindOrCreate<T>();
             return _instance;
         }
     }
