@@ -1,12 +1,15 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using System.IO;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 /// <summary>
 /// Pulls the asset bundles and the language pack from the server, and loads the game's assets.
 /// </summary>
-public partial class DynamicAssetsManager : SolvaraMonoSingleton<DynamicAssetsManager>
+public class DynamicAssetsManager : SolvaraMonoSingleton<DynamicAssetsManager>
 {
     // Language pack php files, relative to the server's base address.
     public static string ArabicPHPFilePath = "language_ar.php";
@@ -143,5 +146,23 @@ public partial class DynamicAssetsManager : SolvaraMonoSingleton<DynamicAssetsMa
             default:
                 return null;
         }
+    }
+
+    /// <summary>
+    /// The skill assets: one data file a skill, Data/Skills/&lt;type&gt;/&lt;name&gt;.json, naming its
+    /// class and its field values.
+    /// </summary>
+    public static string SkillsPath = Path.Combine(AppContext.BaseDirectory, "Data", "Skills");
+
+    /// <summary>
+    /// A fresh instance of the named skill asset.
+    /// </summary>
+    public SkillBase LoadSkill(SkillType type, string skillName)
+    {
+        var json = File.ReadAllText(Path.Combine(SkillsPath, type.ToString(), skillName + ".json"));
+        var skill = (SkillBase)ScriptableObject.CreateInstance(Type.GetType((string)JObject.Parse(json)["Class"]));
+        JsonConvert.PopulateObject(json, skill);
+        skill.name = skillName;
+        return skill;
     }
 }

@@ -1,10 +1,75 @@
+using UnityEngine;
+
 /// <summary>
-/// The interrupted battle kept on the device. Partial: the battle adds the state it saves.
+/// The interrupted battle kept on the device: its setup and the battle's state at its last turn
+/// change (each unit's HP, 0 once it left the field; the special skills' cooldowns; the creeps'
+/// attack countdowns; the turn and the active unit).
 /// </summary>
-public partial class SaveGameData
+public class SaveGameData
 {
     public GameSetup Setup;
     public int? Earnings;
     public int Team1CurHp;
     public int ResumeCount;
+    public int[] UnitHp;
+    public int[] SSTurnsToReady;
+    public int[] CreepTurnsToAttack;
+    public int TurnNumber;
+    public int CurActivePlayerUnitIdx;
+
+    /// <summary>
+    /// Written at each turn change, so a battle the player leaves can be resumed.
+    /// </summary>
+    public static void Write(CoreGameManager game)
+    {
+        var previous = PersistentDataController.Instance.SaveGame;
+        var save = new SaveGameData { Setup = CoreGameManager.Setup, TurnNumber = game.TurnNumber, CurActivePlayerUnitIdx = game.CurActivePlayerUnitIdx };
+        save.ResumeCount = previous != null ? previous.ResumeCount : 0;
+        var units = game.GetAllUnits();
+        save.UnitHp = new int[units.Length];
+        for (int i = 0; i < units.Length; i++)
+            save.UnitHp[i] = units[i] != null ? units[i].CurHp : 0;
+        save.SSTurnsToReady = new int[game.PlayerUnits.Length];
+        for (int i = 0; i < game.PlayerUnits.Length; i++)
+        {
+            if (game.PlayerUnits[i] == null)
+                continue;
+            save.Team1CurHp += game.PlayerUnits[i].CurHp;
+            if (game.PlayerUnits[i].SSSkill != null)
+                save.SSTurnsToReady[i] = game.PlayerUnits[i].SSSkill.TurnsToReady;
+        }
+        save.CreepTurnsToAttack = new int[game.Creeps.Length];
+        for (int i = 0; i < game.Creeps.Length; i++)
+            if (game.Creeps[i] != null)
+                save.CreepTurnsToAttack[i] = game.Creeps[i].TurnsToAttack;
+        PersistentDataController.Instance.SaveGame = save;
+        PersistentDataController.Instance.SaveLocalData();
+    }
+
+    /// <summary>
+    /// Puts the battle built from Setup back where the save left it, and counts the resume.
+    /// </summary>
+    public void Resume(CoreGameManager game)
+    {
+        var units = game.GetAllUnits();
+        for (int i = 0; i < units.Length; i++)
+        {
+            units[i].CurHp = UnitHp[i];
+            if (UnitHp[i] > 0)
+                continue;
+            units[i].IsRemoved = true;
+            game.RemoveUnit(units[i]);
+            Object.Destroy(units[i].gameObject);
+        }
+        for (int i = 0; i < game.PlayerUnits.Length; i++)
+            if (game.PlayerUnits[i] != null && game.PlayerUnits[i].SSSkill != null)
+                game.PlayerUnits[i].SSSkill.TurnsToReady = SSTurnsToReady[i];
+        for (int i = 0; i < game.Creeps.Length; i++)
+            if (game.Creeps[i] != null)
+                game.Creeps[i].TurnsToAttack = CreepTurnsToAttack[i];
+        game.TurnNumber = TurnNumber;
+        game.CurActivePlayerUnitIdx = CurActivePlayerUnitIdx;
+        ResumeCount++;
+        PersistentDataController.Instance.SaveLocalData();
+    }
 }
