@@ -68,7 +68,7 @@ public class DynamicAssetsManager : SolvaraMonoSingleton<DynamicAssetsManager>
             WWW www;
             do
             {
-                www = new WWW(GameGlobals.WebServerAddr + bundles[CurrentWWWIdx].File);
+                www = new WWW(GameGlobals.WebServerAddr + "/" + bundles[CurrentWWWIdx].File);
                 CurrentWWW = www;
                 while (!www.isDone)
                     yield return null;
@@ -111,7 +111,7 @@ public class DynamicAssetsManager : SolvaraMonoSingleton<DynamicAssetsManager>
             WWW www;
             do
             {
-                www = new WWW(GameGlobals.WebServerAddr + file);
+                www = new WWW(GameGlobals.WebServerAddr + "/" + file);
                 CurrentWWW = www;
                 while (!www.isDone)
                     yield return null;

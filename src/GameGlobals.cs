@@ -8,9 +8,9 @@ public static class GameGlobals
     public static CNPlatformTypes CNPlatform = CNPlatformTypes.None;
 
     /// <summary>
-    /// Base address of the game server; each service appends its php file name.
+    /// Base address of the game server, without a trailing slash; callers append "/" and the php file name.
     /// </summary>
-    public static string WebServerAddr = "https://live.server.invalid/";
+    public static string WebServerAddr = "https://live.server.invalid";
     public static string AndroidProjectNumber = "YOUR_ANDROID_PROJECT_NUMBER";
     public static int Build = 1;
     public static bool ActivateAnalytics = true;

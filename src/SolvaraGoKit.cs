@@ -10,12 +10,17 @@ public static class SolvaraGoKit
     {
     }
 
+    // Runs the tweens, so a tween does not depend on its target being active.
+    static Tween _runner;
+
     /// <summary>
     /// Moves the alpha of every sprite and text under root from one value to the other over the duration.
     /// </summary>
     public static void TweenTk2dTextMeshProInstancesAlphaRecursively(GameObject root, float duration, float from, float to)
     {
-        root.AddComponent<Tween>().StartCoroutine(TweenAlpha(root, duration, from, to));
+        if (!_runner)
+            _runner = new GameObject("SolvaraGoKit").AddComponent<Tween>();
+        _runner.StartCoroutine(TweenAlpha(root, duration, from, to));
     }
 
     static IEnumerator TweenAlpha(GameObject root, float duration, float from, float to)

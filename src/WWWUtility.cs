@@ -52,7 +52,7 @@ public static class WWWUtility
 
     /// <summary>
     /// The game server protocol: posts build, iv and data = SolvaraAES(json of data, iv) to
-    /// GameGlobals.WebServerAddr + phpFile. A transport error posts again. The callback gets
+    /// GameGlobals.WebServerAddr + "/" + phpFile. A transport error posts again. The callback gets
     /// (error, null) for a reply starting "error:", else (null, decrypted json).
     /// </summary>
     public static void PostToServer(string phpFile, object data, Action<string, string> callback)
@@ -63,7 +63,7 @@ public static class WWWUtility
         form.AddField("iv", iv);
         form.AddField("data", SolvaraAES.Instance.Encrypt(JsonConvert.SerializeObject(data), iv));
 
-        RepeatIfUnsucessfulJob(GameGlobals.WebServerAddr + phpFile, form, www =>
+        RepeatIfUnsucessfulJob(GameGlobals.WebServerAddr + "/" + phpFile, form, www =>
         {
             if (www.error != null)
             {

@@ -49,7 +49,7 @@ public class WorldDataService : SolvaraMonoSingleton<WorldDataService>
             WWW www;
             do
             {
-                www = new WWW(GameGlobals.WebServerAddr + image);
+                www = new WWW(GameGlobals.WebServerAddr + "/" + image);
                 while (!www.isDone)
                     yield return null;
             } while (www.error != null);

@@ -62,9 +62,9 @@ public static partial class GameServer
             RegisterCoreEndpoints();
             RegisterUserEndpoints();
         }
-        Address = "http://127.0.0.1:" + port + "/";
+        Address = "http://127.0.0.1:" + port;
         _listener = new HttpListener();
-        _listener.Prefixes.Add(Address);
+        _listener.Prefixes.Add(Address + "/");
         _listener.Start();
         var listener = _listener;
         Task.Run(() => Listen(listener));
