@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json;
 
@@ -22,44 +21,24 @@ public class UserDataService : SolvaraMonoSingleton<UserDataService>
 
     public void Signup(string name, int unitNum, string facebookId, int goPlayId = 0, string email = null, string password = null)
     {
-        var data = new Dictionary<string, object>();
-        data["name"] = name;
-        data["unitNum"] = unitNum;
-        data["facebookId"] = facebookId;
-        data["goPlayId"] = goPlayId;
-        data["email"] = email;
-        data["password"] = password;
-        data["language"] = PersistentDataController.Instance.User.PreferredLanguage;
+        var data = new { name, unitNum, facebookId, goPlayId, email, password, language = PersistentDataController.Instance.User.PreferredLanguage };
         PostForUser("signup.php", data, (success, msg) => { if (OnSignupComplete != null) OnSignupComplete(success, msg); });
     }
 
     public void SignupCN(string name, int unitNum, CNPlatformTypes platform, string platformUserId, string platformUsername, string platformSessionKey)
     {
-        var data = new Dictionary<string, object>();
-        data["name"] = name;
-        data["unitNum"] = unitNum;
-        data["platform"] = platform.ToString();
-        data["platformUserId"] = platformUserId;
-        data["platformUsername"] = platformUsername;
-        data["platformSessionKey"] = platformSessionKey;
-        data["language"] = PersistentDataController.Instance.User.PreferredLanguage;
+        var data = new { name, unitNum, platform = platform.ToString(), platformUserId, platformUsername, platformSessionKey, language = PersistentDataController.Instance.User.PreferredLanguage };
         PostForUser("signupCN.php", data, (success, msg) => { if (OnSignupComplete != null) OnSignupComplete(success, msg); });
     }
 
     public void RestoreUsingPassword(string name, string password, Action<bool, string> callback)
     {
-        var data = new Dictionary<string, object>();
-        data["name"] = name;
-        data["password"] = password;
-        PostForUser("restorePassword.php", data, callback);
+        PostForUser("restorePassword.php", new { name, password }, callback);
     }
 
     public void ForgetPassword(string name, string email, Action<bool, string> callback)
     {
-        var data = new Dictionary<string, object>();
-        data["name"] = name;
-        data["email"] = email;
-        WWWUtility.PostToServer("forgetPassword.php", data, (error, json) =>
+        WWWUtility.PostToServer("forgetPassword.php", new { name, email }, (error, json) =>
         {
             callback(error == null, error != null ? ErrorMessage(error) : JsonConvert.DeserializeObject<string>(json));
         });
@@ -67,33 +46,22 @@ public class UserDataService : SolvaraMonoSingleton<UserDataService>
 
     public void RestoreUsingFacebook(string facebookId, string facebookName)
     {
-        var data = new Dictionary<string, object>();
-        data["facebookId"] = facebookId;
-        data["facebookName"] = facebookName;
-        PostForUser("restoreFacebook.php", data, (success, msg) => { if (OnRestoreUsingFacebookComplete != null) OnRestoreUsingFacebookComplete(success, msg); });
+        PostForUser("restoreFacebook.php", new { facebookId, facebookName }, (success, msg) => { if (OnRestoreUsingFacebookComplete != null) OnRestoreUsingFacebookComplete(success, msg); });
     }
 
     public void RestoreCNPlatform(string platformUserId, string platformSessionKey, Action<bool, string> callback)
     {
-        var data = new Dictionary<string, object>();
-        data["platform"] = GameGlobals.CNPlatform.ToString();
-        data["platformUserId"] = platformUserId;
-        data["platformSessionKey"] = platformSessionKey;
-        PostForUser("restoreCNPlatform.php", data, callback);
+        PostForUser("restoreCNPlatform.php", new { platform = GameGlobals.CNPlatform.ToString(), platformUserId, platformSessionKey }, callback);
     }
 
     public void RestoreUsingGoPlay(int goPlayId, Action<bool, string> callback)
     {
-        var data = new Dictionary<string, object>();
-        data["goPlayId"] = goPlayId;
-        PostForUser("restoreGoPlay.php", data, callback);
+        PostForUser("restoreGoPlay.php", new { goPlayId }, callback);
     }
 
     public void PullDataFromServer()
     {
-        var data = new Dictionary<string, object>();
-        data["user"] = PersistentDataController.Instance.User.MongoId;
-        PostForUser("userData.php", data, (success, msg) =>
+        PostForUser("userData.php", new { user = PersistentDataController.Instance.User.MongoId }, (success, msg) =>
         {
             if (!success)
                 Debug.LogError("userData.php: " + msg);
@@ -105,10 +73,7 @@ public class UserDataService : SolvaraMonoSingleton<UserDataService>
     /// </summary>
     public void IncompleteGame(GameSetup setup, int earnings)
     {
-        var data = new Dictionary<string, object>();
-        data["user"] = PersistentDataController.Instance.User.MongoId;
-        data["setup"] = setup;
-        data["earnings"] = earnings;
+        var data = new { user = PersistentDataController.Instance.User.MongoId, setup, earnings };
         WWWUtility.PostToServer("incompleteGame.php", data, (error, json) =>
         {
             if (error != null)
