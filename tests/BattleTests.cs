@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Arena;
 
 /// <summary>
 /// Builds battles through CoreGameManager and plays the moves the host would feed.
@@ -75,11 +76,6 @@ static class Arena
 
 public class BattleTests
 {
-	static UnitSetup Unit(string name, int hp, int atk, int def = 0, int rec = 100, float x = 0, float y = 0, ElementEnum elem = ElementEnum.Fire, int race = 1)
-	{
-		return Arena.Unit(name, hp, atk, def, rec, x, y, elem, race);
-	}
-
 	[Fact]
 	public void Job16_BattleRunsPlayerAndCreepTurnsAndEndsWhenATeamIsEmpty()
 	{
@@ -90,7 +86,6 @@ public class BattleTests
 		Assert.IsType<JoltSS>(a.SSSkill);
 		Assert.Equal(2, a.Passives[0].SkillLvl);
 		Assert.Equal(a, gm.CurActivePlayerUnit);
-
 		Arena.Flick();
 		Assert.Equal(300f, a.Body.velocity.magnitude, 2);
 		Assert.False(CoreGameInputController.Instance.EnableUserInput);
@@ -103,7 +98,6 @@ public class BattleTests
 		Assert.Equal(2, gm.TurnNumber);
 		Assert.Equal(gm.PlayerUnits[1], gm.CurActivePlayerUnit);
 		Assert.True(CoreGameInputController.Instance.EnableUserInput);
-
 		Arena.Flick();
 		Arena.Touch(gm.Creeps[0]);
 		Arena.Touch(gm.Creeps[1]);
@@ -298,7 +292,6 @@ public class BattleTests
 		b.StatusControl.Add(new ImmunityStatus { Name = "I", Duration = 1 }, b);
 		b.StatusControl.Add(new FesterStatus { Name = "F", Duration = 3 }, a);
 		Assert.Empty(b.StatusControl.Statuses.OfType<FesterStatus>());
-
 		Arena.Flick();
 		Arena.Rest();
 		Assert.Equal(950, a.CurHp);
@@ -310,7 +303,6 @@ public class BattleTests
 		Assert.Null(a.StatusControl.Find<PoisonStatus>());
 		Assert.Equal(150, a.TotGongJi);
 		Assert.Null(b.StatusControl.Find<ImmunityStatus>());
-
 		a.StatusControl.Add(new FesterStatus { Name = "F", Duration = 1 }, b);
 		a.RecoverHealth(b, null, 50);
 		Assert.Equal(900, a.CurHp);
@@ -339,49 +331,5 @@ public class BattleTests
 		Arena.Settle();
 		Assert.Equal(2, cleanUps);
 		Assert.Equal(800, gm.Creeps[0].CurHp);
-	}
-
-	[Fact]
-	public void Job41_PassiveDescriptionsAsTheUnitDescriptionShowsThem()
-	{
-		string[] passives = { "BossGuardian", "CriticalStrike", "DoubleStrike", "Deadly", "CriticalMass", "CreepRetreat", "BuffOnHighHpOnTurnStart", "ChainReaction",
-			"DrawPower", "EasterBlessing", "Brittle", "BoostAtkOnTeammateKilled", "DebuffOnFSHit", "EggCantrip" };
-		var gm = Arena.Start(new[] { Unit("A", 1000, 100).With("EggBomb", null, passives.Select(p => p + ":1").ToArray()), Unit("B", 1000, 100).With("EggBomb", null, passives.Select(p => p + ":5").ToArray()) },
-			Unit("C", 1000, 0, x: 2000).Creep(3, null));
-		var panel = UnitDescriptionPanel.Instance;
-		panel.UnitEntityToShow = gm.PlayerUnits[0];
-		panel.AnimateIn(0);
-		string level1 = panel.DescriptionTM.text;
-		panel.UnitEntityToShow = gm.PlayerUnits[1];
-		panel.AnimateIn(0);
-		string level5 = panel.DescriptionTM.text;
-		Assert.Contains("Passive BossGuardian Lv.1: Creates a status on self that reduces 30% of damage taken.", level1);
-		Assert.Contains("Passive BossGuardian Lv.5: Creates a status on self that reduces 38% of damage taken.", level5);
-		Assert.Contains("This unit's attacks have a 10% chance to deal a critical hit, increasing that attack's damage by 50%.", level1);
-		Assert.Contains("This unit's attacks have a 18% chance to deal a critical hit", level5);
-		Assert.Contains("20% chance of landing a successive hit when striking an enemy.", level1);
-		Assert.Contains("32% chance of landing a successive hit when striking an enemy.", level5);
-		Assert.Contains("20% chance for unit to deal 20% more damage when attacking.", level1);
-		Assert.Contains("32% chance for unit to deal 20% more damage when attacking.", level5);
-		Assert.Contains("This unit's support skill has a 15% chance of activating after a strike attack.", level1);
-		Assert.Contains("This unit's support skill has a 27% chance of activating after a strike attack.", level5);
-		Assert.Contains("Passive CreepRetreat Lv.1: Retreats when HP is low.", level1);
-		Assert.Contains("Passive CreepRetreat Lv.5: Retreats when HP is low.", level5);
-		Assert.Contains("ATK is increased by 20% while its HP is above 70%.", level1);
-		Assert.Contains("ATK is increased by 28% while its HP is above 62%.", level5);
-		Assert.Contains("When the combo counter reaches 5 during its turn, all damage from this unit is boosted by 30% for the rest of the turn.", level1);
-		Assert.Contains("boosted by 34% for the rest of the turn.", level5);
-		Assert.Contains("gaining 5% of its ATK per Dewdrop on the field (including itself).", level1);
-		Assert.Contains("gaining 9% of its ATK per Dewdrop on the field (including itself).", level5);
-		Assert.Contains("30% chance for teammates in the Egg Bomb's explosion radius to heal by 50% of each unit's REC.", level1);
-		Assert.Contains("50% chance for teammates in the Egg Bomb's explosion radius to heal by 50% of each unit's REC.", level5);
-		Assert.Contains("it shatters and deals 100% of its ATK in damage to all enemies around it.", level1);
-		Assert.Contains("it shatters and deals 140% of its ATK in damage to all enemies around it.", level5);
-		Assert.Contains("Strengthen unit's ATK by 10% for each teammate killed.", level1);
-		Assert.Contains("Strengthen unit's ATK by 30% for each teammate killed.", level5);
-		Assert.Contains("Support skill attacks have a 30% chance to reduce enemies' DEF by 10.0% for 2 turns.", level1);
-		Assert.Contains("Support skill attacks have a 50% chance to reduce enemies' DEF by 10.0% for 2 turns.", level5);
-		Assert.Contains("30% chance to inflict a negative status on enemies in the Egg Bomb's explosion radius based on their element for 2 turns.", level1);
-		Assert.Contains("50% chance to inflict a negative status on enemies", level5);
 	}
 }

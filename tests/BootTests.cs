@@ -8,10 +8,6 @@ using GoPlaySDK;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// The boot scene (PreLoadSceneManager, LoginPanel and the services) against the game server
-/// stand-in, each test on a fresh device folder and a fresh server.
-/// </summary>
 public class BootTests : IDisposable
 {
     readonly string _dir = Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N"));
@@ -120,6 +116,19 @@ public class BootTests : IDisposable
         Data.SaveLocalData();
     }
 
+    static void China(CNPlatformTypes platform)
+    {
+        GameGlobals.Region = ReleaseRegion.China;
+        GameGlobals.CNPlatform = platform;
+    }
+
+    static void GoPlayLogin(string name, string password)
+    {
+        GoPlayLoginPanel.Instance.UserNameInput.Text = name;
+        GoPlayLoginPanel.Instance.PasswordInput.Text = password;
+        GoPlayLoginPanel.Instance.LoginBtn.SimulateClick();
+    }
+
     void OpenLoginPanel()
     {
         Boot();
@@ -142,7 +151,6 @@ public class BootTests : IDisposable
                 messages.Add(text);
             return Scene("MainMenuScene");
         });
-
         int sync = messages.IndexOf("Syncing Time"), units = messages.IndexOf("Unit Sprites 1/2 (100.00%)"), sounds = messages.IndexOf("Sounds 2/2 (100.00%)");
         Assert.True(0 < sync && sync < units && units < sounds, string.Join(", ", messages));
         Assert.Equal("Loading Main Menu", messages.Last());
@@ -168,7 +176,6 @@ public class BootTests : IDisposable
         }
         // The Middle East panel is not waited on: the boot screen may come up before the pack.
         Until(() => _boot.StartGameBtn.gameObject.activeSelf && DynamicAssetsManager.Instance.IsLanguageLoadingComplete);
-
         Assert.Equal(language, Data.User.PreferredLanguage);
         Assert.Equal(language, Data.LanguagePack.CurrentLanguage);
         Assert.NotEqual("Pouch of Gems", Data.LanguagePack.Translate("Pouch of Gems"));
@@ -199,7 +206,6 @@ public class BootTests : IDisposable
         string name = LoginPanel.Instance.NameInput.Text;
         LoginPanel.Instance.GuestLoginBtn.SimulateClick();
         Until(() => Scene("MainMenuScene"));
-
         var account = GameServer.Accounts[Data.User.MongoId];
         Assert.Equal(name, account.User.Name);
         Assert.Equal(new[] { 2, TutorialUnits.FUSION_UNIT, TutorialUnits.EVOLVE_UNIT, TutorialUnits.EVOLVE_MAT_1 }, Data.User.Records.ServerUpdated.UnitsOwnBefore);
@@ -212,10 +218,7 @@ public class BootTests : IDisposable
     public void Job4_SignUpWithFacebookGoPlayOrTheStorePlatform(string method)
     {
         if (method == "Lenovo")
-        {
-            GameGlobals.Region = ReleaseRegion.China;
-            GameGlobals.CNPlatform = CNPlatformTypes.Lenovo;
-        }
+            China(CNPlatformTypes.Lenovo);
         Device();
         OpenLoginPanel();
         var login = LoginPanel.Instance;
@@ -227,13 +230,10 @@ public class BootTests : IDisposable
             if (method == "GoPlay")
             {
                 Assert.True(GoPlayLoginPanel.Instance.IsShowing);
-                GoPlayLoginPanel.Instance.UserNameInput.Text = "gp-signup";
-                GoPlayLoginPanel.Instance.PasswordInput.Text = "secret";
-                GoPlayLoginPanel.Instance.LoginBtn.SimulateClick();
+                GoPlayLogin("gp-signup", "secret");
             }
         }
         Until(() => Scene("MainMenuScene"));
-
         var account = GameServer.Accounts[Data.User.MongoId];
         if (method == "Facebook")
             Assert.Equal("100001", account.User.FacebookId);
@@ -246,8 +246,7 @@ public class BootTests : IDisposable
     [Fact]
     public void Job6_BaishanLogsInRegistersAndResetsThePassword()
     {
-        GameGlobals.Region = ReleaseRegion.China;
-        GameGlobals.CNPlatform = CNPlatformTypes.baishan;
+        China(CNPlatformTypes.baishan);
         var existing = Account("bsold");
         existing.Password = "oldpass";
         existing.Email = "old@mail.cn";
@@ -255,7 +254,7 @@ public class BootTests : IDisposable
         OpenLoginPanel();
         var login = LoginPanel.Instance;
 
-        // Forgotten password, then the back key returns to the start view.
+        // Forgotten password: the reset returns to the start view.
         login.NameInput.Text = "bsold";
         login.BSForgetPasswordBtn.SimulateClick();
         Assert.False(login.PasswordInputField.gameObject.activeSelf);
@@ -307,10 +306,7 @@ public class BootTests : IDisposable
             account.User.FacebookId = known ? "100001" : "other";
         }
         if (method == "Lenovo")
-        {
-            GameGlobals.Region = ReleaseRegion.China;
-            GameGlobals.CNPlatform = CNPlatformTypes.Lenovo;
-        }
+            China(CNPlatformTypes.Lenovo);
         if (method == "GoPlay")
         {
             GoPlaySdk.Instance.Login("gp-restore", "pw", r => { });
@@ -320,13 +316,10 @@ public class BootTests : IDisposable
         Data.User.PreferredLanguage = Language.English;
         Boot();
         Until(() => _boot.StartGameBtn.gameObject.activeSelf);
-
         if (method == "GoPlay")
         {
             _boot.GoPlayRestoreBtn.SimulateClick();
-            GoPlayLoginPanel.Instance.UserNameInput.Text = "gp-restore";
-            GoPlayLoginPanel.Instance.PasswordInput.Text = "pw";
-            GoPlayLoginPanel.Instance.LoginBtn.SimulateClick();
+            GoPlayLogin("gp-restore", "pw");
         }
         else
         {
@@ -335,7 +328,6 @@ public class BootTests : IDisposable
             account.PlatformUserId = StoreKit.UserId;
             _boot.FBRestoreBtn.SimulateClick();
         }
-
         if (known)
         {
             Until(() => Scene("MainMenuScene"));
@@ -360,7 +352,6 @@ public class BootTests : IDisposable
             Data.SaveLocalData();
             Boot();
             Until(() => Dialog.IsShowing && Dialog.Title == "Resume");
-
             (resume ? Dialog.OkBtn : Dialog.CancelBtn).SimulateClick();
             Until(() => Scene(resume ? "CoreGameScene" : "MainMenuScene"));
             if (resume)
@@ -394,7 +385,6 @@ public class BootTests : IDisposable
         Dialog.OkBtn.SimulateClick();
         Host.Frames(200);
         Assert.True(Dialog.IsShowing);
-
         Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
         Until(() => _boot.StartGameBtn.gameObject.activeSelf);
         Assert.False(Dialog.IsShowing);
@@ -415,10 +405,8 @@ public class BootTests : IDisposable
         Host.Frame();
         Dialog.OkBtn.SimulateClick();
         Assert.True(Host.QuitRequested);
-
         Reset();
-        GameGlobals.Region = ReleaseRegion.China;
-        GameGlobals.CNPlatform = CNPlatformTypes.Lenovo;
+        China(CNPlatformTypes.Lenovo);
         Boot();
         Until(() => _boot.StartGameBtn.gameObject.activeSelf);
         Host.PressKey(KeyCode.Escape);
@@ -442,7 +430,7 @@ public class BootTests : IDisposable
     [InlineData(ReleaseRegion.World, Language.English, "a.b-c_d", null)]
     [InlineData(ReleaseRegion.EU, Language.English, "x", null)]
     [InlineData(ReleaseRegion.China, Language.ChineseSimplified, "王王", null)]
-    public void NameRulesPerRegionWithTheirMessages(ReleaseRegion region, Language language, string name, string message)
+    public void Job5_NameRulesPerRegionWithTheirMessages(ReleaseRegion region, Language language, string name, string message)
     {
         GameGlobals.Region = region;
         Data.User.PreferredLanguage = language;
@@ -450,7 +438,6 @@ public class BootTests : IDisposable
         string defaultName = LoginPanel.Instance.NameInput.Text;
         LoginPanel.Instance.NameInput.Text = name;
         (region == ReleaseRegion.China ? LoginPanel.Instance.PlatformLoginBtn : LoginPanel.Instance.GuestLoginBtn).SimulateClick();
-
         if (message != null)
         {
             Assert.Equal("Invalid Username", Dialog.Title);
@@ -473,8 +460,7 @@ public class BootTests : IDisposable
     [InlineData("pass", "abc@def", null)]
     public void PasswordAndEmailRulesOfBaishanRegister(string password, string email, string title)
     {
-        GameGlobals.Region = ReleaseRegion.China;
-        GameGlobals.CNPlatform = CNPlatformTypes.baishan;
+        China(CNPlatformTypes.baishan);
         var login = LoginPanel.Instance;
         login.AnimateIn();
         login.NameInput.Text = "player";
@@ -482,7 +468,6 @@ public class BootTests : IDisposable
         login.BSRegisterBtn.SimulateClick();
         login.EmailInputField.Text = email ?? "me@mail.cn";
         login.BSRegisterBtn.SimulateClick();
-
         if (title != null)
         {
             Assert.Equal(title, Dialog.Title);
@@ -519,7 +504,6 @@ public class BootTests : IDisposable
         Boot();
         Until(() => InitialUnitSelectionPanel.Instance.IsShowing);
         Assert.Null(Data.User.MongoId);
-
         Reset();
         Boot();
         Until(() => Scene("MainMenuScene"));
@@ -538,7 +522,6 @@ public class BootTests : IDisposable
         Assert.Equal("This username is already taken.", Dialog.Message);
         Assert.StartsWith("user", LoginPanel.Instance.NameInput.Text);
         Assert.NotEqual(defaultName, LoginPanel.Instance.NameInput.Text);
-
         Dialog.OkBtn.SimulateClick();
         LoginPanel.Instance.NameInput.Text = "taken";
         LoginPanel.Instance.GuestLoginBtn.SimulateClick();

@@ -5,10 +5,6 @@ using Prime31;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// Jobs 14-15: push registration (NotificationService) and the local notifications
-/// (SolvaraLocalNotification, Android build).
-/// </summary>
 public class NotificationTests : IDisposable
 {
     public NotificationTests()
@@ -43,12 +39,11 @@ public class NotificationTests : IDisposable
     }
 
     [Fact]
-    public void NewDeviceTokenReachesServerEncryptedAndIsStored()
+    public void Job14_NewDeviceTokenReachesServerEncryptedAndIsStored()
     {
         Boot();
         NotificationService.Instance.enabled = true;
         Assert.True(Host.RunUntil(() => PersistentDataController.Instance.UserPref.DeviceToken != null));
-
         Assert.Equal(GoogleCloudMessaging.RegistrationId, PersistentDataController.Instance.UserPref.DeviceToken);
         Assert.Equal(GoogleCloudMessaging.RegistrationId, GameServer.Accounts["user-1"].DeviceToken);
         Assert.Equal((int)DeviceTypeEnum.Android, GameServer.Accounts["user-1"].DeviceType);
@@ -71,7 +66,6 @@ public class NotificationTests : IDisposable
         NotificationService.Instance.enabled = true;
         Assert.True(Host.RunUntil(() => Registrations() == 1 && Debug.Logged.Any(l => l.Contains("error: unknown user"))));
         Host.Frames(10);
-
         Assert.Null(PersistentDataController.Instance.UserPref.DeviceToken);
         Assert.Equal(1, Registrations());
     }
@@ -83,7 +77,6 @@ public class NotificationTests : IDisposable
         GameServer.Stop();
         NotificationService.Instance.enabled = true;
         Assert.True(Host.RunUntil(() => Debug.Logged.Count(l => l.Contains("notificationRegistration.php] resulted in error")) >= 2));
-
         GameServer.Start(new Uri(GameGlobals.WebServerAddr).Port);
         GameServer.Accounts["user-1"] = new ServerAccount { User = new UserData { MongoId = "user-1" } };
         Assert.True(Host.RunUntil(() => PersistentDataController.Instance.UserPref.DeviceToken != null));
@@ -91,14 +84,12 @@ public class NotificationTests : IDisposable
     }
 
     [Fact]
-    public void StaminaAndArenaNotificationsCarryTheChinaText()
+    public void Job15_StaminaAndArenaNotificationsCarryTheChinaText()
     {
         GameGlobals.Region = ReleaseRegion.China;
         PersistentDataController.Instance.User.PreferredLanguage = Language.ChineseSimplified;
-
         SolvaraLocalNotification.QueueLivesFullLocalNotification(3600);
         SolvaraLocalNotification.QueueArenaLivesFullLocalNotification(1800);
-
         Assert.Equal("街机弹珠", EtceteraAndroid.Scheduled[2].Title);
         Assert.Equal("体力恢复了!", EtceteraAndroid.Scheduled[2].Subtitle);
         Assert.Equal(3600, EtceteraAndroid.Scheduled[2].SecondsFromNow);
@@ -107,18 +98,16 @@ public class NotificationTests : IDisposable
     }
 
     [Theory]
-    [InlineData(Language.Arabic, ReleaseRegion.MiddleEast, "Battle Spheres", "لقد إستعدت كل قوتك البدنية! لنذهب إلى المعركة الان!")]
-    [InlineData(Language.ChineseSimplified, ReleaseRegion.World, "Battle Spheres", "体力恢复了!")]
-    [InlineData(Language.Vietnamese, ReleaseRegion.World, "Battle Spheres", "Thể lực đã được phục hồi! Tiếp tục chiến!")]
-    [InlineData(Language.English, ReleaseRegion.US, "Battle Spheres", "Stamina restored!")]
-    public void StaminaNotificationTextFollowsLanguageAndRegion(Language language, ReleaseRegion region, string title, string subtitle)
+    [InlineData(Language.Arabic, ReleaseRegion.MiddleEast, "لقد إستعدت كل قوتك البدنية! لنذهب إلى المعركة الان!")]
+    [InlineData(Language.ChineseSimplified, ReleaseRegion.World, "体力恢复了!")]
+    [InlineData(Language.Vietnamese, ReleaseRegion.World, "Thể lực đã được phục hồi! Tiếp tục chiến!")]
+    [InlineData(Language.English, ReleaseRegion.US, "Stamina restored!")]
+    public void StaminaNotificationTextFollowsLanguageAndRegion(Language language, ReleaseRegion region, string subtitle)
     {
         GameGlobals.Region = region;
         PersistentDataController.Instance.User.PreferredLanguage = language;
-
         SolvaraLocalNotification.QueueLivesFullLocalNotification(60);
-
-        Assert.Equal(title, EtceteraAndroid.Scheduled[2].Title);
+        Assert.Equal("Battle Spheres", EtceteraAndroid.Scheduled[2].Title);
         Assert.Equal(subtitle, EtceteraAndroid.Scheduled[2].Subtitle);
     }
 
@@ -128,11 +117,9 @@ public class NotificationTests : IDisposable
         SolvaraLocalNotification.QueueLivesFullLocalNotification(60);
         SolvaraLocalNotification.QueueArenaLivesFullLocalNotification(60);
         Assert.Equal(2, EtceteraAndroid.Scheduled.Count);
-
         PersistentDataController.Instance.UserPref.NotificationOn = false;
         SolvaraLocalNotification.QueueLivesFullLocalNotification(60);
         SolvaraLocalNotification.QueueArenaLivesFullLocalNotification(60);
-
         Assert.Empty(EtceteraAndroid.Scheduled);
     }
 }

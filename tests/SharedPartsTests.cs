@@ -12,12 +12,11 @@ public class PooledProbe : MonoBehaviour, IExtraPoolingProcedures
 public class SharedPartsTests
 {
     [Fact]
-    public void ObjectPoolHandsOutRecyclesOnceAndMakesFreshWhenEmpty()
+    public void Job43_ObjectPoolHandsOutRecyclesOnceAndMakesFreshWhenEmpty()
     {
         Host.Reset();
         GameObject prefab = new GameObject("Probe", typeof(PooledProbe));
         ObjectPoolManager.CreatePool(prefab, 1);
-
         GameObject first = ObjectPoolManager.InstantiateGO(prefab, new Vector3(1, 2, 0), Quaternion.identity);
         Assert.True(first.activeSelf);
         Assert.Null(first.transform.parent);
@@ -28,7 +27,6 @@ public class SharedPartsTests
         GameObject second = ObjectPoolManager.InstantiateGO(prefab, Vector3.zero, Quaternion.identity);
         Assert.NotSame(first, second);
         Assert.Equal(0, second.GetComponent<PooledProbe>().Instantiated);
-
         ObjectPoolManager.Recycle(first);
         ObjectPoolManager.Recycle(first);
         Assert.False(first.activeSelf);
@@ -40,7 +38,7 @@ public class SharedPartsTests
     }
 
     [Fact]
-    public void LanguagePackTranslatesKnownStringsAndKeepsUnknownOnes()
+    public void Job44_LanguagePackTranslatesKnownStringsAndKeepsUnknownOnes()
     {
         TranslationData pack = new TranslationData() { CurrentLanguage = Language.Arabic, Dictionary = new Dictionary<string, string>() { { "Shop", "متجر" } } };
         Assert.Equal("متجر", pack.Translate("Shop"));
@@ -48,7 +46,7 @@ public class SharedPartsTests
     }
 
     [Fact]
-    public void DeployPathsFollowTheDeployLanguage()
+    public void Job45_DeployPathsFollowTheDeployLanguage()
     {
         TranslationDataEditor editor = ScriptableObject.CreateInstance<TranslationDataEditor>();
         editor.DeployPath = "deploy/";
@@ -56,7 +54,6 @@ public class SharedPartsTests
         editor.DeployLanguage = Language.Thai;
         Assert.Equal("thai.txt", editor.TranslationFilepath());
         Assert.Equal("deploy/" + DynamicAssetsManager.ThaiPHPFilePath, editor.CompleteDeployFilePath());
-
         editor.DeployLanguage = Language.English;
         Assert.Null(editor.TranslationFilepath());
         Assert.Equal("deploy/error.php", editor.CompleteDeployFilePath());

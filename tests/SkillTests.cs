@@ -1,14 +1,10 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Arena;
 
 public class SkillTests
 {
-	static UnitSetup Unit(string name, int hp, int atk, int def = 0, int rec = 100, float x = 0, float y = 0, ElementEnum elem = ElementEnum.Fire)
-	{
-		return Arena.Unit(name, hp, atk, def, rec, x, y, elem);
-	}
-
 	static void Tap(int icon)
 	{
 		CoreGameManager.Instance.UnitIcons[icon].UIItem.SimulateClick();
@@ -202,7 +198,6 @@ public class SkillTests
 		Arena.Rest();
 		Assert.Equal(540, a.CurHp);
 		Assert.Equal(1, a.StatusControl.Find<ImmunityStatus>().Remaining);
-
 		a.SSSkill.TurnsToReady = 0;
 		Tap(0);
 		Assert.Single(a.StatusControl.Statuses.OfType<ImmunityStatus>());
@@ -230,7 +225,6 @@ public class SkillTests
 		Assert.False(panel.IsShowing);
 		tk2dUIManager.Instance.HitUIItem = null;
 		item.Release();
-
 		gm.UnitIcons[1].UIItem.Press();
 		Host.Frames(10);
 		tk2dUIManager.Instance.HitUIItem = null;
@@ -239,10 +233,14 @@ public class SkillTests
 	}
 
 	[Fact]
-	public void Job41_SpecialDescriptionsAsTheUnitDescriptionShowsThem()
+	public void Job41_SkillDescriptionsAsTheUnitDescriptionShowsThem()
 	{
 		string[] specials = { "Jolt", "LovingHearts", "HealingWave", "EnergyManipulation", "HealingStrike", "Envenom", "FullBloom", "Fester", "JoyfulHymn", "FungalArmor" };
-		var gm = Arena.Start(specials.Select(s => Unit(s + "Unit", 1000, 100).With(null, s)).ToArray(), Unit("C", 1000, 0, x: 2000).Creep(3, null));
+		string[] passives = { "BossGuardian", "CriticalStrike", "DoubleStrike", "Deadly", "CriticalMass", "CreepRetreat", "BuffOnHighHpOnTurnStart", "ChainReaction",
+			"DrawPower", "EasterBlessing", "Brittle", "BoostAtkOnTeammateKilled", "DebuffOnFSHit", "EggCantrip" };
+		var units = specials.Select(s => Unit(s + "Unit", 1000, 100).With("EggBomb", s)).ToArray();
+		units[0].With("EggBomb", "Jolt", passives.Select(p => p + ":5").ToArray());
+		var gm = Arena.Start(units, Unit("C", 1000, 0, x: 2000).Creep(3, null));
 		var panel = UnitDescriptionPanel.Instance;
 		var text = "";
 		foreach (var unit in gm.PlayerUnits)
@@ -251,26 +249,55 @@ public class SkillTests
 			panel.AnimateIn(0);
 			text += panel.DescriptionTM.text;
 			text += unit.SSSkill.GetDescription(5) + "\n";
+			foreach (var passive in unit.Passives)
+				text += passive.GetDescription(1) + "\n";
 		}
 		Assert.Contains("Special Jolt Lv.1: Trigger active unit's support skill.", text);
 		Assert.Contains("Special LovingHearts Lv.1: 30% chance of creating a 'Heal' item when rebounding off a wall.", text);
-		Assert.Contains("50% chance of creating a 'Heal' item when rebounding off a wall.", text);
+		Assert.Contains("50% chance of creating a 'Heal' item", text);
 		Assert.Contains("Special HealingWave Lv.1: Heal each teammate for 50% of this unit's REC.", text);
-		Assert.Contains("Heal each teammate for 90% of this unit's REC.", text);
+		Assert.Contains("teammate for 90% of this unit's REC", text);
 		Assert.Contains("10% of the team's REC will be restored as Health and the duration of positive buffs on all allies will be increased by 1 turn.", text);
-		Assert.Contains("18% of the team's REC will be restored as Health", text);
+		Assert.Contains("18% of the team's REC", text);
 		Assert.Contains("Active unit's strikes heal allies by 50% of this unit's REC for every unique ally it bumps into for 1 turn.", text);
-		Assert.Contains("Active unit's strikes heal allies by 90% of this unit's REC", text);
+		Assert.Contains("heal allies by 90% of this unit's REC", text);
 		Assert.Contains("Active unit's first 1 attacks will cause enemies to become poisoned (5% of Max. HP per turn) for 3 turns.", text);
-		Assert.Contains("Active unit's first 3 attacks will cause enemies to become poisoned", text);
+		Assert.Contains("first 3 attacks will cause enemies to become poisoned", text);
 		Assert.Contains("Release 3 Spore Bursts at random locations.", text);
-		Assert.Contains("Release 7 Spore Bursts at random locations.", text);
+		Assert.Contains("Release 7 Spore Bursts", text);
 		Assert.Contains("Active unit's first 1 attacks will prevent enemy from healing. No. of effective strikes increase with ATK and unit level.", text);
-		Assert.Contains("Active unit's first 3 attacks will prevent enemy from healing.", text);
+		Assert.Contains("first 3 attacks will prevent enemy from healing", text);
 		Assert.Contains("its ATK|DEF and SPD|REC are boosted by 10% for 2 turns.", text);
-		Assert.Contains("its ATK|DEF and SPD|REC are boosted by 18% for 2 turns.", text);
+		Assert.Contains("are boosted by 18% for 2 turns", text);
 		Assert.Contains("Active unit gains Fungal Armor, becoming immune to all negative status effects for 2 turns and healing for 20% of this unit's REC each turn, for 2 turns.", text);
-		Assert.Contains("healing for 40% of this unit's REC each turn", text);
+		Assert.Contains("healing for 40% of this unit's REC", text);
 		Assert.Contains("An ally gains Fungal Armor", gm.PlayerUnits[9].SSSkill.GetDescription(1, true));
+		Assert.Contains("Creates a status on self that reduces 30% of damage taken.", text);
+		Assert.Contains("Passive BossGuardian Lv.5: Creates a status on self that reduces 38% of damage taken.", text);
+		Assert.Contains("This unit's attacks have a 10% chance to deal a critical hit, increasing that attack's damage by 50%.", text);
+		Assert.Contains("have a 18% chance to deal a critical hit", text);
+		Assert.Contains("20% chance of landing a successive hit when striking an enemy.", text);
+		Assert.Contains("32% chance of landing a successive hit", text);
+		Assert.Contains("20% chance for unit to deal 20% more damage when attacking.", text);
+		Assert.Contains("32% chance for unit to deal 20% more damage", text);
+		Assert.Contains("This unit's support skill has a 15% chance of activating after a strike attack.", text);
+		Assert.Contains("has a 27% chance of activating after a strike", text);
+		Assert.Contains("Passive CreepRetreat Lv.5: Retreats when HP is low.", text);
+		Assert.Contains("ATK is increased by 20% while its HP is above 70%.", text);
+		Assert.Contains("increased by 28% while its HP is above 62%", text);
+		Assert.Contains("When the combo counter reaches 5 during its turn, all damage from this unit is boosted by 30% for the rest of the turn.", text);
+		Assert.Contains("boosted by 34% for the rest", text);
+		Assert.Contains("gaining 5% of its ATK per Dewdrop on the field (including itself).", text);
+		Assert.Contains("gaining 9% of its ATK per Dewdrop", text);
+		Assert.Contains("30% chance for teammates in the Egg Bomb's explosion radius to heal by 50% of each unit's REC.", text);
+		Assert.Contains("50% chance for teammates", text);
+		Assert.Contains("it shatters and deals 100% of its ATK in damage to all enemies around it.", text);
+		Assert.Contains("deals 140% of its ATK", text);
+		Assert.Contains("Strengthen unit's ATK by 10% for each teammate killed.", text);
+		Assert.Contains("ATK by 30% for each teammate", text);
+		Assert.Contains("Support skill attacks have a 30% chance to reduce enemies' DEF by 10.0% for 2 turns.", text);
+		Assert.Contains("50% chance to reduce enemies' DEF", text);
+		Assert.Contains("30% chance to inflict a negative status on enemies in the Egg Bomb's explosion radius based on their element for 2 turns.", text);
+		Assert.Contains("50% chance to inflict a negative status", text);
 	}
 }

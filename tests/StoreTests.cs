@@ -7,10 +7,6 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// Jobs 11-13: the Chinese store platforms through CNPlatformsManager, on the store-kit and game
-/// server stand-ins.
-/// </summary>
 public class StoreTests : IDisposable
 {
     public StoreTests()
@@ -27,7 +23,6 @@ public class StoreTests : IDisposable
         typeof(CNPlatformsManager).GetField("_init", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         typeof(CNPlatformsManager).GetField("_platform", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         CNPlatformsManager.OnLoginComplete = CNPlatformsManager.OnLogoutComplete = CNPlatformsManager.OnPayComplete = null;
-
         PersistentDataController.Instance.User.MongoId = "user-1";
         PersistentDataController.Instance.User.Name = "Tester";
         PersistentDataController.Instance.LanguagePack.Dictionary = new Dictionary<string, string> { { "Chest of Gems", "宝箱" }, { "1500 gems", "1500宝石" } };
@@ -49,16 +44,14 @@ public class StoreTests : IDisposable
     }
 
     [Fact]
-    public void Cn360LoginGoesThroughUserInfoWithSpinnerAndIsRelayed()
+    public void Job11_Cn360LoginGoesThroughUserInfoWithSpinnerAndIsRelayed()
     {
         StartStore(CNPlatformTypes.CN360);
         bool? loggedIn = null;
         CNPlatformsManager.OnLoginComplete = (success, msg) => loggedIn = success;
-
         CNPlatformsManager.Login();
         Assert.True(LoadSpinnerDialogPanel.Instance.IsShowing);
         Assert.True(Host.RunUntil(() => loggedIn != null));
-
         Assert.True(loggedIn);
         Assert.False(LoadSpinnerDialogPanel.Instance.IsShowing);
         Assert.Equal(new[] { "doLogin", "doGetUserInfo" }, StoreKit.Calls.Select(c => c.Method));
@@ -73,10 +66,8 @@ public class StoreTests : IDisposable
         StartStore(CNPlatformTypes.Baidu);
         bool? paid = null;
         CNPlatformsManager.OnPayComplete = (success, msg) => paid = success;
-
         CNPlatformsManager.Pay("gems_60", "pkg");
         Assert.True(Host.RunUntil(() => paid != null));
-
         Assert.False(paid);
         Assert.Equal(new object[] { "Pouch of Gems", "60 gems", "https://servercn.game-backend.example/iapServerCallback_Baidu.php", "user-1", "gems_60", "pkg", 6 },
             StoreKit.CallsOf("doPay").Single().Args);
@@ -85,22 +76,19 @@ public class StoreTests : IDisposable
     }
 
     [Fact]
-    public void AccountSwitchDialogOkClearsUserAndPrefsAndQuits()
+    public void Job13_AccountSwitchDialogOkClearsUserAndPrefsAndQuits()
     {
         StartStore(CNPlatformTypes.M4399);
         PlayerPrefs.SetString("MongoId", "backup");
         PersistentDataController.Instance.SaveLocalData();
         bool? loggedOut = null;
         CNPlatformsManager.OnLogoutComplete = (success, msg) => loggedOut = success;
-
         StoreKit.SwitchAccount();
         Assert.True(Host.RunUntil(() => loggedOut != null));
-
         Assert.True(loggedOut);
         Assert.True(DialogPanel.Instance.IsShowing);
         Assert.Equal("Account switch detected. Please restart the game.", DialogPanel.Instance.Message);
         Assert.False(Host.QuitRequested);
-
         DialogPanel.Instance.OkBtn.SimulateClick();
         Assert.Null(PersistentDataController.Instance.User.MongoId);
         Assert.Equal("", PlayerPrefs.GetString("MongoId"));
@@ -112,7 +100,6 @@ public class StoreTests : IDisposable
     public void StoreQuitFlowClosesTheAppOnItsCallback()
     {
         StartStore(CNPlatformTypes.Oppo);
-
         Assert.True(CNPlatformsManager.Quit());
         Assert.False(Host.QuitRequested);
         Assert.True(Host.RunUntil(() => Host.QuitRequested));
@@ -138,13 +125,11 @@ public class StoreTests : IDisposable
     // The item costs 127.5: rounded to even (128) where the bridge rounds, cut to 127 where it does not.
     [Theory]
     [MemberData(nameof(PayArguments))]
-    public void EachBridgeSendsItsOwnPayArgumentsOnStaging(CNPlatformTypes platform, object[] expected)
+    public void Job12_EachBridgeSendsItsOwnPayArgumentsOnStaging(CNPlatformTypes platform, object[] expected)
     {
         GameGlobals.ConnectionType = ConnectionType.Local;
         StartStore(platform);
-
         CNPlatformsManager.Pay("gems_1500", "pkg");
-
         Assert.Equal(expected, StoreKit.CallsOf("doPay").Single().Args);
     }
 
@@ -159,11 +144,9 @@ public class StoreTests : IDisposable
         var raised = new List<string>();
         bridge.OnSwitchAccountComplete += (success, msg) => raised.Add("switch");
         CNPlatformsManager.OnLogoutComplete = (success, msg) => raised.Add("logout");
-
         CNPlatformsManager.Logout();
         Assert.True(Host.RunUntil(() => raised.Count == 1));
         Assert.Equal(logoutRaisesLogout ? "logout" : "switch", raised[0]);
-
         StoreKit.SwitchAccount();
         Assert.True(Host.RunUntil(() => raised.Count == 2));
         Assert.Equal("logout", raised[1]);
@@ -177,11 +160,9 @@ public class StoreTests : IDisposable
         bool? paid = null;
         CNPlatformsManager.OnPayComplete = (success, msg) => paid = success;
         int pullsBefore = GameServer.Requests.Count(r => r.Php == "iapData.php");
-
         StoreKit.PayNext();
         CNPlatformsManager.Pay("gems_330", "pkg");
         Assert.True(Host.RunUntil(() => paid != null));
-
         Assert.True(paid);
         Assert.True(DialogPanel.Instance.IsShowing);
         Assert.Equal("Shop", DialogPanel.Instance.Title);
@@ -199,9 +180,7 @@ public class StoreTests : IDisposable
     public void PendingPackagesAreClaimedIntoTheMailboxBeforeBootGoesOn()
     {
         GameServer.Accounts["user-1"].UnclaimedPackages.Add("gems_60");
-
         StartStore(CNPlatformTypes.None);
-
         Assert.Empty(GameServer.Accounts["user-1"].UnclaimedPackages);
         Assert.Equal(new[] { "gems_60" }, GameServer.Accounts["user-1"].Mailbox);
         Assert.Equal(6.5m, IAPService.Instance.GetIAPItem("gems_60").priceInLocalCurrency);
