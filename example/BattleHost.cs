@@ -28,6 +28,7 @@ public static class BattleHost
 	static int _toastsShown;
 	static tk2dUIItem _held;
 	static bool _descriptionShown;
+	static bool _hooked;
 
 	public static void BuildScene()
 	{
@@ -47,32 +48,18 @@ public static class BattleHost
 	public static int Run(string[] args)
 	{
 		Host.Reset();
-		_scene = null;
-		Host.SceneLoaded += s => _scene = s;
 		CoreGameManager.Setup = JsonConvert.DeserializeObject<GameSetup>(File.ReadAllText(args[0]));
 		BuildScene();
 		Host.Frame();
-		_units.Clear();
-		_units.AddRange(CoreGameManager.Instance.GetAllUnits());
-		_toastsShown = 0;
-		Print();
-
+		Act("");
 		string line;
-		while (_scene == null && (line = Console.ReadLine()) != null)
-		{
-			line = line.Trim();
-			if (line.Length == 0 || line.StartsWith("#")) continue;
-			Console.WriteLine("> " + line);
-			Move(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
-			Print();
-		}
+		while (_scene == null && (line = Program.NextLine()) != null)
+			Act(line);
 		if (_scene != null) Console.WriteLine("[scene] " + _scene);
 		return 0;
 	}
 
-	/// <summary>
-	/// The boot host's battles (scene built by BuildScene): one move, or none, then what the player sees.
-	/// </summary>
+	// One move (none for an empty line), then what the player sees; the scene is built by BuildScene.
 	public static void Act(string line)
 	{
 		if (!_hooked)
@@ -84,8 +71,6 @@ public static class BattleHost
 			Move(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
 		Print();
 	}
-
-	static bool _hooked;
 
 	static void Move(string[] words)
 	{
@@ -141,9 +126,7 @@ public static class BattleHost
 		}
 	}
 
-	/// <summary>
-	/// What physics would report: the launched unit is at the contact and touches the other body.
-	/// </summary>
+	// What physics would report: the launched unit is at the contact and touches the other body.
 	static void Contact(UnitEntity unit, UnitEntity other, Vector2 point)
 	{
 		if (unit == null || unit.Body.velocity.sqrMagnitude == 0)

@@ -65,15 +65,12 @@ public static class Program
 
         RunUntilQuiet();
         string line;
-        while (!_stop && (line = Console.ReadLine()) != null)
+        while (!_stop && (line = NextLine()) != null)
         {
-            if (line.Trim().Length == 0 || line.StartsWith("#"))
-                continue;
-            Console.WriteLine("> " + line);
             if (Application.loadedLevelName == "CoreGameScene" && !line.StartsWith("net "))
-                BattleHost.Act(line.Trim());
+                BattleHost.Act(line);
             else
-                Act(line.TrimStart());
+                Act(line);
             RunUntilQuiet();
         }
         if (GameGlobals.Region == ReleaseRegion.US && Application.loadedLevelName == "MainMenuScene")
@@ -87,6 +84,22 @@ public static class Program
         }
         GameServer.Stop();
         return 0;
+    }
+
+    // The next action from standard input (blank lines and # comments skipped), echoed; null at the end.
+    internal static string NextLine()
+    {
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length > 0 && !line.StartsWith("#"))
+            {
+                Console.WriteLine("> " + line);
+                return line;
+            }
+        }
+        return null;
     }
 
     static string Option(Dictionary<string, string> options, string name, string fallback)
@@ -151,25 +164,13 @@ public static class Program
                 Application.internetReachability = words[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
                 break;
             case "frames":
-                RunFrames(int.Parse(words[1]));
+                for (int i = int.Parse(words[1]); i > 0 && !_stop; i--)
+                    Step();
                 break;
             default:
                 Console.WriteLine("  (unknown action)");
                 break;
         }
-    }
-
-    /// <summary>
-    /// What the player can touch, topmost first: the dialog, the shown panels, the scene manager.
-    /// </summary>
-    static List<Component> Screens()
-    {
-        var screens = new List<Component>();
-        foreach (var panel in ShownPanels().OrderBy(p => p is DialogPanel ? 0 : 1))
-            screens.Add(panel);
-        if (_boot != null)
-            screens.Add(_boot);
-        return screens;
     }
 
     static IEnumerable<SolvaraPanel> ShownPanels()
@@ -192,18 +193,20 @@ public static class Program
         return screen.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
     }
 
+    // Looks on what the player can touch, topmost first: the dialog, the shown panels, the scene manager.
     static T Find<T>(string field) where T : Component
     {
-        foreach (var screen in Screens())
+        var screens = new List<Component>(ShownPanels().OrderBy(p => p is DialogPanel ? 0 : 1));
+        if (_boot != null)
+            screens.Add(_boot);
+        foreach (var screen in screens)
             foreach (var f in Fields(screen))
                 if (f.Name == field && f.GetValue(screen) is T)
                     return (T)f.GetValue(screen);
         return null;
     }
 
-    /// <summary>
-    /// The visible buttons and inputs of a screen, as the player sees them.
-    /// </summary>
+    // The visible buttons and inputs of a screen, as the player sees them.
     static string Describe(Component screen)
     {
         var parts = new List<string>();
@@ -260,15 +263,7 @@ public static class Program
         }
     }
 
-    static void RunFrames(int n)
-    {
-        for (int i = 0; i < n && !_stop; i++)
-            Step();
-    }
-
-    /// <summary>
-    /// Runs frames until nothing new has been shown for a while (network answers take real time).
-    /// </summary>
+    // Runs frames until nothing new has been shown for a while (network answers take real time).
     static void RunUntilQuiet()
     {
         _quietFrames = 0;

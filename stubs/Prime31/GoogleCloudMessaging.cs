@@ -9,11 +9,9 @@ namespace Prime31
     public class GoogleCloudMessaging
     {
         public static string RegistrationId = "gcm-" + Guid.NewGuid().ToString("N");
-        public static List<string> Registrations = new List<string>();
 
         public static void register(string gcmSenderId)
         {
-            Registrations.Add(gcmSenderId);
             LaterFrame.Run(() => GoogleCloudMessagingManager.RaiseRegistrationSucceeded(RegistrationId));
         }
     }

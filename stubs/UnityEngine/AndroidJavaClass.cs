@@ -4,11 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         internal readonly string className;
 
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        protected AndroidJavaObject(string className) { this.className = className; }
 
         public void CallStatic(string methodName, params object[] args) { AndroidJavaClass.Dispatch(className, methodName, args); }
 
@@ -19,8 +19,6 @@ namespace UnityEngine
             if (r is ReturnType) return (ReturnType)r;
             return (ReturnType)Convert.ChangeType(r, typeof(ReturnType));
         }
-
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -17,11 +17,7 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Write("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Write("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogException(Exception exception) { Write("Exception: " + exception.GetType().Name + ": " + exception.Message); }
     }
 }

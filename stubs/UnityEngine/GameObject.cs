@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.GameObject and Transform (scene objects, hierarchy, components, messages).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -13,14 +12,9 @@ namespace UnityEngine
         bool _active = true;
         Transform _transform;
 
-        public string tag = "Untagged";
-
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, false) { }
-
         public GameObject(string name, params Type[] components) : this(name, false)
         {
-            foreach (Type t in components) AddComponent(t);
+            foreach (Type t in components) AddComponent(t, Host.PlaceholderDepth);
         }
 
         internal GameObject(string name, bool asset)
@@ -37,7 +31,6 @@ namespace UnityEngine
         public Transform transform { get { return _transform; } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return _active; } }
-        public bool CompareTag(string t) { return tag == t; }
 
         public bool activeInHierarchy
         {
@@ -57,14 +50,10 @@ namespace UnityEngine
             if (parentActive && !isAsset) Host.ActiveChanged(this, value);
         }
 
-        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-
-        public Component AddComponent(Type componentType) { return AddComponent(componentType, Host.PlaceholderDepth); }
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T), Host.PlaceholderDepth); }
 
         internal Component AddComponent(Type type, int depth)
         {
-            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             components.Add(c);
@@ -77,25 +66,6 @@ namespace UnityEngine
         {
             foreach (Component c in components) if (c is T && !c.destroyed) return (T)(object)c;
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in components) if (c is T && !c.destroyed) list.Add((T)(object)c);
-            return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            T[] all = GetComponentsInChildren<T>(false);
-            return all.Length > 0 ? all[0] : default(T);
         }
 
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -121,8 +91,6 @@ namespace UnityEngine
             return null;
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
-
         public void SendMessage(string methodName, object value)
         {
             bool received = false;
@@ -138,16 +106,13 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         Transform _parent;
 
         public Vector3 localPosition;
         public Quaternion rotation = Quaternion.identity;
-        public Vector3 localScale = Vector3.one;
-
-        public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
 
         public Vector3 position
         {
@@ -158,29 +123,15 @@ namespace UnityEngine
         public Transform parent
         {
             get { return _parent; }
-            set { SetParent(value); }
+            set
+            {
+                if (value == _parent) return;
+                Vector3 world = position;
+                if (_parent != null) _parent.children.Remove(this);
+                _parent = value;
+                if (value != null) value.children.Add(this);
+                position = world;
+            }
         }
-
-        public void SetParent(Transform value)
-        {
-            if (value == _parent) return;
-            Vector3 world = position;
-            if (_parent != null) _parent.children.Remove(this);
-            _parent = value;
-            if (value != null) value.children.Add(this);
-            position = world;
-        }
-
-        public Transform root { get { Transform t = this; while (t._parent != null) t = t._parent; return t; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
-
-        public Transform Find(string name)
-        {
-            foreach (Transform c in children) if (c.name == name) return c;
-            return null;
-        }
-
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
 }

@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> Scene = new List<GameObject>();
         internal static readonly List<Object> Assets = new List<Object>();
-        static readonly List<KeyValuePair<Object, double>> toDestroy = new List<KeyValuePair<Object, double>>();
+        static readonly List<Object> toDestroy = new List<Object>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         internal static AsyncOperation pendingLevel;
         internal static bool inFrame;
@@ -41,12 +41,6 @@ namespace UnityEngine
         }
 
         public static void PressKey(KeyCode key) { Input.pending.Add(key); }
-
-        public static void PressMouseButton(int button, Vector3 position)
-        {
-            Input.pendingMouse.Add(button);
-            Input.mousePosition = position;
-        }
 
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
@@ -81,12 +75,10 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour mb in Live()) if (mb.started && mb.enabled && !mb.destroyed) Call(mb, "FixedUpdate");
             foreach (MonoBehaviour mb in Live()) if (mb.started && mb.enabled && !mb.destroyed) Call(mb, "Update");
-            foreach (MonoBehaviour mb in Live()) if (mb.started && mb.enabled && !mb.destroyed) Call(mb, "LateUpdate");
             foreach (MonoBehaviour mb in Live())
                 foreach (Coroutine co in mb.coroutines.ToArray()) if (mb.go.activeInHierarchy) co.Step();
 
-            foreach (KeyValuePair<Object, double> d in toDestroy.ToArray())
-                if (d.Value <= Time.timeD + 1e-6) { toDestroy.Remove(d); DestroyNow(d.Key); }
+            foreach (Object o in toDestroy.ToArray()) { toDestroy.Remove(o); DestroyNow(o); }
 
             if (WWW.inFlight > 0) System.Threading.Thread.Sleep(1);
             Time.Advance();
@@ -117,9 +109,7 @@ namespace UnityEngine
             if (SceneLoaded != null) SceneLoaded(op.levelName);
         }
 
-        internal static void LoadLevel(AsyncOperation op) { pendingLevel = op; }
-
-        internal static void QueueDestroy(Object o, double when) { toDestroy.Add(new KeyValuePair<Object, double>(o, when)); }
+        internal static void QueueDestroy(Object o) { toDestroy.Add(o); }
 
         internal static void DestroyNow(Object o)
         {

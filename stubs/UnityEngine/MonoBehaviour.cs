@@ -23,24 +23,10 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in coroutines.ToArray())
-                if (co.stack.Count > 0 && co.stack.ToArray()[co.stack.Count - 1] == routine) co.Stop();
-        }
-
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-
         public void StopAllCoroutines() { foreach (Coroutine co in coroutines.ToArray()) co.Stop(); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public sealed class WaitForSeconds : YieldInstruction
     {
@@ -53,8 +39,6 @@ namespace UnityEngine
         internal string levelName;
         public bool isDone { get; internal set; }
         public bool allowSceneActivation { get; set; }
-        public float progress { get { return isDone ? 1f : 0.9f; } }
-        public int priority { get; set; }
 
         internal AsyncOperation(string levelName) { this.levelName = levelName; allowSceneActivation = true; }
     }

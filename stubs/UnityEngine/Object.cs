@@ -1,8 +1,5 @@
 // Stand-in for UnityEngine.Object, Component, Behaviour and ScriptableObject (Unity engine base classes).
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -36,8 +33,6 @@ namespace UnityEngine
 
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-        public static Object Instantiate(Object original) { return Cloner.Clone(original); }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             Object copy = Cloner.Clone(original);
@@ -46,11 +41,7 @@ namespace UnityEngine
             return copy;
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
-
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { if (obj) Host.QueueDestroy(obj, Time.timeD + t); }
-        public static void DestroyImmediate(Object obj) { if (obj) Host.DestroyNow(obj); }
+        public static void Destroy(Object obj) { if (obj) Host.QueueDestroy(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -60,26 +51,17 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            Object[] all = FindObjectsOfType(type);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> found = new List<Object>();
             foreach (GameObject go in Host.Scene.ToArray())
             {
                 if (!go || !go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) found.Add(go);
+                if (type.IsInstanceOfType(go)) return go;
                 foreach (Component c in go.components)
-                    if (type.IsInstanceOfType(c) && c) found.Add(c);
+                    if (type.IsInstanceOfType(c) && c) return c;
             }
-            return found.ToArray();
+            return null;
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
     }
 
     public class Component : Object
@@ -90,16 +72,9 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) { return go.tag == t; }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { go.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 
         public ParticleSystem particleSystem

@@ -54,7 +54,7 @@ namespace UnityEngine
             return copy;
         }
 
-        class Copy { internal Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceComparer.Instance); }
+        class Copy { internal Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance); }
 
         static Copy Clone(GameObject root)
         {
@@ -70,14 +70,12 @@ namespace UnityEngine
         static GameObject Make(GameObject src, Transform parent, Copy c)
         {
             GameObject g = new GameObject(src.name, false);
-            g.tag = src.tag;
             if (!src.activeSelf) g.SetActive(false);
             c.map[src] = g;
             c.map[src.transform] = g.transform;
             g.transform.parent = parent;
             g.transform.localPosition = src.transform.localPosition;
             g.transform.rotation = src.transform.rotation;
-            g.transform.localScale = src.transform.localScale;
             foreach (Component comp in src.components)
             {
                 if (comp is Transform || comp.destroyed) continue;
@@ -121,13 +119,6 @@ namespace UnityEngine
                 return l;
             }
             return v;
-        }
-
-        class ReferenceComparer : IEqualityComparer<Object>
-        {
-            internal static readonly ReferenceComparer Instance = new ReferenceComparer();
-            public bool Equals(Object x, Object y) { return ReferenceEquals(x, y); }
-            public int GetHashCode(Object o) { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(o); }
         }
     }
 }

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
         static readonly HttpClient client = new HttpClient();
         internal static int inFlight;
@@ -52,8 +52,6 @@ namespace UnityEngine
             _done = true;
             Interlocked.Decrement(ref inFlight);
         }
-
-        public void Dispose() { }
     }
 
     public sealed class WWWForm
@@ -61,6 +59,5 @@ namespace UnityEngine
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 }

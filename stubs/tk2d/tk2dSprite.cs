@@ -7,7 +7,6 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 
 public class tk2dSprite : MonoBehaviour
 {
-    public tk2dSpriteCollectionData Collection;
     public Color color = Color.white;
 
     [field: SerializeField]

@@ -15,7 +15,6 @@ public class tk2dUIAudioManager : MonoBehaviour
         }
     }
 
-    /// <summary>The last sound effect played.</summary>
     public AudioClip LastClip;
     /// <summary>The background music playing (null once faded out).</summary>
     public AudioClip Bgm;
