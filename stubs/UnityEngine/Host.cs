@@ -58,6 +58,7 @@ namespace UnityEngine
         {
             Input.BeginFrame();
             inFrame = true;
+            WWW.Settle();
             if (pendingLevel != null && pendingLevel.allowSceneActivation) ChangeScene();
 
             for (int pass = 0; pass < 100; pass++)
@@ -80,7 +81,6 @@ namespace UnityEngine
 
             foreach (Object o in toDestroy.ToArray()) { toDestroy.Remove(o); DestroyNow(o); }
 
-            if (WWW.inFlight > 0) System.Threading.Thread.Sleep(1);
             Time.Advance();
             inFrame = false;
         }

@@ -1,9 +1,8 @@
-// Stand-in for UnityEngine.WWW and WWWForm: real HTTP through HttpClient, finished in the background.
+// Stand-in for UnityEngine.WWW and WWWForm: real HTTP through HttpClient; a request is seen as done from the next frame on.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -11,9 +10,10 @@ namespace UnityEngine
     public sealed class WWW
     {
         static readonly HttpClient client = new HttpClient();
-        internal static int inFlight;
+        static readonly List<WWW> pending = new List<WWW>();
 
-        volatile bool _done;
+        Task _fetch;
+        bool _done;
         byte[] _bytes = new byte[0];
         string _error;
 
@@ -31,8 +31,8 @@ namespace UnityEngine
         WWW(string url, HttpContent content)
         {
             this.url = url;
-            Interlocked.Increment(ref inFlight);
-            Task.Run(() => Fetch(content));
+            lock (pending) pending.Add(this);
+            _fetch = Task.Run(() => Fetch(content));
         }
 
         async Task Fetch(HttpContent content)
@@ -49,8 +49,13 @@ namespace UnityEngine
             {
                 _error = e.InnerException != null ? e.InnerException.Message : e.Message;
             }
-            _done = true;
-            Interlocked.Decrement(ref inFlight);
+        }
+
+        // At the start of each frame the requests made before it have their answer (or, after ten
+        // seconds, stay open), so a run does not depend on how fast the machine answers.
+        internal static void Settle()
+        {
+            lock (pending) pending.RemoveAll(w => w._done = w._fetch.Wait(10000));
         }
     }
 
