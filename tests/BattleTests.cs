@@ -31,6 +31,11 @@ static class Arena
 		return u;
 	}
 
+	public static UnitSetup Target(float x = 0, int hp = 1000)
+	{
+		return Unit("C", hp, 0, x: x).Creep(3, null);
+	}
+
 	static SkillSetup Skill(string spec)
 	{
 		if (spec == null) return null;
@@ -79,32 +84,32 @@ public class BattleTests
 	[Fact]
 	public void Job16_BattleRunsPlayerAndCreepTurnsAndEndsWhenATeamIsEmpty()
 	{
-		var gm = Arena.Start(new[] { Unit("A", 1000, 200).With("EggBomb", "Jolt", "BossGuardian:2"), Unit("B", 1000, 300, x: 900).With("SporeBurst", null) },
+		var gm = Start(new[] { Unit("A", 1000, 200).With("EggBomb", "Jolt", "BossGuardian:2"), Unit("B", 1000, 300, x: 900).With("SporeBurst", null) },
 			Unit("Imp", 500, 50, y: 100).Creep(1, "EggBomb"), Unit("Ogre", 2000, 100, x: 2000).Creep(2, null));
 		var a = gm.PlayerUnits[0];
 		Assert.IsType<EggBombFS>(a.FSSkill);
 		Assert.IsType<JoltSS>(a.SSSkill);
 		Assert.Equal(2, a.Passives[0].SkillLvl);
 		Assert.Equal(a, gm.CurActivePlayerUnit);
-		Arena.Flick();
+		Flick();
 		Assert.Equal(300f, a.Body.velocity.magnitude, 2);
 		Assert.False(CoreGameInputController.Instance.EnableUserInput);
-		Arena.Touch(gm.Creeps[0]);
+		Touch(gm.Creeps[0]);
 		Assert.Equal(300, gm.Creeps[0].CurHp);
-		Arena.Rest();
+		Rest();
 
 		// The imp's egg bomb hit A at its side (50 ATK, 32% less from BossGuardian); the next unit is up.
 		Assert.Equal(966, a.CurHp);
 		Assert.Equal(2, gm.TurnNumber);
 		Assert.Equal(gm.PlayerUnits[1], gm.CurActivePlayerUnit);
 		Assert.True(CoreGameInputController.Instance.EnableUserInput);
-		Arena.Flick();
-		Arena.Touch(gm.Creeps[0]);
-		Arena.Touch(gm.Creeps[1]);
+		Flick();
+		Touch(gm.Creeps[0]);
+		Touch(gm.Creeps[1]);
 		Assert.Null(gm.Creeps[0]);
-		Arena.Rest();
-		Arena.Flick();
-		for (int i = 0; i < 10 && !gm.IsBattleOver; i++) Arena.Touch(gm.Creeps[1]);
+		Rest();
+		Flick();
+		for (int i = 0; i < 10 && !gm.IsBattleOver; i++) Touch(gm.Creeps[1]);
 		Host.Frames(2);
 		Assert.Equal("MainMenuScene", Application.loadedLevelName);
 	}
@@ -112,9 +117,9 @@ public class BattleTests
 	[Fact]
 	public void Job17_BossGuardianReducesDamageTaken()
 	{
-		var gm = Arena.Start(new[] { Unit("A", 1000, 200) }, Unit("Boss", 1000, 0).Creep(3, null, "BossGuardian"));
-		Arena.Flick();
-		Arena.Touch(gm.Creeps[0]);
+		var gm = Start(new[] { Unit("A", 1000, 200) }, Unit("Boss", 1000, 0).Creep(3, null, "BossGuardian"));
+		Flick();
+		Touch(gm.Creeps[0]);
 		Assert.Equal(1000 - 140, gm.Creeps[0].CurHp);
 		Assert.Equal(-1, gm.Creeps[0].StatusControl.Find<DefenseBoostStatus>("BossGuardian").Duration);
 	}
@@ -122,55 +127,55 @@ public class BattleTests
 	[Fact]
 	public void Job18_CriticalStrikeAddsHalfTheDamage()
 	{
-		var gm = Arena.Start(new[] { Unit("A", 1000, 200).With(null, null, "CriticalStrike:46") }, Unit("C", 1000, 0).Creep(3, null));
+		var gm = Start(new[] { Unit("A", 1000, 200).With(null, null, "CriticalStrike:46") }, Target());
 		Assert.Equal(1f, gm.PlayerUnits[0].StatusControl.Parameters.CriticalPctChance, 3);
-		Arena.Flick();
-		Arena.Touch(gm.Creeps[0]);
+		Flick();
+		Touch(gm.Creeps[0]);
 		Assert.Equal(700, gm.Creeps[0].CurHp);
 	}
 
 	[Fact]
 	public void Job19_DoubleStrikeLandsASecondHit()
 	{
-		var gm = Arena.Start(new[] { Unit("A", 1000, 200).With(null, null, "DoubleStrike:28") }, Unit("C", 1000, 0).Creep(3, null));
-		Arena.Flick();
-		Arena.Touch(gm.Creeps[0]);
+		var gm = Start(new[] { Unit("A", 1000, 200).With(null, null, "DoubleStrike:28") }, Target());
+		Flick();
+		Touch(gm.Creeps[0]);
 		Assert.Equal(600, gm.Creeps[0].CurHp);
-		Assert.True(Arena.Toasted("DOUBLE STRIKE"));
+		Assert.True(Toasted("DOUBLE STRIKE"));
 		Assert.Equal(2, UIToastController.Instance.HitCount);
 	}
 
 	[Fact]
 	public void Job20_DeadlyAddsAShareOfTheDamage()
 	{
-		var gm = Arena.Start(new[] { Unit("A", 1000, 200).With(null, null, "Deadly:28") }, Unit("C", 1000, 0).Creep(3, null));
-		Arena.Flick();
-		Arena.Touch(gm.Creeps[0]);
+		var gm = Start(new[] { Unit("A", 1000, 200).With(null, null, "Deadly:28") }, Target());
+		Flick();
+		Touch(gm.Creeps[0]);
 		Assert.Equal(760, gm.Creeps[0].CurHp);
-		Assert.True(Arena.Toasted("DEADLY"));
+		Assert.True(Toasted("DEADLY"));
 	}
 
 	[Fact]
 	public void Job21_CriticalMassFiresTheSupportSkillAfterAStrike()
 	{
-		var gm = Arena.Start(new[] { Unit("A", 1000, 200).With("EggBomb", null, "CriticalMass:30") }, Unit("C", 1000, 0).Creep(3, null));
-		Arena.Flick();
-		Arena.Touch(gm.Creeps[0]);
+		var gm = Start(new[] { Unit("A", 1000, 200).With("EggBomb", null, "CriticalMass:30") }, Target());
+		Flick();
+		Touch(gm.Creeps[0]);
 		Assert.Equal(1000 - 200 - 200, gm.Creeps[0].CurHp);
 		Assert.True(gm.PlayerUnits[0].IsFriendshipSkillActivated);
-		Assert.True(Arena.Toasted("CRITICAL MASS"));
+		Assert.True(Toasted("CRITICAL MASS"));
 	}
 
 	[Fact]
 	public void Job22_CreepRetreatEscapesBelowItsThresholdWithTheHitZeroed()
 	{
-		var gm = Arena.Start(new[] { Unit("A", 1000, 300) }, Unit("Imp", 1000, 0).Creep(3, null, "CreepRetreat"), Unit("Ogre", 5000, 0).Creep(3, null));
+		var gm = Start(new[] { Unit("A", 1000, 300) }, Unit("Imp", 1000, 0).Creep(3, null, "CreepRetreat"), Unit("Ogre", 5000, 0).Creep(3, null));
 		var imp = gm.Creeps[0];
-		Arena.Flick();
-		Arena.Touch(imp);
-		Arena.Touch(imp);
+		Flick();
+		Touch(imp);
+		Touch(imp);
 		Assert.Equal(400, imp.CurHp);
-		Arena.Touch(imp);
+		Touch(imp);
 		Assert.Equal(400, imp.CurHp);
 		Assert.True(imp.IsRemoved);
 		Assert.Null(gm.Creeps[0]);
@@ -180,11 +185,11 @@ public class BattleTests
 	[Fact]
 	public void Job23_BuffOnHighHpHoldsWhileHpIsHighAndDropsAtTheNextTurn()
 	{
-		var gm = Arena.Start(new[] { Unit("A", 1000, 200).With(null, null, "BuffOnHighHpOnTurnStart") }, Unit("C", 5000, 400, y: 100).Creep(1, "EggBomb"));
+		var gm = Start(new[] { Unit("A", 1000, 200).With(null, null, "BuffOnHighHpOnTurnStart") }, Unit("C", 5000, 400, y: 100).Creep(1, "EggBomb"));
 		var a = gm.PlayerUnits[0];
 		Assert.Equal(240, a.TotGongJi);
-		Arena.Flick();
-		Arena.Rest();
+		Flick();
+		Rest();
 		Assert.Equal(600, a.CurHp);
 		Assert.Equal(200, a.TotGongJi);
 	}
@@ -192,26 +197,26 @@ public class BattleTests
 	[Fact]
 	public void Job24_ChainReactionBoostsHitsOnceTheComboPassesItsCount()
 	{
-		var gm = Arena.Start(new[] { Unit("A", 1000, 200).With(null, null, "ChainReaction") }, Unit("C", 10000, 0).Creep(3, null));
+		var gm = Start(new[] { Unit("A", 1000, 200).With(null, null, "ChainReaction") }, Target(0, 10000));
 		var c = gm.Creeps[0];
-		Arena.Flick();
-		for (int i = 0; i < 6; i++) Arena.Touch(c);
+		Flick();
+		for (int i = 0; i < 6; i++) Touch(c);
 		Assert.Equal(10000 - 6 * 200, c.CurHp);
-		Assert.False(Arena.Toasted("CHAIN REACTION"));
-		Arena.Touch(c);
+		Assert.False(Toasted("CHAIN REACTION"));
+		Touch(c);
 		Assert.Equal(10000 - 6 * 200 - 260, c.CurHp);
-		Assert.True(Arena.Toasted("CHAIN REACTION"));
+		Assert.True(Toasted("CHAIN REACTION"));
 	}
 
 	[Fact]
 	public void Job25_DrawPowerGainsAtkPerSameRaceTeammateAtEachTurnChange()
 	{
-		var gm = Arena.Start(new[] { Unit("Dew1", 1000, 200, race: 2).With(null, null, "DrawPower"), Unit("Dew2", 1000, 100, race: 2), Unit("Rose", 1000, 100, race: 1) },
-			Unit("C", 1000, 0).Creep(3, null));
+		var gm = Start(new[] { Unit("Dew1", 1000, 200, race: 2).With(null, null, "DrawPower"), Unit("Dew2", 1000, 100, race: 2), Unit("Rose", 1000, 100, race: 1) },
+			Target());
 		var dew = gm.PlayerUnits[0];
 		Assert.Equal(200, dew.TotGongJi);
-		Arena.Flick();
-		Arena.Rest();
+		Flick();
+		Rest();
 		Assert.Equal(220, dew.TotGongJi);
 		Assert.Equal(1, dew.StatusControl.Find<ModifierStatus>("DrawPower").Remaining);
 	}
@@ -219,22 +224,22 @@ public class BattleTests
 	[Fact]
 	public void Job26_EasterBlessingHealsTeammatesInTheEggBomb()
 	{
-		var gm = Arena.Start(new[] { Unit("A", 1000, 100, rec: 300), Unit("B", 1000, 100, x: 50).With("EggBomb", null, "EasterBlessing:15") }, Unit("C", 1000, 0, x: 2000).Creep(3, null));
+		var gm = Start(new[] { Unit("A", 1000, 100, rec: 300), Unit("B", 1000, 100, x: 50).With("EggBomb", null, "EasterBlessing:15") }, Target(2000));
 		var a = gm.PlayerUnits[0];
 		a.CurHp = 500;
-		Arena.Flick();
-		Arena.Touch(gm.PlayerUnits[1]);
+		Flick();
+		Touch(gm.PlayerUnits[1]);
 		Assert.Equal(650, a.CurHp);
 	}
 
 	[Fact]
 	public void Job27_BrittleExplodesOnDeathHittingTheEnemiesAroundIt()
 	{
-		var gm = Arena.Start(new[] { Unit("A", 1000, 500), Unit("B", 1000, 100, x: 150), Unit("Far", 1000, 100, x: 600) },
+		var gm = Start(new[] { Unit("A", 1000, 500), Unit("B", 1000, 100, x: 150), Unit("Far", 1000, 100, x: 600) },
 			Unit("Shard", 100, 100).Creep(3, null, "Brittle"), Unit("Ogre", 5000, 0, x: 2000).Creep(3, null));
 		var brittle = (BrittlePS)gm.Creeps[0].Passives[0];
-		Arena.Flick();
-		Arena.Touch(gm.Creeps[0]);
+		Flick();
+		Touch(gm.Creeps[0]);
 		Assert.Equal(900, gm.PlayerUnits[0].CurHp);
 		Assert.Equal(900, gm.PlayerUnits[1].CurHp);
 		Assert.Equal(1000, gm.PlayerUnits[2].CurHp);
@@ -244,22 +249,22 @@ public class BattleTests
 	[Fact]
 	public void Job28_BoostPercentStatsOnTeammateKilledStacksPerKill()
 	{
-		var gm = Arena.Start(new[] { Unit("A", 1000, 500) }, Unit("Chief", 5000, 100).Creep(3, null, "BoostAtkOnTeammateKilled"),
+		var gm = Start(new[] { Unit("A", 1000, 500) }, Unit("Chief", 5000, 100).Creep(3, null, "BoostAtkOnTeammateKilled"),
 			Unit("Imp1", 100, 0).Creep(3, null), Unit("Imp2", 100, 0).Creep(3, null));
-		Arena.Flick();
-		Arena.Touch(gm.Creeps[1]);
+		Flick();
+		Touch(gm.Creeps[1]);
 		Assert.Equal(110, gm.Creeps[0].TotGongJi);
-		Arena.Touch(gm.Creeps[2]);
+		Touch(gm.Creeps[2]);
 		Assert.Equal(120, gm.Creeps[0].TotGongJi);
-		Assert.True(Arena.Toasted("VENGEFUL"));
+		Assert.True(Toasted("VENGEFUL"));
 	}
 
 	[Fact]
 	public void Job29_DebuffOnFSHitLowersTheStatOfSupportSkillTargets()
 	{
-		var gm = Arena.Start(new[] { Unit("A", 1000, 100), Unit("B", 1000, 100, x: 50).With("EggBomb", null, "DebuffOnFSHit:15") }, Unit("C", 1000, 0, def: 50, x: 100).Creep(3, null));
-		Arena.Flick();
-		Arena.Touch(gm.PlayerUnits[1]);
+		var gm = Start(new[] { Unit("A", 1000, 100), Unit("B", 1000, 100, x: 50).With("EggBomb", null, "DebuffOnFSHit:15") }, Unit("C", 1000, 0, def: 50, x: 100).Creep(3, null));
+		Flick();
+		Touch(gm.PlayerUnits[1]);
 		var c = gm.Creeps[0];
 		Assert.Equal(45, c.TotFangYu);
 		Assert.Equal(2, c.StatusControl.Find<ModifierStatus>("DebuffOnFSHit").Duration);
@@ -269,11 +274,11 @@ public class BattleTests
 	[Fact]
 	public void Job30_EggCantripInflictsAStatusByTheTargetsElement()
 	{
-		var gm = Arena.Start(new[] { Unit("A", 1000, 100), Unit("B", 1000, 100, x: 50).With("EggBomb", null, "EggCantrip:15") },
+		var gm = Start(new[] { Unit("A", 1000, 100), Unit("B", 1000, 100, x: 50).With("EggBomb", null, "EggCantrip:15") },
 			Unit("Fire", 1000, 100, def: 100, x: 100).Creep(3, null), Unit("Nature", 1000, 0, x: 100, elem: ElementEnum.Nature).Creep(3, null),
 			Unit("Dark", 1000, 0, x: 100, elem: ElementEnum.Dark).Creep(3, null), Unit("Light", 1000, 100, x: 100, elem: ElementEnum.Light).Creep(3, null));
-		Arena.Flick();
-		Arena.Touch(gm.PlayerUnits[1]);
+		Flick();
+		Touch(gm.PlayerUnits[1]);
 		Assert.Equal(90, gm.Creeps[0].TotFangYu);
 		Assert.NotNull(gm.Creeps[1].StatusControl.Find<PoisonStatus>("EggCantrip"));
 		Assert.NotNull(gm.Creeps[2].StatusControl.Find<BleedStatus>("EggCantrip"));
@@ -284,7 +289,7 @@ public class BattleTests
 	[Fact]
 	public void StatusesTickAtTurnChange_ImmunityKeepsNegativesOff_FesterBlocksHeals()
 	{
-		var gm = Arena.Start(new[] { Unit("A", 1000, 100), Unit("B", 1000, 100, x: 900) }, Unit("C", 5000, 0, x: 2000).Creep(9, null));
+		var gm = Start(new[] { Unit("A", 1000, 100), Unit("B", 1000, 100, x: 900) }, Unit("C", 5000, 0, x: 2000).Creep(9, null));
 		var a = gm.PlayerUnits[0];
 		var b = gm.PlayerUnits[1];
 		a.StatusControl.Add(new PoisonStatus { Name = "P", Duration = 2 }, b);
@@ -292,13 +297,13 @@ public class BattleTests
 		b.StatusControl.Add(new ImmunityStatus { Name = "I", Duration = 1 }, b);
 		b.StatusControl.Add(new FesterStatus { Name = "F", Duration = 3 }, a);
 		Assert.Empty(b.StatusControl.Statuses.OfType<FesterStatus>());
-		Arena.Flick();
-		Arena.Rest();
+		Flick();
+		Rest();
 		Assert.Equal(950, a.CurHp);
 		Assert.Equal(1, a.StatusControl.Find<PoisonStatus>().Remaining);
 		Assert.Equal(450, a.TotSuDu);
-		Arena.Flick();
-		Arena.Rest();
+		Flick();
+		Rest();
 		Assert.Equal(900, a.CurHp);
 		Assert.Null(a.StatusControl.Find<PoisonStatus>());
 		Assert.Equal(150, a.TotGongJi);
@@ -307,8 +312,8 @@ public class BattleTests
 		a.RecoverHealth(b, null, 50);
 		Assert.Equal(900, a.CurHp);
 		Assert.Equal(1, a.StatusControl.Parameters.FesterStack);
-		Arena.Flick();
-		Arena.Rest();
+		Flick();
+		Rest();
 		a.RecoverHealth(b, null, 500);
 		Assert.Equal(1000, a.CurHp);
 	}
@@ -316,19 +321,19 @@ public class BattleTests
 	[Fact]
 	public void ExplosionsGoBackToTheirPoolAfterCleanUp()
 	{
-		var gm = Arena.Start(new[] { Unit("A", 1000, 100), Unit("B", 1000, 100, x: 50).With("EggBomb", null) }, Unit("C", 1000, 0, x: 100).Creep(3, null));
+		var gm = Start(new[] { Unit("A", 1000, 100), Unit("B", 1000, 100, x: 50).With("EggBomb", null) }, Target(100));
 		var b = gm.PlayerUnits[1];
 		FriendshipSkillEntity first = null;
 		int cleanUps = 0;
 		b.FSSkill.OnInitialiseFSProjectile += e => { if (first == null) { first = e; e.OnCleanUp += x => cleanUps++; } };
-		Arena.Flick();
-		Arena.Touch(b);
+		Flick();
+		Touch(b);
 		Assert.False(first.gameObject.activeSelf);
 		Assert.Equal(ObjectPoolManager.Instance.transform, first.transform.parent);
 		b.IsFriendshipSkillActivated = false;
 		b.ActivateFriendSkill(b);
 		Assert.True(first.gameObject.activeSelf);
-		Arena.Settle();
+		Settle();
 		Assert.Equal(2, cleanUps);
 		Assert.Equal(800, gm.Creeps[0].CurHp);
 	}

@@ -129,6 +129,18 @@ public class BootTests : IDisposable
         GoPlayLoginPanel.Instance.LoginBtn.SimulateClick();
     }
 
+    void BootToTheStartButton()
+    {
+        Boot();
+        Until(() => _boot.StartGameBtn.gameObject.activeSelf);
+    }
+
+    static void BackKey()
+    {
+        Host.PressKey(KeyCode.Escape);
+        Host.Frame();
+    }
+
     void OpenLoginPanel()
     {
         Boot();
@@ -184,8 +196,7 @@ public class BootTests : IDisposable
     [Fact]
     public void Job3_NewPlayerStartsTheDemoThenSignsUpAsGuest()
     {
-        Boot();
-        Until(() => _boot.StartGameBtn.gameObject.activeSelf);
+        BootToTheStartButton();
         Assert.True(_boot.RestoreGroupGO.activeSelf);
         _boot.StartGameBtn.SimulateClick();
         Until(() => Scene("CoreGameScene"));
@@ -268,8 +279,7 @@ public class BootTests : IDisposable
         // Register takes two presses: the first shows the e-mail field; the back key hides it again.
         login.BSRegisterBtn.SimulateClick();
         Assert.True(login.EmailInputField.gameObject.activeSelf);
-        Host.PressKey(KeyCode.Escape);
-        Host.Frame();
+        BackKey();
         Assert.False(login.EmailInputField.gameObject.activeSelf);
         login.BSRegisterBtn.SimulateClick();
         login.NameInput.Text = "bsnew";
@@ -314,8 +324,7 @@ public class BootTests : IDisposable
             GoPlaySdk.Instance.LogOut();
         }
         Data.User.PreferredLanguage = Language.English;
-        Boot();
-        Until(() => _boot.StartGameBtn.gameObject.activeSelf);
+        BootToTheStartButton();
         if (method == "GoPlay")
         {
             _boot.GoPlayRestoreBtn.SimulateClick();
@@ -393,22 +402,18 @@ public class BootTests : IDisposable
     [Fact]
     public void Job10_BackKeyAsksToQuitOrHandsOverToTheStoresQuit()
     {
-        Boot();
-        Until(() => _boot.StartGameBtn.gameObject.activeSelf);
-        Host.PressKey(KeyCode.Escape);
-        Host.Frame();
+        BootToTheStartButton();
+        BackKey();
         Assert.Equal("Quit?", Dialog.Title);
         Dialog.CancelBtn.SimulateClick();
         Assert.False(Dialog.IsShowing);
         Assert.False(Host.QuitRequested);
-        Host.PressKey(KeyCode.Escape);
-        Host.Frame();
+        BackKey();
         Dialog.OkBtn.SimulateClick();
         Assert.True(Host.QuitRequested);
         Reset();
         China(CNPlatformTypes.Lenovo);
-        Boot();
-        Until(() => _boot.StartGameBtn.gameObject.activeSelf);
+        BootToTheStartButton();
         Host.PressKey(KeyCode.Escape);
         Until(() => Host.QuitRequested);
         Assert.False(Dialog.IsShowing);
@@ -417,15 +422,19 @@ public class BootTests : IDisposable
 
     // The rules the sign-up and log-in buttons check first.
 
+    const string CharacterSet = "Your username can contain only alphanumeric and the following special characters [-/./_].";
+    const string World4To16 = "Your username should have 4 to 16 characters.";
+    const string China2To16 = "Your username should have 2 to 16 characters.";
+
     [Theory]
-    [InlineData(ReleaseRegion.World, Language.English, "ab!cd", "Your username can contain only alphanumeric and the following special characters [-/./_].")]
+    [InlineData(ReleaseRegion.World, Language.English, "ab!cd", CharacterSet)]
     [InlineData(ReleaseRegion.World, Language.Arabic, "ab!cd", "Your username should contain only alphanumeric characters.")]
-    [InlineData(ReleaseRegion.World, Language.English, "", "Your username can contain only alphanumeric and the following special characters [-/./_].")]
+    [InlineData(ReleaseRegion.World, Language.English, "", CharacterSet)]
     [InlineData(ReleaseRegion.EU, Language.English, "", "Username cannot be empty.")]
-    [InlineData(ReleaseRegion.World, Language.English, "abc", "Your username should have 4 to 16 characters.")]
-    [InlineData(ReleaseRegion.World, Language.English, "abcdefghijklmnopq", "Your username should have 4 to 16 characters.")]
-    [InlineData(ReleaseRegion.China, Language.ChineseSimplified, "王", "Your username should have 2 to 16 characters.")]
-    [InlineData(ReleaseRegion.China, Language.ChineseSimplified, "王王王王王王王王王王王王王王王王王", "Your username should have 2 to 16 characters.")]
+    [InlineData(ReleaseRegion.World, Language.English, "abc", World4To16)]
+    [InlineData(ReleaseRegion.World, Language.English, "abcdefghijklmnopq", World4To16)]
+    [InlineData(ReleaseRegion.China, Language.ChineseSimplified, "王", China2To16)]
+    [InlineData(ReleaseRegion.China, Language.ChineseSimplified, "王王王王王王王王王王王王王王王王王", China2To16)]
     [InlineData(ReleaseRegion.EU, Language.English, "abcd ", "Your username should not contain spaces at the end.")]
     [InlineData(ReleaseRegion.World, Language.English, "a.b-c_d", null)]
     [InlineData(ReleaseRegion.EU, Language.English, "x", null)]
@@ -434,20 +443,21 @@ public class BootTests : IDisposable
     {
         GameGlobals.Region = region;
         Data.User.PreferredLanguage = language;
-        LoginPanel.Instance.AnimateIn();
-        string defaultName = LoginPanel.Instance.NameInput.Text;
-        LoginPanel.Instance.NameInput.Text = name;
-        (region == ReleaseRegion.China ? LoginPanel.Instance.PlatformLoginBtn : LoginPanel.Instance.GuestLoginBtn).SimulateClick();
+        var login = LoginPanel.Instance;
+        login.AnimateIn();
+        string defaultName = login.NameInput.Text;
+        login.NameInput.Text = name;
+        (region == ReleaseRegion.China ? login.PlatformLoginBtn : login.GuestLoginBtn).SimulateClick();
         if (message != null)
         {
             Assert.Equal("Invalid Username", Dialog.Title);
             Assert.Equal(message, Dialog.Message);
-            Assert.Equal(defaultName, LoginPanel.Instance.NameInput.Text);
+            Assert.Equal(defaultName, login.NameInput.Text);
         }
         else
         {
             Assert.False(Dialog.IsShowing);
-            Assert.Equal(name, LoginPanel.Instance.NameInput.Text);
+            Assert.Equal(name, login.NameInput.Text);
         }
     }
 
@@ -513,20 +523,21 @@ public class BootTests : IDisposable
     [Fact]
     public void FailedSignUpShowsTheErrorAndRenewsOnlyTheDefaultName()
     {
-        LoginPanel.Instance.AnimateIn();
-        string defaultName = LoginPanel.Instance.NameInput.Text;
+        var login = LoginPanel.Instance;
+        login.AnimateIn();
+        string defaultName = login.NameInput.Text;
         Account(defaultName);
         Account("taken");
-        LoginPanel.Instance.GuestLoginBtn.SimulateClick();
+        login.GuestLoginBtn.SimulateClick();
         Until(() => Dialog.IsShowing);
         Assert.Equal("This username is already taken.", Dialog.Message);
-        Assert.StartsWith("user", LoginPanel.Instance.NameInput.Text);
-        Assert.NotEqual(defaultName, LoginPanel.Instance.NameInput.Text);
+        Assert.StartsWith("user", login.NameInput.Text);
+        Assert.NotEqual(defaultName, login.NameInput.Text);
         Dialog.OkBtn.SimulateClick();
-        LoginPanel.Instance.NameInput.Text = "taken";
-        LoginPanel.Instance.GuestLoginBtn.SimulateClick();
+        login.NameInput.Text = "taken";
+        login.GuestLoginBtn.SimulateClick();
         Until(() => Dialog.IsShowing);
-        Assert.Equal("taken", LoginPanel.Instance.NameInput.Text);
-        Assert.True(LoginPanel.Instance.IsShowing);
+        Assert.Equal("taken", login.NameInput.Text);
+        Assert.True(login.IsShowing);
     }
 }
