@@ -28,7 +28,11 @@ public static class BattleHost
 	static int _toastsShown;
 	static tk2dUIItem _held;
 	static bool _descriptionShown;
-	static bool _hooked;
+
+	static BattleHost()
+	{
+		Host.SceneLoaded += s => _scene = s;
+	}
 
 	public static void BuildScene()
 	{
@@ -62,9 +66,6 @@ public static class BattleHost
 	// One move (none for an empty line), then what the player sees; the scene is built by BuildScene.
 	public static void Act(string line)
 	{
-		if (!_hooked)
-			Host.SceneLoaded += s => _scene = s;
-		_hooked = true;
 		if (_units.Count == 0)
 			_units.AddRange(CoreGameManager.Instance.GetAllUnits());
 		if (line.Length > 0)

@@ -49,10 +49,10 @@ public static class Program
         StoreKit.Install();
         Application.persistentDataPath = data;
         Application.isEditor = Option(options, "editor", "false") == "true";
-        Application.internetReachability = Option(options, "net", "on") == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
-        GameGlobals.Region = (ReleaseRegion)Enum.Parse(typeof(ReleaseRegion), Option(options, "region", "World"));
-        GameGlobals.CNPlatform = (CNPlatformTypes)Enum.Parse(typeof(CNPlatformTypes), Option(options, "platform", "None"));
-        GameGlobals.ConnectionType = (ConnectionType)Enum.Parse(typeof(ConnectionType), Option(options, "connection", "Live"));
+        Network(Option(options, "net", "on"));
+        GameGlobals.Region = Enum.Parse<ReleaseRegion>(Option(options, "region", "World"));
+        GameGlobals.CNPlatform = Enum.Parse<CNPlatformTypes>(Option(options, "platform", "None"));
+        GameGlobals.ConnectionType = Enum.Parse<ConnectionType>(Option(options, "connection", "Live"));
         string facebook = Option(options, "facebook", SolvaraFacebook.DeviceUserId);
         SolvaraFacebook.DeviceUserId = facebook == "none" ? null : facebook;
 
@@ -108,6 +108,11 @@ public static class Program
         return options.TryGetValue(name, out value) ? value : fallback;
     }
 
+    static void Network(string state)
+    {
+        Application.internetReachability = state == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+    }
+
     static void BuildScene(string scene)
     {
         Console.WriteLine("[scene] " + scene);
@@ -145,23 +150,19 @@ public static class Program
         {
             case "tap":
                 var item = Find<tk2dUIItem>(words[1]);
-                if (item == null || !item.gameObject.activeInHierarchy)
-                    Console.WriteLine("  (no button " + words[1] + " on screen)");
-                else
+                if (item != null)
                     item.SimulateClick();
                 break;
             case "type":
                 var input = Find<TMPro.TextMeshProTextInput>(words[1]);
-                if (input == null || !input.gameObject.activeInHierarchy)
-                    Console.WriteLine("  (no input " + words[1] + " on screen)");
-                else
+                if (input != null)
                     input.Text = words.Length > 2 ? words[2].Trim('"') : string.Empty;
                 break;
             case "back":
                 Host.PressKey(KeyCode.Escape);
                 break;
             case "net":
-                Application.internetReachability = words[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+                Network(words[1]);
                 break;
             case "frames":
                 for (int i = int.Parse(words[1]); i > 0 && !_stop; i--)
@@ -201,14 +202,16 @@ public static class Program
             screens.Add(_boot);
         foreach (var screen in screens)
             foreach (var f in Fields(screen))
-                if (f.Name == field && f.GetValue(screen) is T)
+                if (f.Name == field && f.GetValue(screen) is T && ((T)f.GetValue(screen)).gameObject.activeInHierarchy)
                     return (T)f.GetValue(screen);
+        Console.WriteLine("  (no " + field + " on screen)");
         return null;
     }
 
     // The visible buttons and inputs of a screen, as the player sees them.
     static string Describe(Component screen)
     {
+        var dialog = screen as DialogPanel;
         var parts = new List<string>();
         foreach (var f in Fields(screen))
         {
@@ -216,11 +219,10 @@ public static class Program
             if (value == null || !value.gameObject.activeInHierarchy || (f.Name == "_backBtn" && screen != NonStackablePanelCurrentDisplay.CurrentDisplayedPanel))
                 continue;
             if (value is tk2dUIItem)
-                parts.Add("[" + f.Name + (screen is DialogPanel ? ": " + (f.Name == "OkBtn" ? ((DialogPanel)screen).OkText : ((DialogPanel)screen).CancelText) : "") + "]");
+                parts.Add("[" + f.Name + (dialog != null ? ": " + (f.Name == "OkBtn" ? dialog.OkText : dialog.CancelText) : "") + "]");
             else if (value is TMPro.TextMeshProTextInput)
                 parts.Add(f.Name + "='" + ((TMPro.TextMeshProTextInput)value).Text + "'");
         }
-        var dialog = screen as DialogPanel;
         if (dialog != null)
             return dialog.Title + ": " + dialog.Message + "  " + string.Join(" ", parts);
         return string.Join(" ", parts);

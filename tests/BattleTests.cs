@@ -4,9 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Arena;
 
-/// <summary>
-/// Builds battles through CoreGameManager and plays the moves the host would feed.
-/// </summary>
+// Builds battles through CoreGameManager and plays the moves the host would feed.
 static class Arena
 {
 	public static UnitSetup Unit(string name, int hp, int atk, int def = 0, int rec = 100, float x = 0, float y = 0, ElementEnum elem = ElementEnum.Fire, int race = 1)
@@ -14,7 +12,7 @@ static class Arena
 		return new UnitSetup { Unit = new UnitData { Name = name, Elem = elem, Race = race, Ming = hp, GongJi = atk, FangYu = def, HuiFu = rec, SuDu = 300 }, X = x, Y = y };
 	}
 
-	/// <summary>Skills as "Name" or "Name:Level"; passives after the support and special skill.</summary>
+	// Skills as "Name" or "Name:Level"; passives after the support and special skill.
 	public static UnitSetup With(this UnitSetup u, string fs, string ss, params string[] passives)
 	{
 		u.FS = Skill(fs);
@@ -56,7 +54,7 @@ static class Arena
 
 	public static void Flick() { CoreGameInputController.Instance.Flick(new Vector2(0, 1)); }
 
-	/// <summary>The launched unit touches the other unit (null: a wall at the point).</summary>
+	// The launched unit touches the other unit (null: a wall at the point).
 	public static void Touch(UnitEntity other, Vector2 point = default(Vector2))
 	{
 		var unit = Active;

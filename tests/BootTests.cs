@@ -356,7 +356,8 @@ public class BootTests : IDisposable
         foreach (bool resume in new[] { true, false })
         {
             Reset();
-            Device(Account("fighter"));
+            var account = Account("fighter");
+            Device(account);
             Data.SaveGame = new SaveGameData { Setup = CoreGameTutorialManager.LoadDemoGameSetup(), Earnings = 70, Team1CurHp = 2200, UnitHp = new[] { 1000, 1200, 200 }, SSTurnsToReady = new[] { 2, 0 }, CreepTurnsToAttack = new[] { 1 }, TurnNumber = 2, CurActivePlayerUnitIdx = 1 };
             Data.SaveLocalData();
             Boot();
@@ -377,8 +378,8 @@ public class BootTests : IDisposable
             }
             else
             {
-                Until(() => GameServer.Accounts["id-fighter"].IncompleteGameEarnings.Count > 0);
-                Assert.Equal(70, GameServer.Accounts["id-fighter"].IncompleteGameEarnings[0]);
+                Until(() => account.IncompleteGameEarnings.Count > 0);
+                Assert.Equal(70, account.IncompleteGameEarnings[0]);
                 Assert.Null(Data.SaveGame);
             }
         }
@@ -493,13 +494,14 @@ public class BootTests : IDisposable
     [InlineData(WorldTypeEnum.Adventure, 10, 1)]
     public void SaveThatBreaksAResumeRuleIsDropped(WorldTypeEnum world, int hp, int resumeCount)
     {
-        Device(Account("saver"));
+        var account = Account("saver");
+        Device(account);
         Data.SaveGame = new SaveGameData { Setup = new GameSetup { WorldType = world }, Team1CurHp = hp, ResumeCount = resumeCount };
         Data.SaveLocalData();
         Boot();
         Until(() => Scene("MainMenuScene"));
         Assert.Null(Data.SaveGame);
-        Assert.Empty(GameServer.Accounts["id-saver"].IncompleteGameEarnings);
+        Assert.Empty(account.IncompleteGameEarnings);
     }
 
     [Fact]

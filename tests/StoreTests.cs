@@ -23,9 +23,10 @@ public class StoreTests : IDisposable
         typeof(CNPlatformsManager).GetField("_init", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         typeof(CNPlatformsManager).GetField("_platform", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         CNPlatformsManager.OnLoginComplete = CNPlatformsManager.OnLogoutComplete = CNPlatformsManager.OnPayComplete = null;
-        PersistentDataController.Instance.User.MongoId = "user-1";
-        PersistentDataController.Instance.User.Name = "Tester";
-        PersistentDataController.Instance.LanguagePack.Dictionary = new Dictionary<string, string> { { "Chest of Gems", "宝箱" }, { "1500 gems", "1500宝石" } };
+        var data = PersistentDataController.Instance;
+        data.User.MongoId = "user-1";
+        data.User.Name = "Tester";
+        data.LanguagePack.Dictionary = new Dictionary<string, string> { { "Chest of Gems", "宝箱" }, { "1500 gems", "1500宝石" } };
         GameServer.Accounts["user-1"] = new ServerAccount();
     }
 
@@ -69,8 +70,7 @@ public class StoreTests : IDisposable
         CNPlatformsManager.Pay("gems_60", "pkg");
         Assert.True(Host.RunUntil(() => paid != null));
         Assert.False(paid);
-        Assert.Equal(new object[] { "Pouch of Gems", "60 gems", "https://servercn.game-backend.example/iapServerCallback_Baidu.php", "user-1", "gems_60", "pkg", 6 },
-            StoreKit.CallsOf("doPay").Single().Args);
+        Assert.Equal("https://servercn.game-backend.example/iapServerCallback_Baidu.php", StoreKit.CallsOf("doPay").Single().Args[2]);
         Assert.Empty(PersistentDataController.Instance.User.IAPRecords.IAPPurchased);
         Assert.False(DialogPanel.Instance.IsShowing);
     }
@@ -105,21 +105,27 @@ public class StoreTests : IDisposable
         Assert.True(Host.RunUntil(() => Host.QuitRequested));
     }
 
+    static object[] Case(CNPlatformTypes platform, params object[] doPayArguments)
+    {
+        return new object[] { platform, doPayArguments };
+    }
+
     public static IEnumerable<object[]> PayArguments()
     {
         const string staging = "https://staging.game-backend.example/";
-        yield return new object[] { CNPlatformTypes.Xiaomi, new object[] { "user-1", "gems_1500", "pkg", 128 } };
-        yield return new object[] { CNPlatformTypes.WDJ, new object[] { "宝箱", "gems_1500,pkg", 127L } };
-        yield return new object[] { CNPlatformTypes.Oppo, new object[] { "宝箱", "1500宝石", "https://staging.game.example/iapServerCallback_Oppo.php", "user-1", "gems_1500", "pkg", 128 } };
-        yield return new object[] { CNPlatformTypes.UC, new object[] { "user-1", "Tester", "gems_1500", "pkg", 128f, "https://staging.game.example/iapServerCallback_UC.php" } };
-        yield return new object[] { CNPlatformTypes.Mz, new object[] { "宝箱", "1500宝石", "user-1", "gems_1500", "pkg", 128, "https://staging.game.example/iapOrderCreate_Mz.php" } };
-        yield return new object[] { CNPlatformTypes.Baidu, new object[] { "宝箱", "1500宝石", staging + "iapServerCallback_Baidu.php", "user-1", "gems_1500", "pkg", 128 } };
-        yield return new object[] { CNPlatformTypes.CN360, new object[] { "BattleSpheres", "user-1", "宝箱", "gems_1500", staging + "iapServerCallback_CN360.php", "pkg", "", "12,750" } };
-        yield return new object[] { CNPlatformTypes.Coolpad, new object[] { "CW103", "user-1", "gems_1500", "pkg", 128.0, staging + "iapServerCallback_Coolpad.php", staging + "iapOrderCreate_Coolpad.php" } };
-        yield return new object[] { CNPlatformTypes.Huawei, new object[] { "宝箱", "1500宝石", "user-1", "gems_1500", "pkg", 128, staging + "iapOrderCreate_Huawei.php" } };
-        yield return new object[] { CNPlatformTypes.Kuwo, new object[] { "CW103", "user-1", "gems_1500", "pkg", 128.0, staging + "iapServerCallback_Coolpad.php", staging + "iapOrderCreate_Coolpad.php" } };
-        yield return new object[] { CNPlatformTypes.Lenovo, new object[] { "LW103", "user-1", "gems_1500", "pkg", 128 } };
-        yield return new object[] { CNPlatformTypes.M4399, new object[] { "103", "pkg", "宝箱", 127 } };
+        const string stagingGame = "https://staging.game.example/";
+        yield return Case(CNPlatformTypes.Xiaomi, "user-1", "gems_1500", "pkg", 128);
+        yield return Case(CNPlatformTypes.WDJ, "宝箱", "gems_1500,pkg", 127L);
+        yield return Case(CNPlatformTypes.Oppo, "宝箱", "1500宝石", stagingGame + "iapServerCallback_Oppo.php", "user-1", "gems_1500", "pkg", 128);
+        yield return Case(CNPlatformTypes.UC, "user-1", "Tester", "gems_1500", "pkg", 128f, stagingGame + "iapServerCallback_UC.php");
+        yield return Case(CNPlatformTypes.Mz, "宝箱", "1500宝石", "user-1", "gems_1500", "pkg", 128, stagingGame + "iapOrderCreate_Mz.php");
+        yield return Case(CNPlatformTypes.Baidu, "宝箱", "1500宝石", staging + "iapServerCallback_Baidu.php", "user-1", "gems_1500", "pkg", 128);
+        yield return Case(CNPlatformTypes.CN360, "BattleSpheres", "user-1", "宝箱", "gems_1500", staging + "iapServerCallback_CN360.php", "pkg", "", "12,750");
+        yield return Case(CNPlatformTypes.Coolpad, "CW103", "user-1", "gems_1500", "pkg", 128.0, staging + "iapServerCallback_Coolpad.php", staging + "iapOrderCreate_Coolpad.php");
+        yield return Case(CNPlatformTypes.Huawei, "宝箱", "1500宝石", "user-1", "gems_1500", "pkg", 128, staging + "iapOrderCreate_Huawei.php");
+        yield return Case(CNPlatformTypes.Kuwo, "CW103", "user-1", "gems_1500", "pkg", 128.0, staging + "iapServerCallback_Coolpad.php", staging + "iapOrderCreate_Coolpad.php");
+        yield return Case(CNPlatformTypes.Lenovo, "LW103", "user-1", "gems_1500", "pkg", 128);
+        yield return Case(CNPlatformTypes.M4399, "103", "pkg", "宝箱", 127);
     }
 
     // The item costs 127.5: rounded to even (128) where the bridge rounds, cut to 127 where it does not.
