@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 
-/// <summary>
-/// Steps the battle's enumerators once each fixed update until they end.
-/// </summary>
 public class CoreGameFixedUpdateController : SolvaraMonoSingleton<CoreGameFixedUpdateController>
 {
 	private List<IEnumerator> _enumerators = new List<IEnumerator>();

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// The player's flick launches the active unit; EnableUserInput gates the flick and the icons.
-/// </summary>
 public class CoreGameInputController : SolvaraMonoSingleton<CoreGameInputController>
 {
 	public bool EnableUserInput;

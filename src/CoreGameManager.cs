@@ -3,10 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// CoreGameScene's start: builds the battle from Setup, then runs the player's turn, the creeps'
-/// turn and the turn change until a team is empty.
-/// </summary>
+// CoreGameScene's start: builds the battle, then plays turns until a team is empty.
 public class CoreGameManager : SolvaraMonoSingleton<CoreGameManager>
 {
 	public static GameSetup Setup;
@@ -43,10 +40,7 @@ public class CoreGameManager : SolvaraMonoSingleton<CoreGameManager>
 			PersistentDataController.Instance.SaveGame.Resume(this);
 	}
 
-	/// <summary>
-	/// Places every unit first, then loads and binds the skills (support skills before the passives
-	/// that hook into them), then the units panel.
-	/// </summary>
+	// Every unit is placed before the skills bind, support skills before the passives that hook into them.
 	private void BuildBattle(GameSetup setup)
 	{
 		int playerCount = setup.UserUnits.Length;
@@ -141,9 +135,6 @@ public class CoreGameManager : SolvaraMonoSingleton<CoreGameManager>
 		return units;
 	}
 
-	/// <summary>
-	/// Puts the named pickup on the field.
-	/// </summary>
 	public void CreateDeposit(string depositName, Vector2 position)
 	{
 		var deposit = new GameObject(depositName);
@@ -152,9 +143,6 @@ public class CoreGameManager : SolvaraMonoSingleton<CoreGameManager>
 		Deposits.Add(deposit);
 	}
 
-	/// <summary>
-	/// A tap on a unit's icon casts its special skill once the cooldown has run out.
-	/// </summary>
 	public void CastSpecialSkill(WanJiaQiu unit)
 	{
 		if (!CoreGameInputController.Instance.EnableUserInput || unit == null || unit.SSSkill == null || unit.SSSkill.TurnsToReady > 0) return;
@@ -168,9 +156,6 @@ public class CoreGameManager : SolvaraMonoSingleton<CoreGameManager>
 		_unitLaunched = true;
 	}
 
-	/// <summary>
-	/// A unit leaves the field; the battle is over when its team is empty.
-	/// </summary>
 	public void RemoveUnit(UnitEntity unit)
 	{
 		int idx = Array.IndexOf(PlayerUnits, unit);
@@ -205,9 +190,6 @@ public class CoreGameManager : SolvaraMonoSingleton<CoreGameManager>
 		return true;
 	}
 
-	/// <summary>
-	/// The end of the player's turn, the creeps' turn, the status ticks and the next player unit.
-	/// </summary>
 	private IEnumerator ChangeTurn()
 	{
 		var activeUnit = CurActivePlayerUnit;
@@ -252,9 +234,6 @@ public class CoreGameManager : SolvaraMonoSingleton<CoreGameManager>
 		CoreGameInputController.Instance.EnableUserInput = true;
 	}
 
-	/// <summary>
-	/// A team is empty: the save is cleared, then back to the main menu, or to boot after the demo.
-	/// </summary>
 	private void EndBattle()
 	{
 		_battleEnded = true;

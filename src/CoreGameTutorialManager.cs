@@ -3,15 +3,10 @@ using System.IO;
 using Newtonsoft.Json;
 using UnityEngine;
 
-/// <summary>
-/// The demo game a new player plays before signing up: a small battle from a data file, after
-/// which the boot scene goes on to unit selection and sign-up.
-/// </summary>
+// The demo game a new player plays before signing up, from a data file.
 public class CoreGameTutorialManager
 {
-    /// <summary>
-    /// Set by the boot scene: CoreGameScene plays the demo game instead of CoreGameManager.Setup.
-    /// </summary>
+    // Set by the boot scene: CoreGameScene plays the demo instead of CoreGameManager.Setup.
     public static bool RunDemoGame;
 
     public static string DemoGamePath = Path.Combine(AppContext.BaseDirectory, "Data", "DemoGame.json");
@@ -21,9 +16,6 @@ public class CoreGameTutorialManager
         return JsonConvert.DeserializeObject<GameSetup>(File.ReadAllText(DemoGamePath));
     }
 
-    /// <summary>
-    /// The demo is over: it is not shown again, and boot takes over.
-    /// </summary>
     public static void EndDemoGame()
     {
         RunDemoGame = false;

@@ -1,6 +1,3 @@
-/// <summary>
-/// An enemy unit: counts down its turns and fires its support skills when the count runs out.
-/// </summary>
 public class CreepUnit : UnitEntity
 {
 	public float Radius;
@@ -15,9 +12,6 @@ public class CreepUnit : UnitEntity
 		RemoveFromGame();
 	}
 
-	/// <summary>
-	/// The creep's part of the creeps' turn.
-	/// </summary>
 	public void CountDownAndAttack()
 	{
 		if (--TurnsToAttack > 0) return;

@@ -1,9 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// One hit from an attacker to a target. Handlers of the damage events may change its parts
-/// before the target takes it.
-/// </summary>
+// Handlers of the damage events may change a hit before the target takes it.
 public class DamageObject
 {
 	public UnitEntity Attacker;

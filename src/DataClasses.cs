@@ -1,6 +1,3 @@
-/// <summary>
-/// Records held by the editor data assets, the shop items, the calendar and the mail list.
-/// </summary>
 [System.Serializable]
 public class StageData
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The one shared dialog: a title, a message and up to two buttons. Callers add their own button
-/// handlers and remove them again.
-/// </summary>
+// Callers add their own button handlers and remove them again.
 public class DialogPanel : SolvaraMonoSingletonPanel<DialogPanel>
 {
     public tk2dUIItem OkBtn;
@@ -14,9 +11,7 @@ public class DialogPanel : SolvaraMonoSingletonPanel<DialogPanel>
     public string OkText;
     public string CancelText;
 
-    /// <summary>
-    /// When false the buttons leave the dialog open, and the caller closes it.
-    /// </summary>
+    // When false the buttons leave the dialog open, and the caller closes it.
     public bool CloseOnClick;
     public bool Modal;
 
@@ -45,9 +40,6 @@ public class DialogPanel : SolvaraMonoSingletonPanel<DialogPanel>
     }
 }
 
-/// <summary>
-/// The spinner shown while a platform or server call is running.
-/// </summary>
 public class LoadSpinnerDialogPanel : SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>
 {
 }

@@ -6,10 +6,7 @@ using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-/// <summary>
-/// Pulls the asset bundles and the language pack from the server, and loads the game's assets.
-/// </summary>
-public class DynamicAssetsManager : SolvaraMonoSingleton<DynamicAssetsManager>
+public class DynamicAssetsManager : SolvaraService<DynamicAssetsManager>
 {
     // Language pack php files, relative to the server's base address.
     public static string ArabicPHPFilePath = "language_ar.php";
@@ -37,13 +34,6 @@ public class DynamicAssetsManager : SolvaraMonoSingleton<DynamicAssetsManager>
         public string File;
     }
 
-    protected override void Awake()
-    {
-        base.Awake();
-        DontDestroyOnLoad(gameObject);
-        enabled = false;
-    }
-
     IEnumerator Start()
     {
         PullLanguagePack(false);
@@ -51,13 +41,7 @@ public class DynamicAssetsManager : SolvaraMonoSingleton<DynamicAssetsManager>
             yield return null;
 
         List<BundleInfo> bundles = null;
-        WWWUtility.PostToServer("assetBundles.php", new Dictionary<string, string>(), (error, json) =>
-        {
-            if (error != null)
-                Debug.LogError("assetBundles.php: " + error);
-            else
-                bundles = JsonConvert.DeserializeObject<List<BundleInfo>>(json);
-        });
+        WWWUtility.FetchFromServer("assetBundles.php", new Dictionary<string, string>(), json => bundles = JsonConvert.DeserializeObject<List<BundleInfo>>(json));
         while (bundles == null)
             yield return null;
 
@@ -65,33 +49,21 @@ public class DynamicAssetsManager : SolvaraMonoSingleton<DynamicAssetsManager>
         for (CurrentWWWIdx = 0; CurrentWWWIdx < bundles.Count; CurrentWWWIdx++)
         {
             CurrentLoadingBundleType = bundles[CurrentWWWIdx].Type;
-            WWW www;
-            do
-            {
-                www = new WWW(GameGlobals.WebServerAddr + "/" + bundles[CurrentWWWIdx].File);
-                CurrentWWW = www;
-                while (!www.isDone)
-                    yield return null;
-            } while (www.error != null);
+            WWW www = null;
+            yield return WWWUtility.GetFromServer(bundles[CurrentWWWIdx].File, request => CurrentWWW = www = request);
             Bundles[CurrentLoadingBundleType] = www.bytes;
         }
         CurrentWWW = null;
         IsLoadingComplete = true;
     }
 
-    /// <summary>
-    /// The Chinese builds play in Simplified Chinese.
-    /// </summary>
     public void LoadChineseSimplifiedResources()
     {
         PersistentDataController.Instance.User.PreferredLanguage = Language.ChineseSimplified;
         PersistentDataController.Instance.SaveLocalData();
     }
 
-    /// <summary>
-    /// Pulls the pack of the player's language, unless the device already holds it and no fresh
-    /// copy is asked for. English needs none. A later call supersedes one still running.
-    /// </summary>
+    // English needs no pack; a later call supersedes one still running.
     public void PullLanguagePack(bool forceDownload)
     {
         IsLanguageLoadingComplete = false;
@@ -108,14 +80,8 @@ public class DynamicAssetsManager : SolvaraMonoSingleton<DynamicAssetsManager>
             PersistentDataController.Instance.LanguagePack = new TranslationData { CurrentLanguage = language };
         else if (forceDownload || pack == null || pack.CurrentLanguage != language || pack.Dictionary == null)
         {
-            WWW www;
-            do
-            {
-                www = new WWW(GameGlobals.WebServerAddr + "/" + file);
-                CurrentWWW = www;
-                while (!www.isDone)
-                    yield return null;
-            } while (www.error != null);
+            WWW www = null;
+            yield return WWWUtility.GetFromServer(file, request => CurrentWWW = www = request);
             if (CurrentWWW == www)
                 CurrentWWW = null;
 
@@ -148,15 +114,9 @@ public class DynamicAssetsManager : SolvaraMonoSingleton<DynamicAssetsManager>
         }
     }
 
-    /// <summary>
-    /// The skill assets: one data file a skill, Data/Skills/&lt;type&gt;/&lt;name&gt;.json, naming its
-    /// class and its field values.
-    /// </summary>
+    // Data/Skills/<type>/<name>.json: a skill asset's class and field values.
     public static string SkillsPath = Path.Combine(AppContext.BaseDirectory, "Data", "Skills");
 
-    /// <summary>
-    /// A fresh instance of the named skill asset.
-    /// </summary>
     public SkillBase LoadSkill(SkillType type, string skillName)
     {
         var json = File.ReadAllText(Path.Combine(SkillsPath, type.ToString(), skillName + ".json"));

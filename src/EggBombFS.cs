@@ -1,6 +1,3 @@
-/// <summary>
-/// Throws an egg that explodes around the unit, hitting every enemy in its radius.
-/// </summary>
 public class EggBombFS : FriendshipSkillBase
 {
 	public ExplosionEntity ExplosionPrefab;

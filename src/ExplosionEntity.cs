@@ -1,6 +1,3 @@
-/// <summary>
-/// An explosion from the pool: Init sets it off around where it was placed.
-/// </summary>
 public class ExplosionEntity : FriendshipSkillEntity
 {
 	public int Damage;

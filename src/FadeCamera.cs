@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// Fades the screen to black over the given time, then calls back.
-/// </summary>
 public class FadeCamera : SolvaraMonoBehaviour
 {
     public float Alpha;

@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// Base of the support (friendship) skills: a teammate's bump or a creep's countdown fires them.
-/// </summary>
 public abstract class FriendshipSkillBase : SkillBase
 {
 	[Newtonsoft.Json.JsonIgnore]
@@ -13,9 +10,6 @@ public abstract class FriendshipSkillBase : SkillBase
 	{
 	}
 
-	/// <summary>
-	/// Takes an explosion from the pool at the given place and sets it off for this skill's unit.
-	/// </summary>
 	protected void FireExplosion(ExplosionEntity prefab, Vector3 position, float percentOfAtk, int numberOfHits, float delayBetwHits, float radius)
 	{
 		var explosion = ObjectPoolManager.InstantiateGO(prefab.gameObject, position, Quaternion.identity).GetComponent<ExplosionEntity>();

@@ -3,10 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// A support skill's projectile or area on the field. It finds the units in its radius and hits
-/// the enemies among them, then cleans up and goes back to its pool.
-/// </summary>
 public class FriendshipSkillEntity : MonoBehaviour
 {
 	public event Action<FriendshipSkillEntity, UnitEntity> FindUnitsInFS;

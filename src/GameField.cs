@@ -1,6 +1,4 @@
-/// <summary>
-/// The battle field; its position is the field's corner.
-/// </summary>
+// Its position is the field's corner.
 public class GameField : SolvaraMonoSingleton<GameField>
 {
 }

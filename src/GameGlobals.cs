@@ -1,15 +1,11 @@
-/// <summary>
-/// Build settings of this game build. The defaults are the live build's; the host sets them per run.
-/// </summary>
+// Build settings: the defaults are the live build's; the host sets them per run.
 public static class GameGlobals
 {
     public static ReleaseRegion Region = ReleaseRegion.World;
     public static ConnectionType ConnectionType = ConnectionType.Live;
     public static CNPlatformTypes CNPlatform = CNPlatformTypes.None;
 
-    /// <summary>
-    /// Base address of the game server, without a trailing slash; callers append "/" and the php file name.
-    /// </summary>
+    // Without a trailing slash; callers append "/" and the php file name.
     public static string WebServerAddr = "https://live.server.invalid";
     public static string AndroidProjectNumber = "YOUR_ANDROID_PROJECT_NUMBER";
     public static int Build = 1;
@@ -35,9 +31,7 @@ public enum ReleaseRegion
     China,
 }
 
-/// <summary>
-/// The Chinese store platform of a China build. The names double as logo sprite prefixes.
-/// </summary>
+// The names double as logo sprite prefixes.
 public enum CNPlatformTypes
 {
     None,

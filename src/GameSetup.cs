@@ -1,6 +1,3 @@
-/// <summary>
-/// What a battle is made of. CoreGameManager.Setup holds the battle being played.
-/// </summary>
 [System.Serializable]
 public class GameSetup
 {
@@ -11,10 +8,6 @@ public class GameSetup
     public UnitSetup[] Creeps;
 }
 
-/// <summary>
-/// One unit of a battle: its data, level, place on the field and skills. Creeps also have their
-/// attack countdown (in turns) and size.
-/// </summary>
 [System.Serializable]
 public class UnitSetup
 {

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json.Linq;
 
-/// <summary>
-/// The server clock. Fetched from the server once enabled; TryGetServerTime runs it on with the
-/// time since, or the device clock before it is loaded.
-/// </summary>
-public class GeneralService : SolvaraMonoSingleton<GeneralService>
+// Before the server clock is loaded, the device clock answers.
+public class GeneralService : SolvaraService<GeneralService>
 {
     public bool IsServerClockLoaded;
 
@@ -24,22 +21,10 @@ public class GeneralService : SolvaraMonoSingleton<GeneralService>
         }
     }
 
-    protected override void Awake()
-    {
-        base.Awake();
-        DontDestroyOnLoad(gameObject);
-        enabled = false;
-    }
-
     void Start()
     {
-        WWWUtility.PostToServer("serverTime.php", new Dictionary<string, string>(), (error, json) =>
+        WWWUtility.FetchFromServer("serverTime.php", new Dictionary<string, string>(), json =>
         {
-            if (error != null)
-            {
-                Debug.LogError("serverTime.php: " + error);
-                return;
-            }
             _serverTime = JObject.Parse(json)["Time"].Value<long>();
             _loadedAt = Time.realtimeSinceStartup;
             IsServerClockLoaded = true;

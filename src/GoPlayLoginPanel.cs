@@ -1,10 +1,6 @@
 using GoPlaySDK;
 using TMPro;
 
-/// <summary>
-/// GoPlay log-in: for a new player it signs up on LoginPanel with the GoPlay account, for a
-/// returning one it restores the account bound to it.
-/// </summary>
 public class GoPlayLoginPanel : SolvaraMonoSingletonPanel<GoPlayLoginPanel>
 {
     public enum ModeEnum

@@ -1,6 +1,3 @@
-/// <summary>
-/// The wave shown on a healed unit.
-/// </summary>
 public class HealingWaveEntity : PooledAnimationEffect
 {
 	public static float AnimationDuration = 1f;

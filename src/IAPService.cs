@@ -2,11 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json;
 
-/// <summary>
-/// The in-app purchase items and the packages the server holds for the player. Pulled from the
-/// server once enabled; packages paid through a store are claimed into the player's mailbox.
-/// </summary>
-public class IAPService : SolvaraMonoSingleton<IAPService>
+public class IAPService : SolvaraService<IAPService>
 {
     public bool IsIAPDataPulled;
     public bool UnclaimedPackagesPending;
@@ -16,13 +12,6 @@ public class IAPService : SolvaraMonoSingleton<IAPService>
     {
         public List<PurchasableItem> Items;
         public List<string> UnclaimedPackages;
-    }
-
-    protected override void Awake()
-    {
-        base.Awake();
-        DontDestroyOnLoad(gameObject);
-        enabled = false;
     }
 
     void Start()
@@ -35,10 +24,7 @@ public class IAPService : SolvaraMonoSingleton<IAPService>
         return Items.Find(item => item.Id == productId);
     }
 
-    /// <summary>
-    /// A store reported a payment: its package reaches the server through the store's own
-    /// callback, so the pending packages are pulled again and claimed.
-    /// </summary>
+    // The package reaches the server through the store's own callback, so the pending packages are pulled again.
     public void CNInformClientOfPotentialSuccessPurchase(string productId)
     {
         Debug.Log("Potential purchase: " + productId);
@@ -48,15 +34,8 @@ public class IAPService : SolvaraMonoSingleton<IAPService>
     void PullIAPData()
     {
         UnclaimedPackagesPending = true;
-        var data = new Dictionary<string, string>();
-        data["user"] = PersistentDataController.Instance.User.MongoId;
-        WWWUtility.PostToServer("iapData.php", data, (error, json) =>
+        WWWUtility.FetchFromServer("iapData.php", new { user = PersistentDataController.Instance.User.MongoId }, json =>
         {
-            if (error != null)
-            {
-                Debug.LogError("iapData.php: " + error);
-                return;
-            }
             var reply = JsonConvert.DeserializeObject<IAPDataReply>(json);
             Items = reply.Items;
             IsIAPDataPulled = true;
@@ -69,9 +48,7 @@ public class IAPService : SolvaraMonoSingleton<IAPService>
 
     void ClaimPackages(List<string> packages)
     {
-        var data = new Dictionary<string, object>();
-        data["user"] = PersistentDataController.Instance.User.MongoId;
-        data["packages"] = packages;
+        var data = new { user = PersistentDataController.Instance.User.MongoId, packages };
         WWWUtility.PostToServer("claimIAPPackages.php", data, (error, json) =>
         {
             if (error != null)

@@ -1,6 +1,3 @@
-/// <summary>
-/// First-run language choice of the EU build. A choice is kept, its pack pulled, and the panel closes.
-/// </summary>
 public class LanguagePanel : SolvaraMonoSingletonPanel<LanguagePanel>
 {
     public tk2dUIItem EnglishBtn;

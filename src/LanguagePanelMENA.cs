@@ -1,7 +1,3 @@
-/// <summary>
-/// First-run language choice of the Middle East build. A choice is kept, its pack pulled, and the
-/// panel closes.
-/// </summary>
 public class LanguagePanelMENA : SolvaraMonoSingletonPanel<LanguagePanelMENA>
 {
     public tk2dUIItem EnglishBtn;

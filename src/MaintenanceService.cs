@@ -1,8 +1,6 @@
 namespace SolvaraGames.Nimbus.Service
 {
-    /// <summary>
-    /// The server's maintenance notice. Turned on at boot; no boot step reads it.
-    /// </summary>
+    // Turned on at boot; no boot step reads it.
     public class MaintenanceService : SolvaraMonoSingleton<MaintenanceService>
     {
     }

@@ -9,9 +9,6 @@ public enum ModifierTypeEnum
 	SPD = 8,
 }
 
-/// <summary>
-/// Sets and removes the modifier statuses a skill names, one per stat in the mask.
-/// </summary>
 public static class ModifierTypeHelper
 {
 	private static readonly ModifierTypeEnum[] _all = { ModifierTypeEnum.ATK, ModifierTypeEnum.DEF, ModifierTypeEnum.REC, ModifierTypeEnum.SPD };
@@ -26,10 +23,7 @@ public static class ModifierTypeHelper
 		return string.Join("/", names.ToArray());
 	}
 
-	/// <summary>
-	/// Sets (not adds) the status of this name and originator on each stat: a second call replaces
-	/// the percent and restarts the duration.
-	/// </summary>
+	// Sets, not adds: a second call replaces the percent and restarts the duration.
 	public static void SetStatusOnTarget(UnitEntity target, ModifierTypeEnum modifiers, UnitEntity originator, string name, float percent, int duration)
 	{
 		for (int i = 0; i < _all.Length; i++)
@@ -62,9 +56,6 @@ public static class ModifierTypeHelper
 		}
 	}
 
-	/// <summary>
-	/// The given share of the unit's (total) stat.
-	/// </summary>
 	public static int CalculateDamageBasedOnModifier(ModifierTypeEnum modifier, float percent, UnitEntity unit)
 	{
 		int stat = modifier == ModifierTypeEnum.ATK ? unit.TotGongJi : modifier == ModifierTypeEnum.DEF ? unit.TotFangYu : modifier == ModifierTypeEnum.REC ? unit.TotHuiFu : unit.TotSuDu;

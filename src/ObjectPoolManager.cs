@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// Keeps one ObjectPool per prefab. Objects made from a pooled prefab go back to their pool on
-/// Recycle; a prefab without a pool is simply instantiated.
-/// </summary>
+// A prefab without a pool is simply instantiated; an object from no pool is destroyed on Recycle.
 public class ObjectPoolManager : SolvaraMonoSingleton<ObjectPoolManager>
 {
     Dictionary<GameObject, ObjectPool> _pools = new Dictionary<GameObject, ObjectPool>();
@@ -35,9 +32,6 @@ public class ObjectPoolManager : SolvaraMonoSingleton<ObjectPoolManager>
         return obj;
     }
 
-    /// <summary>
-    /// Takes an object back into the pool it came from; one that came from no pool is destroyed.
-    /// </summary>
     public static void Recycle(GameObject obj)
     {
         ObjectPool pool;

@@ -2,10 +2,6 @@ using System.IO;
 using UnityEngine;
 using Newtonsoft.Json;
 
-/// <summary>
-/// The player's data kept on the device: the user, the preferences, the language pack and the
-/// interrupted battle. It is loaded from a JSON file under Application.persistentDataPath on Awake.
-/// </summary>
 public class PersistentDataController : SolvaraMonoSingleton<PersistentDataController>
 {
     const string FILE_NAME = "PersistentData.json";
@@ -57,9 +53,6 @@ public class PersistentDataController : SolvaraMonoSingleton<PersistentDataContr
         File.WriteAllText(FilePath, JsonConvert.SerializeObject(data, Formatting.Indented));
     }
 
-    /// <summary>
-    /// Forgets the account on this device: the user and the interrupted battle.
-    /// </summary>
     public void ClearUserData()
     {
         User = new UserData();

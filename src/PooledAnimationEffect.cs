@@ -1,9 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// A pooled effect that plays for its duration, then goes back to its pool. There is no renderer:
-/// the effect is its place and its time.
-/// </summary>
+// There is no renderer: the effect is its place and its time.
 public class PooledAnimationEffect : MonoBehaviour
 {
 	public float Duration = 1f;

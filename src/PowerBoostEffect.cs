@@ -1,16 +1,11 @@
 using UnityEngine;
 
-/// <summary>
-/// The glow shown on a unit that a special skill powers up, in the caster's element colour.
-/// </summary>
+// The glow on a unit that a special skill powers up; no renderer, so the colour goes unused.
 public class PowerBoostEffect : PooledAnimationEffect
 {
-	public Color EffectColor;
-
 	public void Play(UnitEntity unit, Color color)
 	{
 		transform.position = unit.transform.position;
-		EffectColor = color;
 		Activate();
 	}
 }

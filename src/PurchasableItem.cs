@@ -1,6 +1,3 @@
-/// <summary>
-/// An in-app purchase item as the server lists it, with the stores' own ids.
-/// </summary>
 public class PurchasableItem
 {
     public string Id;

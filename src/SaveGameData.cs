@@ -1,10 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// The interrupted battle kept on the device: its setup and the battle's state at its last turn
-/// change (each unit's HP, 0 once it left the field; the special skills' cooldowns; the creeps'
-/// attack countdowns; the turn and the active unit).
-/// </summary>
 public class SaveGameData
 {
     public GameSetup Setup;
@@ -17,9 +12,6 @@ public class SaveGameData
     public int TurnNumber;
     public int CurActivePlayerUnitIdx;
 
-    /// <summary>
-    /// Written at each turn change, so a battle the player leaves can be resumed.
-    /// </summary>
     public static void Write(CoreGameManager game)
     {
         var previous = PersistentDataController.Instance.SaveGame;
@@ -46,9 +38,6 @@ public class SaveGameData
         PersistentDataController.Instance.SaveLocalData();
     }
 
-    /// <summary>
-    /// Puts the battle built from Setup back where the save left it, and counts the resume.
-    /// </summary>
     public void Resume(CoreGameManager game)
     {
         var units = game.GetAllUnits();

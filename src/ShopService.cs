@@ -1,8 +1,6 @@
 namespace SolvaraGames.Nimbus.Service
 {
-    /// <summary>
-    /// The in-game shop. Turned on at boot; no boot step reads it.
-    /// </summary>
+    // Turned on at boot; no boot step reads it.
     public class ShopService : SolvaraMonoSingleton<ShopService>
     {
     }

@@ -1,9 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Common base of the passive, special and support skills. Each skill is an asset (a data file)
-/// loaded by DynamicAssetsManager.LoadSkill, then bound to its unit with Init.
-/// </summary>
+// A skill is an asset (a data file) loaded by DynamicAssetsManager.LoadSkill, bound to its unit by Init.
 public abstract class SkillBase : ScriptableObject
 {
 	protected UnitEntity _unitEntity;

@@ -2,10 +2,7 @@ using System;
 using System.Security.Cryptography;
 using System.Text;
 
-/// <summary>
-/// AES (CBC, PKCS7, base64) used by the server protocol and the PlayerPrefs backups. The key is a
-/// build setting; the iv is a 16-character string sent along with the data.
-/// </summary>
+// The server protocol and the PlayerPrefs backups; the iv is a 16-character string sent with the data.
 public class SolvaraAES
 {
     public static string EncryptionKey = "BattleLocalKey-0123456789abcdefg";
@@ -33,9 +30,7 @@ public class SolvaraAES
         return new string(chars);
     }
 
-    /// <summary>
-    /// Without an iv the build's default vector is used (the device-side backups).
-    /// </summary>
+    // Without an iv the build's default vector is used (the device-side backups).
     public string Encrypt(string text, string iv = null)
     {
         using (var aes = CreateAes())

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The game's colours; the element colours are indexed by (int)ElementEnum.
-/// </summary>
+// The element colours are indexed by (int)ElementEnum.
 public static class SolvaraColor
 {
 	public static Color Red = new Color(0.93f, 0.2f, 0.2f, 1f);

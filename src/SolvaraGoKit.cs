@@ -1,9 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// Tween helpers.
-/// </summary>
 public static class SolvaraGoKit
 {
     class Tween : MonoBehaviour
@@ -13,9 +10,6 @@ public static class SolvaraGoKit
     // Runs the tweens, so a tween does not depend on its target being active.
     static Tween _runner;
 
-    /// <summary>
-    /// Moves the alpha of every sprite and text under root from one value to the other over the duration.
-    /// </summary>
     public static void TweenTk2dTextMeshProInstancesAlphaRecursively(GameObject root, float duration, float from, float to)
     {
         if (!_runner)

@@ -1,13 +1,7 @@
 using UnityEngine;
 
-/// <summary>
-/// Common base of the game's behaviours.
-/// </summary>
 public class SolvaraMonoBehaviour : MonoBehaviour
 {
-    /// <summary>
-    /// The scene's T, or, when there is none, a new object with a T attached.
-    /// </summary>
     protected static T FindOrCreate<T>() where T : Component
     {
         T found = FindObjectOfType(typeof(T)) as T;
@@ -17,18 +11,14 @@ public class SolvaraMonoBehaviour : MonoBehaviour
     }
 }
 
-// T is type of class to derived from
 public abstract class SolvaraMonoSingleton<T> : SolvaraMonoBehaviour where T : SolvaraMonoSingleton<T>
 {
-    // static instance
     protected static T _instance;
 
-    // static instance
     public static T Instance
     {
         get
         {
-            // instance required for the first time, search for it or make it
             if (!_instance)
                 _instance = FindOrCreate<T>();
 

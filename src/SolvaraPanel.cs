@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Common base of the panels: shown between AnimateIn and AnimateOut, with an optional back button.
-/// </summary>
 public abstract class SolvaraPanel : SolvaraMonoBehaviour
 {
     [SerializeField]
@@ -29,7 +26,6 @@ public abstract class SolvaraPanel : SolvaraMonoBehaviour
     }
 }
 
-// T is type of class to derived from
 public abstract class SolvaraMonoSingletonPanel<T> : SolvaraPanel where T : SolvaraMonoSingletonPanel<T>
 {
     protected static T _instance;
@@ -44,9 +40,7 @@ public abstract class SolvaraMonoSingletonPanel<T> : SolvaraPanel where T : Solv
         }
     }
 
-    /// <summary>
-    /// Returns the current instance without creating one, and may be null.
-    /// </summary>
+    // Without creating one: may be null.
     public static T Reference
     {
         get { return _instance; }
@@ -59,9 +53,6 @@ public abstract class SolvaraMonoSingletonPanel<T> : SolvaraPanel where T : Solv
     }
 }
 
-/// <summary>
-/// A panel that replaces whatever non-stackable panel was displayed.
-/// </summary>
 public abstract class NonStackablePanel<T> : SolvaraMonoSingletonPanel<T> where T : NonStackablePanel<T>
 {
     public override void AnimateIn(float offset = 0)

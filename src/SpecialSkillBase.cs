@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Base of the special skills, cast from the unit's icon once the cooldown (in turns) has run out.
-/// </summary>
 public abstract class SpecialSkillBase : SkillBase
 {
 	public int Cooldown = 3;

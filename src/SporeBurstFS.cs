@@ -1,9 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Releases spore explosions around the unit, each hitting the enemies in its radius several times.
-/// FullBloomSS reuses these settings for its bursts.
-/// </summary>
+// FullBloomSS reuses these settings for its bursts.
 public class SporeBurstFS : FriendshipSkillBase
 {
 	public ExplosionEntity ExplosionPrefab;

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// The statuses on one unit and the battle parameters they and the skills set.
-/// </summary>
 public class StatusControl
 {
 	public StatusParameters Parameters = new StatusParameters();
@@ -23,9 +20,6 @@ public class StatusControl
 		Refresh();
 	}
 
-	/// <summary>
-	/// Immunity keeps negative statuses off, new or renewed.
-	/// </summary>
 	public bool IsImmuneTo(StatusData.BuffTypeEnum buffType)
 	{
 		return buffType == StatusData.BuffTypeEnum.Negative && Find<ImmunityStatus>() != null;
@@ -73,9 +67,6 @@ public class StatusControl
 		}
 	}
 
-	/// <summary>
-	/// At a turn change: each status acts on the unit, counts the turn and goes when run out.
-	/// </summary>
 	public void Tick()
 	{
 		var statuses = Statuses.ToArray();

@@ -1,7 +1,4 @@
-/// <summary>
-/// A status on a unit. It lasts Duration turns (-1: never ends); Remaining counts what is left and
-/// follows a change of Duration.
-/// </summary>
+// A status lasts Duration turns (-1: never ends); Remaining follows a change of Duration.
 public class StatusData
 {
 	public enum BuffTypeEnum
@@ -23,16 +20,10 @@ public class StatusData
 		set { _turnsPassed = Duration - value; }
 	}
 
-	/// <summary>
-	/// What the status does to its unit at a turn change.
-	/// </summary>
 	public virtual void OnTurnTick(UnitEntity unit)
 	{
 	}
 
-	/// <summary>
-	/// Counts a turn; true when the status has run out.
-	/// </summary>
 	public bool CountTurn()
 	{
 		if (Duration == -1) return false;
@@ -41,9 +32,6 @@ public class StatusData
 	}
 }
 
-/// <summary>
-/// Moves one of ATK, DEF, REC, SPD by Percent (negative lowers it).
-/// </summary>
 public class ModifierStatus : StatusData
 {
 	public ModifierTypeEnum Modifier;
@@ -57,9 +45,6 @@ public class DefenseBoostStatus : StatusData
 	public DefenseBoostStatus() { BuffType = BuffTypeEnum.Positive; ShortForm = "GUARD"; }
 }
 
-/// <summary>
-/// Takes a share of max HP each turn.
-/// </summary>
 public class HealthLossStatus : StatusData
 {
 	public float HpPercentPerTurn = 0.05f;
@@ -84,25 +69,17 @@ public class BleedStatus : HealthLossStatus
 	public BleedStatus() { ShortForm = "BLD"; }
 }
 
-/// <summary>
-/// Blocks healing while it lasts (StatusParameters.FesterStack).
-/// </summary>
+// Blocks healing while it lasts (StatusParameters.FesterStack).
 public class FesterStatus : StatusData
 {
 	public FesterStatus() { BuffType = BuffTypeEnum.Negative; ShortForm = "FST"; }
 }
 
-/// <summary>
-/// Keeps negative statuses off while it lasts.
-/// </summary>
 public class ImmunityStatus : StatusData
 {
 	public ImmunityStatus() { BuffType = BuffTypeEnum.Positive; ShortForm = "IMM"; }
 }
 
-/// <summary>
-/// Heals RejuvenationPercent of the chosen stat each turn, the originator's with useOriginatorStats.
-/// </summary>
 public class RejuvenationStatus : StatusData
 {
 	public float RejuvenationPercent;

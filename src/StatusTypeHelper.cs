@@ -4,9 +4,6 @@ public enum StatusTypeEnum
 	Bleed,
 }
 
-/// <summary>
-/// Sets the named health-loss status on a target, or restarts the one it already has.
-/// </summary>
 public static class StatusTypeHelper
 {
 	public static void SetStatusOnTarget(UnitEntity target, StatusTypeEnum status, UnitEntity originator, string name, int duration)

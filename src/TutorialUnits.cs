@@ -1,6 +1,3 @@
-/// <summary>
-/// The units the tutorial gives a new player: one to fuse, one to evolve and its material.
-/// </summary>
 public static class TutorialUnits
 {
     public const int FUSION_UNIT = 4;

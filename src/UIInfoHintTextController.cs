@@ -1,6 +1,3 @@
-/// <summary>
-/// The hint text that fills while an icon is pressed and held.
-/// </summary>
 public class UIInfoHintTextController : SolvaraMonoSingleton<UIInfoHintTextController>
 {
 	public float RevealPercent;

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Shows text toasts over the field and keeps the combo counter of the current turn.
-/// </summary>
 public class UIToastController : SolvaraMonoSingleton<UIToastController>
 {
 	public int HitCount;

@@ -1,6 +1,3 @@
-/// <summary>
-/// A unit's data record.
-/// </summary>
 [System.Serializable]
 public class UnitData
 {

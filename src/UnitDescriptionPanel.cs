@@ -1,8 +1,5 @@
 using System.Text;
 
-/// <summary>
-/// Shows a unit's stats and its skills' descriptions.
-/// </summary>
 public class UnitDescriptionPanel : SolvaraMonoSingletonPanel<UnitDescriptionPanel>
 {
 	public enum DisplayModeEnum

@@ -1,10 +1,7 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// A unit on the battle field. Stats: Ming = HP, GongJi = ATK, FangYu = DEF, HuiFu = REC,
-/// SuDu = SPD; U* are the unit's own values, Tot* add its modifier statuses.
-/// </summary>
+// U* are the unit's own stats (see UnitData), Tot* add its modifier statuses.
 public class UnitEntity : MonoBehaviour
 {
 	public int UnitIdx;
@@ -48,10 +45,6 @@ public class UnitEntity : MonoBehaviour
 		get { return GetComponent<Rigidbody2D>(); }
 	}
 
-	/// <summary>
-	/// A hit on the target from this unit's ATK times the multiplier; a crit (chance from the
-	/// status parameters) adds 50%.
-	/// </summary>
 	public DamageObject CreateDamageObj(UnitEntity target, Vector3 worldPos, float multiplier, DamageType type)
 	{
 		var dmgObj = new DamageObject { Attacker = this, Target = target, WorldPos = worldPos, Type = type };
@@ -67,10 +60,6 @@ public class UnitEntity : MonoBehaviour
 		return dmgObj;
 	}
 
-	/// <summary>
-	/// DEF is taken off the hit, then the damage reduction of the statuses; the hit counts for the
-	/// combo counter.
-	/// </summary>
 	public void TakeDamage(DamageObject dmgObj)
 	{
 		if (IsRemoved) return;
@@ -92,9 +81,6 @@ public class UnitEntity : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// Heals up to max HP; a festered unit cannot heal.
-	/// </summary>
 	public void RecoverHealth(UnitEntity healer, SkillBase source, int amount)
 	{
 		if (IsRemoved || StatusControl.Parameters.FesterStack > 0) return;
@@ -120,10 +106,7 @@ public class UnitEntity : MonoBehaviour
 		if (AfterUpdateNewTurn != null) AfterUpdateNewTurn();
 	}
 
-	/// <summary>
-	/// The host (physics) reports a contact of the launched unit: a wall, an enemy (a strike) or a
-	/// teammate (a bump).
-	/// </summary>
+	// No physics: the host reports the launched unit's contacts.
 	void OnCollisionEnter2D(Collision2D collision)
 	{
 		if (IsRemoved || this != CoreGameManager.Instance.CurActivePlayerUnit) return;

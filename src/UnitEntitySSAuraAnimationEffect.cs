@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// The aura of a special skill: it sits on the caster and flies over to the unit the skill is
-/// given to.
-/// </summary>
 public class UnitEntitySSAuraAnimationEffect : MonoBehaviour
 {
 	public static float TransferTweenDuration = 0.5f;

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// The player's account as the server knows it.
-/// </summary>
 public class UserData
 {
     public string MongoId;

@@ -2,10 +2,6 @@ using System;
 using UnityEngine;
 using Newtonsoft.Json;
 
-/// <summary>
-/// The player's account on the server: sign-up, the restores and the data pull. Each answer that
-/// carries the account fills PersistentDataController's User and saves it on the device.
-/// </summary>
 public class UserDataService : SolvaraMonoSingleton<UserDataService>
 {
     public bool IsUserDataPulled;
@@ -68,17 +64,10 @@ public class UserDataService : SolvaraMonoSingleton<UserDataService>
         });
     }
 
-    /// <summary>
-    /// Reports a battle the player left and did not resume, with what it had earned.
-    /// </summary>
     public void IncompleteGame(GameSetup setup, int earnings)
     {
         var data = new { user = PersistentDataController.Instance.User.MongoId, setup, earnings };
-        WWWUtility.PostToServer("incompleteGame.php", data, (error, json) =>
-        {
-            if (error != null)
-                Debug.LogError("incompleteGame.php: " + error);
-        });
+        WWWUtility.FetchFromServer("incompleteGame.php", data, json => { });
     }
 
     void PostForUser(string phpFile, object data, Action<bool, string> callback)

@@ -4,17 +4,12 @@ using UnityEngine;
 
 public static class Utility
 {
-    /// <summary>
-    /// Rounds to the nearest whole number.
-    /// </summary>
     public static int FloatToInt(float value)
     {
         return Mathf.RoundToInt(value);
     }
 
-    /// <summary>
-    /// Waits the given time, then calls back. Meant to be stepped as a fixed-update enumerator.
-    /// </summary>
+    // Meant to be stepped as a fixed-update enumerator.
     public static IEnumerator WaitForSecondsCallBackCoroutine(float seconds, Action callback)
     {
         float elapsed = 0;

@@ -3,9 +3,7 @@ using System.Collections;
 using UnityEngine;
 using Newtonsoft.Json;
 
-/// <summary>
-/// Server calls that run on their own behaviour, so they outlive the caller and scene loads.
-/// </summary>
+// Calls run on their own behaviour, so they outlive the caller and scene loads.
 public static class WWWUtility
 {
     public static float RetryDelay = 1f;
@@ -29,9 +27,6 @@ public static class WWWUtility
         }
     }
 
-    /// <summary>
-    /// Posts the form; the callback returns true when done and false to post again after RetryDelay.
-    /// </summary>
     public static void RepeatIfUnsucessfulJob(string url, WWWForm form, Func<WWW, bool> onResponse)
     {
         CoroutineHost.StartCoroutine(RepeatIfUnsucessful(url, form, onResponse));
@@ -50,11 +45,7 @@ public static class WWWUtility
         }
     }
 
-    /// <summary>
-    /// The game server protocol: posts build, iv and data = SolvaraAES(json of data, iv) to
-    /// GameGlobals.WebServerAddr + "/" + phpFile. A transport error posts again. The callback gets
-    /// (error, null) for a reply starting "error:", else (null, decrypted json).
-    /// </summary>
+    // Posts build, iv and data = SolvaraAES(json, iv); a reply starting "error:" is the error, else the decrypted json.
     public static void PostToServer(string phpFile, object data, Action<string, string> callback)
     {
         var form = new WWWForm();
@@ -76,5 +67,30 @@ public static class WWWUtility
                 callback(null, SolvaraAES.Instance.Decrypt(www.text, iv));
             return true;
         });
+    }
+
+    // For the calls whose failure is only logged.
+    public static void FetchFromServer(string phpFile, object data, Action<string> onJson)
+    {
+        PostToServer(phpFile, data, (error, json) =>
+        {
+            if (error != null)
+                Debug.LogError(phpFile + ": " + error);
+            else
+                onJson(json);
+        });
+    }
+
+    // Gets a server file, asking again until it arrives; onRequest sees each request.
+    public static IEnumerator GetFromServer(string file, Action<WWW> onRequest)
+    {
+        WWW www;
+        do
+        {
+            www = new WWW(GameGlobals.WebServerAddr + "/" + file);
+            onRequest(www);
+            while (!www.isDone)
+                yield return null;
+        } while (www.error != null);
     }
 }

@@ -1,10 +1,7 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// A player unit ("player ball"): launched by the flick; bumping a teammate fires the teammate's
-/// support skill once a turn.
-/// </summary>
+// A player unit ("player ball").
 public class WanJiaQiu : UnitEntity
 {
 	public FriendshipSkillBase FSSkill;

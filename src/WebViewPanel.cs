@@ -1,6 +1,4 @@
-/// <summary>
-/// The in-game web view; ShowNews asks the main menu to open the news page.
-/// </summary>
+// ShowNews asks the main menu to open the news page.
 public class WebViewPanel : SolvaraMonoSingletonPanel<WebViewPanel>
 {
     public static bool ShowNews;

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Newtonsoft.Json;
 
-/// <summary>
-/// The worlds and their chapters, pulled from the server once enabled, then the chapter images.
-/// </summary>
-public class WorldDataService : SolvaraMonoSingleton<WorldDataService>
+public class WorldDataService : SolvaraService<WorldDataService>
 {
     public bool IsWorldDataPulled;
     public bool IsChapterImagesLoaded;
@@ -19,22 +16,10 @@ public class WorldDataService : SolvaraMonoSingleton<WorldDataService>
         public List<string> ChapterImages;
     }
 
-    protected override void Awake()
-    {
-        base.Awake();
-        DontDestroyOnLoad(gameObject);
-        enabled = false;
-    }
-
     void Start()
     {
-        WWWUtility.PostToServer("worldData.php", new Dictionary<string, string>(), (error, json) =>
+        WWWUtility.FetchFromServer("worldData.php", new Dictionary<string, string>(), json =>
         {
-            if (error != null)
-            {
-                Debug.LogError("worldData.php: " + error);
-                return;
-            }
             var reply = JsonConvert.DeserializeObject<WorldDataReply>(json);
             Worlds = reply.Worlds;
             IsWorldDataPulled = true;
@@ -46,13 +31,8 @@ public class WorldDataService : SolvaraMonoSingleton<WorldDataService>
     {
         foreach (string image in images)
         {
-            WWW www;
-            do
-            {
-                www = new WWW(GameGlobals.WebServerAddr + "/" + image);
-                while (!www.isDone)
-                    yield return null;
-            } while (www.error != null);
+            WWW www = null;
+            yield return WWWUtility.GetFromServer(image, request => www = request);
             ChapterImages[image] = www.bytes;
         }
         IsChapterImagesLoaded = true;

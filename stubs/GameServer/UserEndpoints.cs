@@ -18,9 +18,7 @@ public partial class ServerAccount
 
 public static partial class GameServer
 {
-    /// <summary>
-    /// When set, the accounts are kept in this file, so a later run of the server knows them.
-    /// </summary>
+    // When set, the accounts are kept in this file, so a later run of the server knows them.
     public static string AccountsFile;
 
     static partial void RegisterUserEndpoints()
@@ -117,9 +115,7 @@ public static partial class GameServer
         return null;
     }
 
-    /// <summary>
-    /// A new account with the starter unit and the tutorial's units, or null when the name is taken.
-    /// </summary>
+    // Null when the name is taken.
     static ServerAccount CreateAccount(JObject request)
     {
         string name = (string)request["name"];

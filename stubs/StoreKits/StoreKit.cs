@@ -34,7 +34,6 @@ public static class StoreKit
     static bool _payNextPaid;
     static string _lastClass;
 
-    /// <summary>Registers the kit for every class name and forgets all state.</summary>
     public static void Install()
     {
         Calls.Clear();
