@@ -19,7 +19,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 
 public static class Program
@@ -265,7 +264,7 @@ public static class Program
         }
     }
 
-    // Runs frames until nothing new has been shown for a while (network answers take real time).
+    // Runs frames until nothing new has been shown for a while.
     static void RunUntilQuiet()
     {
         _quietFrames = 0;
@@ -280,7 +279,6 @@ public static class Program
         if (_battleBuilt)
             BattleHost.Act("");
         _battleBuilt = false;
-        Thread.Sleep(1);
         Print();
         if (Host.QuitRequested)
         {

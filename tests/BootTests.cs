@@ -1,9 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using GoPlaySDK;
 using UnityEngine;
 using Xunit;
@@ -69,13 +67,7 @@ public class BootTests : IDisposable
 
     static void Until(Func<bool> condition)
     {
-        var watch = Stopwatch.StartNew();
-        while (!condition() && watch.Elapsed.TotalSeconds < 20)
-        {
-            Host.Frame();
-            Thread.Sleep(1);
-        }
-        Assert.True(condition());
+        Assert.True(Host.RunUntil(condition));
     }
 
     static PersistentDataController Data
