@@ -16,9 +16,15 @@ public class LanguagePanel : SolvaraMonoSingletonPanel<LanguagePanel>
 
     void SelectLanguage(Language language)
     {
+        SetPreferredLanguage(language);
+        AnimateOut(true);
+    }
+
+    // Both language panels: the choice is saved and its pack pulled.
+    public static void SetPreferredLanguage(Language language)
+    {
         PersistentDataController.Instance.User.PreferredLanguage = language;
         PersistentDataController.Instance.SaveLocalData();
         DynamicAssetsManager.Instance.PullLanguagePack(false);
-        AnimateOut(true);
     }
 }

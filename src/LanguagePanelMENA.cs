@@ -12,9 +12,7 @@ public class LanguagePanelMENA : SolvaraMonoSingletonPanel<LanguagePanelMENA>
 
     void SelectLanguage(Language language)
     {
-        PersistentDataController.Instance.User.PreferredLanguage = language;
-        PersistentDataController.Instance.SaveLocalData();
-        DynamicAssetsManager.Instance.PullLanguagePack(false);
+        LanguagePanel.SetPreferredLanguage(language);
         AnimateOut(true);
     }
 }
