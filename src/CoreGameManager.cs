@@ -195,6 +195,10 @@ public class CoreGameManager : SolvaraMonoSingleton<CoreGameManager>
 		var activeUnit = CurActivePlayerUnit;
 		if (activeUnit != null) activeUnit.RaiseAfterTurnEnds(activeUnit);
 		if (OnPlayerTurnEnd != null) OnPlayerTurnEnd();
+		for (int i = 0; i < PlayerUnits.Length; i++)
+		{
+			if (PlayerUnits[i] != null && PlayerUnits[i].SSSkill != null && PlayerUnits[i].SSSkill.IsActive) PlayerUnits[i].SSSkill.Deactivate();
+		}
 
 		for (int i = 0; i < Creeps.Length && !IsBattleOver; i++)
 		{

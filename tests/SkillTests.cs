@@ -34,7 +34,7 @@ public class SkillTests
 	}
 
 	[Fact]
-	public void Job32_LovingHeartsDropsHealItemsOnWallReboundsUpToItsMaximum()
+	public void Job32_LovingHeartsDropsHealItemsOnWallReboundsUpToItsMaximumUntilItsTurnEnds()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 200).With(null, "LovingHearts:15") }, Target(900));
 		Tap(0);
@@ -42,8 +42,19 @@ public class SkillTests
 		Touch(null, new Vector2(5, 7));
 		Assert.Equal("Heal", gm.Deposits[0].name);
 		Assert.Equal(new Vector3(5, 7, 0), gm.Deposits[0].transform.position);
+		Rest();
+		Flick();
+		Touch(null);
+		Assert.Single(gm.Deposits);
+		Rest();
+		Flick();
+		Rest();
+		Tap(0);
+		Flick();
+		Touch(null);
+		Assert.Equal(2, gm.Deposits.Count);
 		for (int i = 0; i < 6; i++) Touch(null, new Vector2(i, 0));
-		Assert.Equal(5, gm.Deposits.Count);
+		Assert.Equal(6, gm.Deposits.Count);
 	}
 
 	[Fact]
