@@ -3,13 +3,11 @@ using UnityEngine;
 // Handlers of the damage events may change a hit before the target takes it.
 public class DamageObject
 {
-	public UnitEntity Attacker;
 	public UnitEntity Target;
 	public Vector3 WorldPos;
 	public DamageType Type;
 	public int OriginalDmg;
 	public int AdditionalDmg;
-	public bool IsCritical;
 }
 
 public enum DamageType

@@ -13,7 +13,6 @@ public class DialogPanel : SolvaraMonoSingletonPanel<DialogPanel>
 
     // When false the buttons leave the dialog open, and the caller closes it.
     public bool CloseOnClick;
-    public bool Modal;
 
     protected override void Awake()
     {
@@ -29,7 +28,6 @@ public class DialogPanel : SolvaraMonoSingletonPanel<DialogPanel>
         OkText = okText;
         CancelText = cancelText;
         CloseOnClick = closeOnClick;
-        Modal = modal;
         CancelBtn.gameObject.SetActive(cancelText != null);
     }
 

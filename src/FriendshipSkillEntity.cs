@@ -33,7 +33,7 @@ public class FriendshipSkillEntity : MonoBehaviour
 			for (int i = 0; i < enemies.Count; i++)
 			{
 				if (enemies[i] == null || enemies[i].IsRemoved) continue;
-				var dmgObj = new DamageObject { Attacker = owner, Target = enemies[i], WorldPos = enemies[i].transform.position, Type = DamageType.FS, OriginalDmg = damage };
+				var dmgObj = new DamageObject { Target = enemies[i], WorldPos = enemies[i].transform.position, Type = DamageType.FS, OriginalDmg = damage };
 				if (BeforeFSDamageTarget != null) BeforeFSDamageTarget(this, dmgObj, lastHit);
 				enemies[i].TakeDamage(dmgObj);
 				if (AfterFSDamageTarget != null) AfterFSDamageTarget(this, dmgObj, lastHit);

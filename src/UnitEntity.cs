@@ -47,14 +47,11 @@ public class UnitEntity : MonoBehaviour
 
 	public DamageObject CreateDamageObj(UnitEntity target, Vector3 worldPos, float multiplier, DamageType type)
 	{
-		var dmgObj = new DamageObject { Attacker = this, Target = target, WorldPos = worldPos, Type = type };
+		var dmgObj = new DamageObject { Target = target, WorldPos = worldPos, Type = type };
 		float dmg = TotGongJi * multiplier;
 		if (_critRand == null) _critRand = new UnityRandom(UnitIdx + CoreGameManager.Setup.RandomSeed);
 		if (_critRand.Range(0f, 1f) < StatusControl.Parameters.CriticalPctChance)
-		{
 			dmg *= 1.5f;
-			dmgObj.IsCritical = true;
-		}
 		dmgObj.OriginalDmg = Utility.FloatToInt(dmg);
 		if (BeforeDamageTarget != null) BeforeDamageTarget(dmgObj);
 		return dmgObj;

@@ -7,12 +7,10 @@ public class WorldDataService : SolvaraService<WorldDataService>
 {
     public bool IsWorldDataPulled;
     public bool IsChapterImagesLoaded;
-    public List<WorldData> Worlds = new List<WorldData>();
     public Dictionary<string, byte[]> ChapterImages = new Dictionary<string, byte[]>();
 
     class WorldDataReply
     {
-        public List<WorldData> Worlds;
         public List<string> ChapterImages;
     }
 
@@ -21,7 +19,6 @@ public class WorldDataService : SolvaraService<WorldDataService>
         WWWUtility.FetchFromServer("worldData.php", new Dictionary<string, string>(), json =>
         {
             var reply = JsonConvert.DeserializeObject<WorldDataReply>(json);
-            Worlds = reply.Worlds;
             IsWorldDataPulled = true;
             StartCoroutine(LoadChapterImages(reply.ChapterImages));
         });

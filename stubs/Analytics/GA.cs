@@ -29,8 +29,6 @@ public class GA_User
     public enum Gender
     {
         Unknown,
-        Male,
-        Female,
     }
 
     public List<string> NewUserIds = new List<string>();

@@ -25,9 +25,6 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Func<string, object[], object>> handlers = new Dictionary<string, Func<string, object[], object>>();
 
-        /// <summary>Takes (className, method, args) of classes that have no handler of their own.</summary>
-        public static Func<string, string, object[], object> Fallback;
-
         public AndroidJavaClass(string className) : base(className) { }
 
         /// <summary>The handler gets (method, args) of every CallStatic on that class name.</summary>
@@ -37,7 +34,7 @@ namespace UnityEngine
         {
             Func<string, object[], object> h;
             if (handlers.TryGetValue(className, out h)) return h(method, args);
-            return Fallback != null ? Fallback(className, method, args) : null;
+            return null;
         }
     }
 }

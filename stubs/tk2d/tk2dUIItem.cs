@@ -5,7 +5,6 @@ using UnityEngine;
 public class tk2dUIItem : MonoBehaviour
 {
     public event Action OnDown;
-    public event Action OnRelease;
     public event Action OnClick;
     public event Action OnDownAndHold;
 
@@ -32,7 +31,6 @@ public class tk2dUIItem : MonoBehaviour
         IsPressed = false;
         bool over = tk2dUIManager.Instance.HitUIItem == this;
         if (over) tk2dUIManager.Instance.HitUIItem = null;
-        if (OnRelease != null) OnRelease();
         if (over && OnClick != null) OnClick();
     }
 
