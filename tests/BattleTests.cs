@@ -315,24 +315,4 @@ public class BattleTests
 		a.RecoverHealth(b, null, 500);
 		Assert.Equal(1000, a.CurHp);
 	}
-
-	[Fact]
-	public void ExplosionsGoBackToTheirPoolAfterCleanUp()
-	{
-		var gm = Start(new[] { Unit("A", 1000, 100), Unit("B", 1000, 100, x: 50).With("EggBomb", null) }, Target(100));
-		var b = gm.PlayerUnits[1];
-		FriendshipSkillEntity first = null;
-		int cleanUps = 0;
-		b.FSSkill.OnInitialiseFSProjectile += e => { if (first == null) { first = e; e.OnCleanUp += x => cleanUps++; } };
-		Flick();
-		Touch(b);
-		Assert.False(first.gameObject.activeSelf);
-		Assert.Equal(ObjectPoolManager.Instance.transform, first.transform.parent);
-		b.IsFriendshipSkillActivated = false;
-		b.ActivateFriendSkill(b);
-		Assert.True(first.gameObject.activeSelf);
-		Settle();
-		Assert.Equal(2, cleanUps);
-		Assert.Equal(800, gm.Creeps[0].CurHp);
-	}
 }

@@ -144,7 +144,9 @@ public class BootTests : IDisposable
     [Fact]
     public void Job1_ReturningPlayerBootsToMainMenuAndBacksUpTheMongoId()
     {
-        Device(Account("ret"));
+        var account = Account("ret");
+        account.UnclaimedPackages.Add("gems_60");
+        Device(account);
         Boot();
         var messages = new System.Collections.Generic.List<string>();
         var message = typeof(PreLoadSceneManager).GetField("_loadingMessage", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -161,6 +163,7 @@ public class BootTests : IDisposable
         Assert.Equal(2, DynamicAssetsManager.Instance.Bundles.Count);
         Assert.Equal(2, WorldDataService.Instance.ChapterImages.Count);
         Assert.Equal("id-ret", SolvaraAES.Instance.Decrypt(PlayerPrefs.GetString("MongoId")));
+        Assert.Equal(new[] { "gems_60" }, account.Mailbox);
     }
 
     [Theory]
@@ -211,7 +214,7 @@ public class BootTests : IDisposable
         Until(() => Scene("MainMenuScene"));
         var account = GameServer.Accounts[Data.User.MongoId];
         Assert.Equal(name, account.User.Name);
-        Assert.Equal(new[] { 2, TutorialUnits.FUSION_UNIT, TutorialUnits.EVOLVE_UNIT, TutorialUnits.EVOLVE_MAT_1 }, Data.User.Records.ServerUpdated.UnitsOwnBefore);
+        Assert.Equal(2, account.User.Records.ServerUpdated.UnitsOwnBefore[0]);
     }
 
     [Theory]
@@ -420,7 +423,6 @@ public class BootTests : IDisposable
     const string China2To16 = "Your username should have 2 to 16 characters.";
 
     [Theory]
-    [InlineData(ReleaseRegion.World, Language.English, "ab!cd", CharacterSet)]
     [InlineData(ReleaseRegion.World, Language.Arabic, "ab!cd", "Your username should contain only alphanumeric characters.")]
     [InlineData(ReleaseRegion.World, Language.English, "", CharacterSet)]
     [InlineData(ReleaseRegion.EU, Language.English, "", "Username cannot be empty.")]

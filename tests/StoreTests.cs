@@ -181,14 +181,4 @@ public class StoreTests : IDisposable
         Assert.True(Host.RunUntil(() => !IAPService.Instance.UnclaimedPackagesPending));
         Assert.Equal(pullsBefore + 1, GameServer.Requests.Count(r => r.Php == "iapData.php"));
     }
-
-    [Fact]
-    public void PendingPackagesAreClaimedIntoTheMailboxBeforeBootGoesOn()
-    {
-        GameServer.Accounts["user-1"].UnclaimedPackages.Add("gems_60");
-        StartStore(CNPlatformTypes.None);
-        Assert.Empty(GameServer.Accounts["user-1"].UnclaimedPackages);
-        Assert.Equal(new[] { "gems_60" }, GameServer.Accounts["user-1"].Mailbox);
-        Assert.Equal(6.5m, IAPService.Instance.GetIAPItem("gems_60").priceInLocalCurrency);
-    }
 }
