@@ -4,8 +4,6 @@ using UnityEngine;
 
 public class FadeCamera : SolvaraMonoBehaviour
 {
-    public float Alpha;
-
     static FadeCamera _instance;
 
     public static void FadeOut(float duration, Action onComplete)
@@ -18,11 +16,7 @@ public class FadeCamera : SolvaraMonoBehaviour
     IEnumerator Fade(float duration, Action onComplete)
     {
         for (float t = 0; t < duration; t += Time.deltaTime)
-        {
-            Alpha = t / duration;
             yield return null;
-        }
-        Alpha = 1;
         onComplete();
     }
 }
