@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // Callers add their own button handlers and remove them again.
-public class DialogPanel : SolvaraMonoSingletonPanel<DialogPanel>
+public class DialogPanel : StackablePanel<DialogPanel>
 {
     public tk2dUIItem OkBtn;
     public tk2dUIItem CancelBtn;
@@ -38,6 +38,6 @@ public class DialogPanel : SolvaraMonoSingletonPanel<DialogPanel>
     }
 }
 
-public class LoadSpinnerDialogPanel : SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>
+public class LoadSpinnerDialogPanel : StackablePanel<LoadSpinnerDialogPanel>
 {
 }

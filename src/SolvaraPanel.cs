@@ -69,6 +69,23 @@ public abstract class NonStackablePanel<T> : SolvaraMonoSingletonPanel<T> where 
     }
 }
 
+// A dialog over the screen: it stands in StackablePanelStacks while shown.
+public abstract class StackablePanel<T> : SolvaraMonoSingletonPanel<T> where T : StackablePanel<T>
+{
+    public override void AnimateIn(float offset = 0)
+    {
+        base.AnimateIn(offset);
+        StackablePanelStacks.Stacks[0] = this;
+    }
+
+    public override void AnimateOut(bool setInactiveAfterAnimateOut = true)
+    {
+        base.AnimateOut(setInactiveAfterAnimateOut);
+        if (StackablePanelStacks.Stacks[0] == this)
+            StackablePanelStacks.Stacks[0] = null;
+    }
+}
+
 public static class NonStackablePanelCurrentDisplay
 {
     public static SolvaraPanel CurrentDisplayedPanel;

@@ -398,7 +398,14 @@ public class BootTests : IDisposable
     [Fact]
     public void Job10_BackKeyAsksToQuitOrHandsOverToTheStoresQuit()
     {
-        BootToTheStartButton();
+        // Over a dialog the back key does nothing.
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Boot();
+        Until(() => Dialog.IsShowing);
+        BackKey();
+        Assert.Equal("No network access detected", Dialog.Message);
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Until(() => _boot.StartGameBtn.gameObject.activeSelf);
         BackKey();
         Assert.Equal("Quit?", Dialog.Title);
         Dialog.CancelBtn.SimulateClick();
