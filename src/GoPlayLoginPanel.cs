@@ -1,7 +1,7 @@
 using GoPlaySDK;
 using TMPro;
 
-public class GoPlayLoginPanel : SolvaraMonoSingletonPanel<GoPlayLoginPanel>
+public class GoPlayLoginPanel : NonStackablePanel<GoPlayLoginPanel>
 {
     public enum ModeEnum
     {

@@ -1,4 +1,4 @@
-public class InitialUnitSelectionPanel : SolvaraMonoSingletonPanel<InitialUnitSelectionPanel>
+public class InitialUnitSelectionPanel : NonStackablePanel<InitialUnitSelectionPanel>
 {
     public tk2dUIItem Unit1Btn;
     public tk2dUIItem Unit2Btn;

@@ -1,4 +1,4 @@
-public class LanguagePanel : SolvaraMonoSingletonPanel<LanguagePanel>
+public class LanguagePanel : NonStackablePanel<LanguagePanel>
 {
     public tk2dUIItem EnglishBtn;
     public tk2dUIItem ChineseTraditionalBtn;

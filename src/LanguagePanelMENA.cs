@@ -1,4 +1,4 @@
-public class LanguagePanelMENA : SolvaraMonoSingletonPanel<LanguagePanelMENA>
+public class LanguagePanelMENA : NonStackablePanel<LanguagePanelMENA>
 {
     public tk2dUIItem EnglishBtn;
     public tk2dUIItem ArabicBtn;
