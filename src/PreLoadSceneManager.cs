@@ -340,9 +340,9 @@ public class PreLoadSceneManager : SolvaraMonoBehaviour
         PlayerPrefs.Save();
         #pragma warning restore 618
 
-        // Chinese platform builds must be logged in before user data is synced. The loop waits
+        // Chinese store builds (baishan has no store) must be logged in before user data is synced. The loop waits
         // without a timeout.
-        if (GameGlobals.Region == ReleaseRegion.China && GameGlobals.CNPlatform != CNPlatformTypes.None && !CNPlatformsManager.IsLoggedIn())
+        if (GameGlobals.Region == ReleaseRegion.China && GameGlobals.CNPlatform != CNPlatformTypes.None && GameGlobals.CNPlatform != CNPlatformTypes.baishan && !CNPlatformsManager.IsLoggedIn())
         {
             _loadingMessage = "User Data";
             yield return null;

@@ -293,8 +293,13 @@ public class BootTests : IDisposable
         login.NameInput.Text = "bsold";
         login.PasswordInputField.Text = "oldpass";
         login.BSLoginBtn.SimulateClick();
-        Until(() => !login.IsShowing);
+        Until(() => Scene("MainMenuScene"));
         Assert.Equal("id-bsold", Data.User.MongoId);
+
+        // The next start on that device boots straight through.
+        Reset();
+        Boot();
+        Until(() => Scene("MainMenuScene"));
     }
 
     [Theory]
