@@ -34,6 +34,8 @@ public class GoPlayLoginPanel : NonStackablePanel<GoPlayLoginPanel>
             if (Mode == ModeEnum.NewUser)
             {
                 AnimateOut(true);
+                // The sign-up panel it was opened over is the shown panel again.
+                NonStackablePanelCurrentDisplay.CurrentDisplayedPanel = LoginPanel.Instance;
                 LoginPanel.Instance.AfterGoPlayNewUserShortcutCall();
                 return;
             }
