@@ -79,6 +79,10 @@ public class StoreTests : IDisposable
     public void Job13_AccountSwitchDialogOkClearsUserAndPrefsAndQuits()
     {
         StartStore(CNPlatformTypes.M4399);
+        // 4399's store closes the app by its own exit, on a later frame.
+        Assert.True(CNPlatformsManager.Quit());
+        Assert.True(Host.RunUntil(() => Host.QuitRequested));
+        Host.QuitRequested = false;
         PlayerPrefs.SetString("MongoId", "backup");
         PersistentDataController.Instance.SaveLocalData();
         bool? loggedOut = null;

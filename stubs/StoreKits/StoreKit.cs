@@ -85,7 +85,11 @@ public static class StoreKit
                 Answer(className, "LogoutCallback", "{\"uid\":\"" + UserId + "\"}");
                 break;
             case "doQuit":
-                Answer(className, "QuitCallback", "quit");
+                // 4399's kit closes the app by its own exit; the other kits answer QuitCallback.
+                if (className.EndsWith(".M4399"))
+                    LaterFrame.Run(Application.Quit);
+                else
+                    Answer(className, "QuitCallback", "quit");
                 break;
             case "doPay":
                 Answer(className, "PayCallback", _payNextPaid ? "{\"order\":\"" + Calls.Count + "\"}" : string.Empty);
