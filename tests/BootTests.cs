@@ -324,7 +324,11 @@ public class BootTests : IDisposable
             GoPlaySdk.Instance.LogOut();
         }
         Data.User.PreferredLanguage = Language.English;
-        BootToTheStartButton();
+        Boot();
+        // Lenovo's early login counts once the kit has answered it.
+        Until(() => method != "Lenovo" || StoreKit.CallsOf("doLogin").Count > 0);
+        Assert.False(CNPlatformsManager.IsLoggedIn());
+        Until(() => _boot.StartGameBtn.gameObject.activeSelf);
         if (method == "GoPlay")
         {
             _boot.GoPlayRestoreBtn.SimulateClick();

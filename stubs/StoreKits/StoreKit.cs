@@ -107,7 +107,8 @@ public static class StoreKit
         return null;
     }
 
-    // The device's store account signs back in; only a switch moves to another account.
+    // The device's store account signs back in; only a switch moves to another account. The kit
+    // counts as logged in when it answers with the account.
     static void SignIn(bool otherAccount)
     {
         if (otherAccount || string.IsNullOrEmpty(UserId))
@@ -116,7 +117,7 @@ public static class StoreKit
             UserId = "store-user-" + _accounts;
             Username = "StorePlayer" + _accounts;
         }
-        LoggedIn = true;
+        LaterFrame.Run(() => LoggedIn = true);
         SessionKey = "session-" + System.Guid.NewGuid().ToString("N");
     }
 
