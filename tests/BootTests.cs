@@ -42,6 +42,7 @@ public class BootTests : IDisposable
         StoreKit.Install();
         typeof(CNPlatformsManager).GetField("_init", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         typeof(CNPlatformsManager).GetField("_platform", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        typeof(Singleton<GoPlaySdk>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         CNPlatformsManager.OnLoginComplete = null;
         CoreGameManager.IsLoadingSavedGame = false;
         Application.persistentDataPath = _dir;
@@ -307,6 +308,7 @@ public class BootTests : IDisposable
     [InlineData("Facebook", false)]
     [InlineData("Lenovo", true)]
     [InlineData("GoPlay", true)]
+    [InlineData("GoPlay", false)]
     public void Job7_RestoreFromTheBootScreen(string method, bool known)
     {
         var account = Account("restored");
@@ -321,7 +323,7 @@ public class BootTests : IDisposable
         {
             GoPlaySdk.Instance.Login("gp-restore", "pw", r => { });
             account.GoPlayId = GoPlaySdk.Instance.UserSession.CurrentUser.Id;
-            GoPlaySdk.Instance.LogOut();
+            Reset();
         }
         Data.User.PreferredLanguage = Language.English;
         Boot();
@@ -332,7 +334,7 @@ public class BootTests : IDisposable
         if (method == "GoPlay")
         {
             _boot.GoPlayRestoreBtn.SimulateClick();
-            GoPlayLogin("gp-restore", "pw");
+            GoPlayLogin(known ? "gp-restore" : "gp-other", "pw");
         }
         else
         {
@@ -349,7 +351,7 @@ public class BootTests : IDisposable
         else
         {
             Until(() => Dialog.IsShowing);
-            Assert.Equal("No player is linked to this Facebook account.", Dialog.Message);
+            Assert.Equal("No player is linked to this " + method + " account.", Dialog.Message);
             Assert.Null(Data.User.MongoId);
         }
     }

@@ -1,6 +1,8 @@
 // Stands in for the GoPlay SDK: the GoPlay account session (log in, current user id, log out).
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace GoPlaySDK
 {
@@ -44,7 +46,8 @@ namespace GoPlaySDK
 
     public class GoPlaySdk : Singleton<GoPlaySdk>
     {
-        // The GoPlay accounts this stand-in knows: a new name registers on its first log-in.
+        // The GoPlay accounts this stand-in knows: a new name registers on its first log-in. Its id
+        // comes from the name, so it is the same in every run, as on GoPlay's own server.
         readonly Dictionary<string, KeyValuePair<string, GoPlayUser>> _accounts = new Dictionary<string, KeyValuePair<string, GoPlayUser>>();
 
         public bool UseLiveServer { get; set; }
@@ -61,7 +64,7 @@ namespace GoPlaySDK
             KeyValuePair<string, GoPlayUser> account;
             if (!_accounts.TryGetValue(userName, out account))
             {
-                account = new KeyValuePair<string, GoPlayUser>(password, new GoPlayUser { Id = 1000 + _accounts.Count + 1, UserName = userName });
+                account = new KeyValuePair<string, GoPlayUser>(password, new GoPlayUser { Id = BitConverter.ToInt32(MD5.HashData(Encoding.UTF8.GetBytes(userName))) & int.MaxValue, UserName = userName });
                 _accounts[userName] = account;
             }
 
