@@ -179,7 +179,7 @@ public static partial class GameServer
             foreach (var package in request["packages"].ToObject<List<string>>())
                 if (account.UnclaimedPackages.Remove(package))
                     account.Mailbox.Add(package);
-            return new { Mailbox = account.Mailbox };
+            return SaveAccounts(new { Mailbox = account.Mailbox });
         });
 
         Register("notificationRegistration.php", request =>
