@@ -81,6 +81,7 @@ public static class Program
             GameServer.Accounts.TryGetValue(PersistentDataController.Instance.User.MongoId, out account);
             Console.WriteLine("[push] device token " + PersistentDataController.Instance.UserPref.DeviceToken + ", on the server " + (account != null ? account.DeviceToken : null));
         }
+        Host.EndRun();
         GameServer.Stop();
         return 0;
     }

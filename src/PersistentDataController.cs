@@ -53,6 +53,19 @@ public class PersistentDataController : SolvaraMonoSingleton<PersistentDataContr
         File.WriteAllText(FilePath, JsonConvert.SerializeObject(data, Formatting.Indented));
     }
 
+    // The data is written when the game goes to the background or closes, so that what was set
+    // since the last save (the push token) outlives the run.
+    void OnApplicationPause(bool paused)
+    {
+        if (paused)
+            SaveLocalData();
+    }
+
+    void OnApplicationQuit()
+    {
+        SaveLocalData();
+    }
+
     public void ClearUserData()
     {
         User = new UserData();

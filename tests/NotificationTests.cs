@@ -51,8 +51,12 @@ public class NotificationTests : IDisposable
         Assert.Contains(GoogleCloudMessaging.RegistrationId, request.Json);
         Assert.DoesNotContain(GoogleCloudMessaging.RegistrationId, request.Data);
 
-        // The same token again sends nothing.
-        GoogleCloudMessaging.register(GameGlobals.AndroidProjectNumber);
+        // The next start of the app with the same token sends nothing.
+        Host.EndRun();
+        Host.Reset();
+        GoogleCloudMessagingManager.RemoveAllListeners();
+        Boot();
+        NotificationService.Instance.enabled = true;
         Host.Frames(10);
         Assert.Equal(1, Registrations());
     }

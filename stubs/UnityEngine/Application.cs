@@ -15,7 +15,7 @@ namespace UnityEngine
         public static string loadedLevelName { get; set; } = "";
         public static string OpenedURL { get; internal set; }
 
-        public static void Quit() { Host.QuitRequested = true; }
+        public static void Quit() { Host.QuitRequested = true; Host.Broadcast("OnApplicationQuit", null); }
 
         public static void OpenURL(string url) { OpenedURL = url; }
 

@@ -42,6 +42,19 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { Input.pending.Add(key); }
 
+        /// <summary>The host ends a run: the app goes to the background, unless it has quit.</summary>
+        public static void EndRun() { if (!QuitRequested) Broadcast("OnApplicationPause", true); }
+
+        // A message to every live behaviour that defines it, as Unity sends OnApplicationPause and OnApplicationQuit.
+        internal static void Broadcast(string methodName, object value)
+        {
+            foreach (MonoBehaviour mb in Live())
+            {
+                MethodInfo m = FindMethod(mb.GetType(), methodName, value);
+                if (m != null) Invoke(mb, m, m.GetParameters().Length == 1 ? new object[] { value } : null);
+            }
+        }
+
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
         public static bool RunUntil(Func<bool> cond, int maxFrames = 20000)
