@@ -189,7 +189,7 @@ public static partial class GameServer
                 return "error: unknown user";
             account.DeviceToken = (string)request["deviceToken"];
             account.DeviceType = int.Parse((string)request["deviceType"]);
-            return new { DeviceToken = account.DeviceToken };
+            return SaveAccounts(new { DeviceToken = account.DeviceToken });
         });
     }
 }

@@ -1,14 +1,19 @@
 // Stands in for Prime31's Google Cloud Messaging plug-in: register answers on a later frame with
-// this device's registration id (the same id each time, as for one app install).
+// this device's registration id (the same id each time, as for one app install: the device folder).
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
 using UnityEngine;
 
 namespace Prime31
 {
     public class GoogleCloudMessaging
     {
-        public static string RegistrationId = "gcm-" + Guid.NewGuid().ToString("N");
+        public static string RegistrationId
+        {
+            get { return "gcm-" + Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(Application.persistentDataPath ?? ""))).ToLowerInvariant(); }
+        }
 
         public static void register(string gcmSenderId)
         {
