@@ -31,7 +31,6 @@ namespace GoPlaySDK
     public class GoPlayUser
     {
         public int Id;
-        public string UserName;
     }
 
     public class GoPlayUserSession
@@ -64,7 +63,7 @@ namespace GoPlaySDK
             KeyValuePair<string, GoPlayUser> account;
             if (!_accounts.TryGetValue(userName, out account))
             {
-                account = new KeyValuePair<string, GoPlayUser>(password, new GoPlayUser { Id = BitConverter.ToInt32(MD5.HashData(Encoding.UTF8.GetBytes(userName))) & int.MaxValue, UserName = userName });
+                account = new KeyValuePair<string, GoPlayUser>(password, new GoPlayUser { Id = BitConverter.ToInt32(MD5.HashData(Encoding.UTF8.GetBytes(userName))) & int.MaxValue });
                 _accounts[userName] = account;
             }
 

@@ -7,7 +7,6 @@ using UnityEngine;
 
 public class StoreKitCall
 {
-    public string ClassName;
     public string Method;
     public object[] Args;
 }
@@ -69,7 +68,7 @@ public static class StoreKit
 
     static object Call(string className, string method, object[] args)
     {
-        Calls.Add(new StoreKitCall { ClassName = className, Method = method, Args = args });
+        Calls.Add(new StoreKitCall { Method = method, Args = args });
         _lastClass = className;
         switch (method)
         {
