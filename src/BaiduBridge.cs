@@ -85,10 +85,10 @@ public class BaiduBridge : CNPlatformSingleton<BaiduBridge> {
 		Debug.Log("LogoutCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true, null);
+			if(OnLogoutComplete != null) OnLogoutComplete(true, null);
 		}
 		else {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false, null);
+			if(OnLogoutComplete != null) OnLogoutComplete(false, null);
 		}
 	}
 
@@ -96,16 +96,13 @@ public class BaiduBridge : CNPlatformSingleton<BaiduBridge> {
 		Debug.Log("SwitchAccountCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnLogoutComplete != null) {
-				OnLogoutComplete(true, null);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true, null);
 
-				// The dialog is shown only when a listener is attached, because it sits inside the
-				// null check.
-				ShowAccountSwitchCompleteDialog();
-			}
+			// The account-switch dialog opens on success even when no listener is attached.
+			ShowAccountSwitchCompleteDialog();
 		}
 		else {
-			if(OnLogoutComplete != null) OnLogoutComplete(false, null);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false, null);
 		}
 	}
 

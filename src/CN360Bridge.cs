@@ -112,10 +112,10 @@ public class CN360Bridge : CNPlatformSingleton<CN360Bridge> {
 		Debug.Log("SwitchAccountCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(this.OnLogoutComplete != null) this.OnLogoutComplete(true, null);
+			if(this.OnSwitchAccountComplete != null) this.OnSwitchAccountComplete(true, null);
 		}
 		else {
-			if(this.OnLogoutComplete != null) this.OnLogoutComplete(false, null);
+			if(this.OnSwitchAccountComplete != null) this.OnSwitchAccountComplete(false, null);
 		}
 	}
 

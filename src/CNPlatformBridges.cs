@@ -90,31 +90,11 @@ public class XiaomiBridge : CNPlatformSingleton<XiaomiBridge>
     }
 
     /// <summary>
-    /// A logout result raises OnSwitchAccountComplete, not OnLogoutComplete. Listeners are wired to
-    /// these names, so the pairing has to be kept in step with SwitchAccountCallback.
+    /// A logout result raises OnLogoutComplete.
     /// </summary>
     private void LogoutCallback(string data)
     {
         Debug.Log("LogoutCallback: " + data);
-
-        if (!string.IsNullOrEmpty(data))
-        {
-            if (OnSwitchAccountComplete != null)
-                OnSwitchAccountComplete(true, null);
-        }
-        else
-        {
-            if (OnSwitchAccountComplete != null)
-                OnSwitchAccountComplete(false, null);
-        }
-    }
-
-    /// <summary>
-    /// A switch-account result raises OnLogoutComplete. This is the mirror of LogoutCallback above.
-    /// </summary>
-    private void SwitchAccountCallback(string data)
-    {
-        Debug.Log("SwitchAccountCallback: " + data);
 
         if (!string.IsNullOrEmpty(data))
         {
@@ -125,6 +105,25 @@ public class XiaomiBridge : CNPlatformSingleton<XiaomiBridge>
         {
             if (OnLogoutComplete != null)
                 OnLogoutComplete(false, null);
+        }
+    }
+
+    /// <summary>
+    /// A switch-account result raises OnSwitchAccountComplete.
+    /// </summary>
+    private void SwitchAccountCallback(string data)
+    {
+        Debug.Log("SwitchAccountCallback: " + data);
+
+        if (!string.IsNullOrEmpty(data))
+        {
+            if (OnSwitchAccountComplete != null)
+                OnSwitchAccountComplete(true, null);
+        }
+        else
+        {
+            if (OnSwitchAccountComplete != null)
+                OnSwitchAccountComplete(false, null);
         }
     }
 
@@ -231,30 +230,11 @@ public class WDJBridge : CNPlatformSingleton<WDJBridge>
     }
 
     /// <summary>
-    /// As in the other bridges, logout reports through OnSwitchAccountComplete.
+    /// As in the other bridges, logout reports through OnLogoutComplete.
     /// </summary>
     private void LogoutCallback(string data)
     {
         Debug.Log("LogoutCallback: " + data);
-
-        if (!string.IsNullOrEmpty(data))
-        {
-            if (OnSwitchAccountComplete != null)
-                OnSwitchAccountComplete(true, null);
-        }
-        else
-        {
-            if (OnSwitchAccountComplete != null)
-                OnSwitchAccountComplete(false, null);
-        }
-    }
-
-    /// <summary>
-    /// Switch-account reports through OnLogoutComplete.
-    /// </summary>
-    private void SwitchAccountCallback(string data)
-    {
-        Debug.Log("SwitchAccountCallback: " + data);
 
         if (!string.IsNullOrEmpty(data))
         {
@@ -265,6 +245,25 @@ public class WDJBridge : CNPlatformSingleton<WDJBridge>
         {
             if (OnLogoutComplete != null)
                 OnLogoutComplete(false, null);
+        }
+    }
+
+    /// <summary>
+    /// Switch-account reports through OnSwitchAccountComplete.
+    /// </summary>
+    private void SwitchAccountCallback(string data)
+    {
+        Debug.Log("SwitchAccountCallback: " + data);
+
+        if (!string.IsNullOrEmpty(data))
+        {
+            if (OnSwitchAccountComplete != null)
+                OnSwitchAccountComplete(true, null);
+        }
+        else
+        {
+            if (OnSwitchAccountComplete != null)
+                OnSwitchAccountComplete(false, null);
         }
     }
 
@@ -385,13 +384,13 @@ public class OppoBridge : CNPlatformSingleton<OppoBridge>
 
         if (!string.IsNullOrEmpty(data))
         {
-            if (OnSwitchAccountComplete != null)
-                OnSwitchAccountComplete(true, null);
+            if (OnLogoutComplete != null)
+                OnLogoutComplete(true, null);
         }
         else
         {
-            if (OnSwitchAccountComplete != null)
-                OnSwitchAccountComplete(false, null);
+            if (OnLogoutComplete != null)
+                OnLogoutComplete(false, null);
         }
     }
 
@@ -401,13 +400,13 @@ public class OppoBridge : CNPlatformSingleton<OppoBridge>
 
         if (!string.IsNullOrEmpty(data))
         {
-            if (OnLogoutComplete != null)
-                OnLogoutComplete(true, null);
+            if (OnSwitchAccountComplete != null)
+                OnSwitchAccountComplete(true, null);
         }
         else
         {
-            if (OnLogoutComplete != null)
-                OnLogoutComplete(false, null);
+            if (OnSwitchAccountComplete != null)
+                OnSwitchAccountComplete(false, null);
         }
     }
 
@@ -531,13 +530,13 @@ public class UCBridge : CNPlatformSingleton<UCBridge>
 
         if (!string.IsNullOrEmpty(data))
         {
-            if (OnSwitchAccountComplete != null)
-                OnSwitchAccountComplete(true, null);
+            if (OnLogoutComplete != null)
+                OnLogoutComplete(true, null);
         }
         else
         {
-            if (OnSwitchAccountComplete != null)
-                OnSwitchAccountComplete(false, null);
+            if (OnLogoutComplete != null)
+                OnLogoutComplete(false, null);
         }
     }
 
@@ -547,13 +546,13 @@ public class UCBridge : CNPlatformSingleton<UCBridge>
 
         if (!string.IsNullOrEmpty(data))
         {
-            if (OnLogoutComplete != null)
-                OnLogoutComplete(true, null);
+            if (OnSwitchAccountComplete != null)
+                OnSwitchAccountComplete(true, null);
         }
         else
         {
-            if (OnLogoutComplete != null)
-                OnLogoutComplete(false, null);
+            if (OnSwitchAccountComplete != null)
+                OnSwitchAccountComplete(false, null);
         }
     }
 
@@ -669,13 +668,13 @@ public class MzBridge : CNPlatformSingleton<MzBridge>
 
         if (!string.IsNullOrEmpty(data))
         {
-            if (OnSwitchAccountComplete != null)
-                OnSwitchAccountComplete(true, null);
+            if (OnLogoutComplete != null)
+                OnLogoutComplete(true, null);
         }
         else
         {
-            if (OnSwitchAccountComplete != null)
-                OnSwitchAccountComplete(false, null);
+            if (OnLogoutComplete != null)
+                OnLogoutComplete(false, null);
         }
     }
 
@@ -685,13 +684,13 @@ public class MzBridge : CNPlatformSingleton<MzBridge>
 
         if (!string.IsNullOrEmpty(data))
         {
-            if (OnLogoutComplete != null)
-                OnLogoutComplete(true, null);
+            if (OnSwitchAccountComplete != null)
+                OnSwitchAccountComplete(true, null);
         }
         else
         {
-            if (OnLogoutComplete != null)
-                OnLogoutComplete(false, null);
+            if (OnSwitchAccountComplete != null)
+                OnSwitchAccountComplete(false, null);
         }
     }
 

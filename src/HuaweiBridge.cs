@@ -80,10 +80,10 @@ public class HuaweiBridge : CNPlatformSingleton<HuaweiBridge> {
 		Debug.Log("LogoutCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true, null);
+			if(OnLogoutComplete != null) OnLogoutComplete(true, null);
 		}
 		else {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false, null);
+			if(OnLogoutComplete != null) OnLogoutComplete(false, null);
 		}
 	}
 
@@ -91,10 +91,10 @@ public class HuaweiBridge : CNPlatformSingleton<HuaweiBridge> {
 		Debug.Log("SwitchAccountCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnLogoutComplete != null) OnLogoutComplete(true, null);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true, null);
 		}
 		else {
-			if(OnLogoutComplete != null) OnLogoutComplete(false, null);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false, null);
 		}
 	}
 

@@ -71,22 +71,22 @@ public class M4399Bridge : CNPlatformSingleton<M4399Bridge> {
 	private void LogoutCallback(string data) {
 		Debug.Log("LogoutCallback: " + data);
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true, null);
+			if(OnLogoutComplete != null) OnLogoutComplete(true, null);
 		}
 		else {
-			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false, null);
+			if(OnLogoutComplete != null) OnLogoutComplete(false, null);
 		}
 	}
 	
 	private void SwitchAccountCallback(string data) {
 		Debug.Log("SwitchAccountCallback: " + data);
 		if(!string.IsNullOrEmpty(data)) {
-			if(OnLogoutComplete != null) OnLogoutComplete(true, null);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(true, null);
 			// The account-switch dialog opens on success even when no listener is attached.
 			ShowAccountSwitchCompleteDialog();
 		}
 		else {
-			if(OnLogoutComplete != null) OnLogoutComplete(false, null);
+			if(OnSwitchAccountComplete != null) OnSwitchAccountComplete(false, null);
 		}
 	}
 	

@@ -75,22 +75,16 @@ public class StoreTests : IDisposable
         Assert.False(DialogPanel.Instance.IsShowing);
     }
 
-    [Fact]
-    public void Job13_AccountSwitchDialogOkClearsUserAndPrefsAndQuits()
+    [Theory]
+    [InlineData(CNPlatformTypes.M4399)]
+    [InlineData(CNPlatformTypes.Baidu)]
+    public void Job13_AccountSwitchDialogOkClearsUserAndPrefsAndQuits(CNPlatformTypes platform)
     {
-        StartStore(CNPlatformTypes.M4399);
-        // 4399's store closes the app by its own exit, on a later frame.
-        Assert.True(CNPlatformsManager.Quit());
-        Assert.True(Host.RunUntil(() => Host.QuitRequested));
-        Host.QuitRequested = false;
+        StartStore(platform);
         PlayerPrefs.SetString("MongoId", "backup");
         PersistentDataController.Instance.SaveLocalData();
-        bool? loggedOut = null;
-        CNPlatformsManager.OnLogoutComplete = (success, msg) => loggedOut = success;
         StoreKit.SwitchAccount();
-        Assert.True(Host.RunUntil(() => loggedOut != null));
-        Assert.True(loggedOut);
-        Assert.True(DialogPanel.Instance.IsShowing);
+        Assert.True(Host.RunUntil(() => DialogPanel.Instance.IsShowing));
         Assert.Equal("Account switch detected. Please restart the game.", DialogPanel.Instance.Message);
         Assert.False(Host.QuitRequested);
         DialogPanel.Instance.OkBtn.SimulateClick();
@@ -100,10 +94,13 @@ public class StoreTests : IDisposable
         Assert.True(Host.QuitRequested);
     }
 
-    [Fact]
-    public void StoreQuitFlowClosesTheAppOnItsCallback()
+    // 4399's store closes the app by its own exit, on a later frame; Oppo's answers QuitCallback.
+    [Theory]
+    [InlineData(CNPlatformTypes.Oppo)]
+    [InlineData(CNPlatformTypes.M4399)]
+    public void StoreQuitFlowClosesTheAppOnItsCallback(CNPlatformTypes platform)
     {
-        StartStore(CNPlatformTypes.Oppo);
+        StartStore(platform);
         Assert.True(CNPlatformsManager.Quit());
         Assert.False(Host.QuitRequested);
         Assert.True(Host.RunUntil(() => Host.QuitRequested));
@@ -144,10 +141,19 @@ public class StoreTests : IDisposable
     }
 
     [Theory]
-    [InlineData(CNPlatformTypes.Xiaomi, false)]
-    [InlineData(CNPlatformTypes.Kuwo, false)]
-    [InlineData(CNPlatformTypes.CN360, true)]
-    public void LogoutAndSwitchAccountCallbacksPairAsWritten(CNPlatformTypes platform, bool logoutRaisesLogout)
+    [InlineData(CNPlatformTypes.Xiaomi)]
+    [InlineData(CNPlatformTypes.WDJ)]
+    [InlineData(CNPlatformTypes.Oppo)]
+    [InlineData(CNPlatformTypes.UC)]
+    [InlineData(CNPlatformTypes.Mz)]
+    [InlineData(CNPlatformTypes.Baidu)]
+    [InlineData(CNPlatformTypes.CN360)]
+    [InlineData(CNPlatformTypes.Coolpad)]
+    [InlineData(CNPlatformTypes.Huawei)]
+    [InlineData(CNPlatformTypes.Kuwo)]
+    [InlineData(CNPlatformTypes.Lenovo)]
+    [InlineData(CNPlatformTypes.M4399)]
+    public void LogoutAndSwitchAccountCallbacksRaiseTheirOwnEvents(CNPlatformTypes platform)
     {
         StartStore(platform);
         var bridge = GameObject.Find(platform + "Bridge").GetComponent<CNPlatform>();
@@ -156,10 +162,10 @@ public class StoreTests : IDisposable
         CNPlatformsManager.OnLogoutComplete = (success, msg) => raised.Add("logout");
         CNPlatformsManager.Logout();
         Assert.True(Host.RunUntil(() => raised.Count == 1));
-        Assert.Equal(logoutRaisesLogout ? "logout" : "switch", raised[0]);
+        Assert.Equal("logout", raised[0]);
         StoreKit.SwitchAccount();
         Assert.True(Host.RunUntil(() => raised.Count == 2));
-        Assert.Equal("logout", raised[1]);
+        Assert.Equal("switch", raised[1]);
     }
 
     [Fact]
