@@ -31,9 +31,8 @@ public class CN360Bridge : CNPlatformSingleton<CN360Bridge> {
 			serverCallbackUrl = "https://staging.game-backend.example/iapServerCallback_CN360.php";
 		}
 		// The price is sent in hundredths as a formatted string. For example, 6.00 becomes "600".
-		// Format "n0" rounds and adds group separators for the current culture, so 1234.00 gives
-		// "123,400" where the separator is a comma.
-		_pluginClass.CallStatic("doPay", "BattleSpheres", SolvaraMonoSingleton<PersistentDataController>.Instance.User.MongoId, SolvaraMonoSingleton<PersistentDataController>.Instance.LanguagePack.Translate(iapItem.name), productId, serverCallbackUrl, packageId, string.Empty, (iapItem.priceInLocalCurrency * 100).ToString("n0"));
+		// Format "F0" rounds to a whole number with no group separators, so 1234.00 gives "123400".
+		_pluginClass.CallStatic("doPay", "BattleSpheres", SolvaraMonoSingleton<PersistentDataController>.Instance.User.MongoId, SolvaraMonoSingleton<PersistentDataController>.Instance.LanguagePack.Translate(iapItem.name), productId, serverCallbackUrl, packageId, string.Empty, (iapItem.priceInLocalCurrency * 100).ToString("F0"));
 	}
 
 	/// <summary>

@@ -121,7 +121,7 @@ public class StoreTests : IDisposable
         yield return Case(CNPlatformTypes.UC, "user-1", "Tester", "gems_1500", "pkg", 128f, stagingGame + "iapServerCallback_UC.php");
         yield return Case(CNPlatformTypes.Mz, "宝箱", "1500宝石", "user-1", "gems_1500", "pkg", 128, stagingGame + "iapOrderCreate_Mz.php");
         yield return Case(CNPlatformTypes.Baidu, "宝箱", "1500宝石", staging + "iapServerCallback_Baidu.php", "user-1", "gems_1500", "pkg", 128);
-        yield return Case(CNPlatformTypes.CN360, "BattleSpheres", "user-1", "宝箱", "gems_1500", staging + "iapServerCallback_CN360.php", "pkg", "", "12,750");
+        yield return Case(CNPlatformTypes.CN360, "BattleSpheres", "user-1", "宝箱", "gems_1500", staging + "iapServerCallback_CN360.php", "pkg", "", "12750");
         yield return Case(CNPlatformTypes.Coolpad, "CW103", "user-1", "gems_1500", "pkg", 128.0, staging + "iapServerCallback_Coolpad.php", staging + "iapOrderCreate_Coolpad.php");
         yield return Case(CNPlatformTypes.Huawei, "宝箱", "1500宝石", "user-1", "gems_1500", "pkg", 128, staging + "iapOrderCreate_Huawei.php");
         yield return Case(CNPlatformTypes.Kuwo, "CW103", "user-1", "gems_1500", "pkg", 128.0, staging + "iapServerCallback_Coolpad.php", staging + "iapOrderCreate_Coolpad.php");
