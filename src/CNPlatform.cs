@@ -147,9 +147,9 @@ public abstract class CNPlatformSingleton<T> : CNPlatform where T : CNPlatformSi
 
     protected virtual void OnDestroy()
     {
-        // This clears the static even when a duplicate instance is destroyed, which leaves the
-        // live one unreferenced until the next Instance lookup.
-        _instance = null;
+        // Only the live instance clears the static; destroying a duplicate leaves it in place.
+        if (_instance == this)
+            _instance = null;
     }
 
     protected virtual void InstanceContructor()
