@@ -4,8 +4,8 @@
 /// </summary>
 public class ChainReactionPS : PassiveSkillBase
 {
-	public float BasePercentBonus = 30f;
-	public float PercentGainPerLvl = 1f;
+	public float BasePercentBonus = 0.3f;
+	public float PercentGainPerLvl = 0.01f;
 	public int HitCountNeededForActivation = 10;
 
 	private bool _toastShown;
@@ -38,7 +38,7 @@ public class ChainReactionPS : PassiveSkillBase
 				this._toastShown = true;
 			}
 			// Extra damage comes from OriginalDmg, so other AdditionalDmg bonuses are not
-			// compounded; 30f in this formula adds 30 times the damage.
+			// compounded; 0.3 in this formula adds 30% of the damage.
 			obj.AdditionalDmg += Utility.FloatToInt(obj.OriginalDmg * (this.BasePercentBonus + this.PercentGainPerLvl * (skillLvl - 1)));
 		};
 

@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class EnergyManipulationSS : SpecialSkillBase
 {
-    public float BasePercentage = 10f;
-    public float PercentGainPerLvl = 1f;
+    public float BasePercentage = 0.1f;
+    public float PercentGainPerLvl = 0.01f;
     public int IncreasedDuration = 1;
 
     /// <summary>
