@@ -84,8 +84,14 @@ public class FungalArmorSS : SpecialSkillBase
         var t = 0f;
         while (t <= UnitEntitySSAuraAnimationEffect.TransferTweenDuration * 1.5f) { yield return null; t += Time.fixedDeltaTime; }
 
-        // Checked again because the target may be destroyed during the aura transfer wait.
-        if (targetUnit == null) yield break;
+        // Checked again because the target may be destroyed during the aura transfer wait; the
+        // skill still ends and the input comes back.
+        if (targetUnit == null)
+        {
+            Deactivate();
+            SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput = true;
+            yield break;
+        }
 
         GameObject hitFxGO = ObjectPoolManager.InstantiateGO(GrassHitEffectPrefab.gameObject, targetUnit.transform.position, Quaternion.identity);
         PooledAnimationEffect hitFx = hitFxGO.GetComponent<PooledAnimationEffect>();

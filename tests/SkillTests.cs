@@ -211,6 +211,16 @@ public class SkillTests
 		Assert.Single(a.StatusControl.Statuses.OfType<ImmunityStatus>());
 		Assert.Single(a.StatusControl.Statuses.OfType<RejuvenationStatus>());
 		Assert.Equal(2, a.StatusControl.Find<ImmunityStatus>().Remaining);
+
+		// A target destroyed while the aura flies over still ends the skill and gives the input back.
+		var skill = a.SSSkill;
+		skill.TurnsToReady = 0;
+		gm.UnitIcons[0].UIItem.SimulateClick();
+		Host.Frame();
+		Object.Destroy(a.gameObject);
+		Settle();
+		Assert.False(skill.IsActive);
+		Assert.True(CoreGameInputController.Instance.EnableUserInput);
 	}
 
 	[Fact]
