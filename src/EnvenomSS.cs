@@ -53,6 +53,9 @@ public class EnvenomSS : SpecialSkillBase
 
     private void HandleStrikeHit(DamageObject dmgObj)
     {
+        // Strikes with no target neither use a hit nor end the skill, as in Fester.
+        if (dmgObj.Target == null) return;
+
         if (_totalPoisonHits > 0)
         {
             // An existing poison from this skill and caster is refreshed to 3 turns rather than
