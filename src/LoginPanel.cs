@@ -57,10 +57,6 @@ public class LoginPanel : NonStackablePanel<LoginPanel>
 
 			if (GameGlobals.Region == ReleaseRegion.China)
 			{
-				// This is subscribed once but unsubscribed on every AnimateOut. After the first
-				// close, a second opening no longer receives CN platform results.
-				CNPlatformsManager.OnLoginComplete += HandleOnCNPlatformLoginComplete;
-
 				LoginMethodNode.gameObject.SetActive(false);
 
 				if (GameGlobals.CNPlatform == CNPlatformTypes.baishan)
@@ -131,6 +127,13 @@ public class LoginPanel : NonStackablePanel<LoginPanel>
 					PlatformLoginBtn.gameObject.SetActive(false);
 				}
 			}
+		}
+
+		// AnimateOut unsubscribes on every close, so every open subscribes again.
+		if (GameGlobals.Region == ReleaseRegion.China)
+		{
+			CNPlatformsManager.OnLoginComplete -= HandleOnCNPlatformLoginComplete;
+			CNPlatformsManager.OnLoginComplete += HandleOnCNPlatformLoginComplete;
 		}
 
 		// Runs on every open. In the baishan flow the back button only appears after the Register

@@ -222,13 +222,17 @@ public class BootTests : IDisposable
     [InlineData("Facebook")]
     [InlineData("GoPlay")]
     [InlineData("Lenovo")]
+    [InlineData("Baidu")]
     public void Job4_SignUpWithFacebookGoPlayOrTheStorePlatform(string method)
     {
-        if (method == "Lenovo")
-            China(CNPlatformTypes.Lenovo);
+        if (method == "Lenovo" || method == "Baidu")
+            China(Enum.Parse<CNPlatformTypes>(method));
         Device();
         OpenLoginPanel();
         var login = LoginPanel.Instance;
+        // Closed and opened again, the panel still hears the store's login.
+        login.AnimateOut(true);
+        login.AnimateIn(0);
         if (method == "Facebook")
             login.FacebookLoginBtn.SimulateClick();
         else
