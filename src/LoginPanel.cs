@@ -212,6 +212,11 @@ public class LoginPanel : NonStackablePanel<LoginPanel>
 					GA.API.Design.NewEvent("UA: Signup Complete: BSLogin");
 				}
 			}
+			else
+			{
+				DialogPanel.Instance.AnimateIn();
+				DialogPanel.Instance.UpdatePanel("Error", text, "Ok");
+			}
 		});
 	}
 

@@ -296,6 +296,11 @@ public class BootTests : IDisposable
         OpenLoginPanel();
         login = LoginPanel.Instance;
         login.NameInput.Text = "bsold";
+        login.PasswordInputField.Text = "wrongpass";
+        login.BSLoginBtn.SimulateClick();
+        Until(() => Dialog.IsShowing);
+        Assert.Equal("Wrong username or password.", Dialog.Message);
+        Dialog.OkBtn.SimulateClick();
         login.PasswordInputField.Text = "oldpass";
         login.BSLoginBtn.SimulateClick();
         Until(() => Scene("MainMenuScene"));
