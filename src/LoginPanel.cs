@@ -198,13 +198,14 @@ public class LoginPanel : NonStackablePanel<LoginPanel>
 		{
 			if (success)
 			{
-				// This is the same starter-unit record as the signup success path. The += 4
-				// matches the four calls and is added even when a unit was already listed.
+				// This is the same starter-unit record as the signup success path, but only units
+				// the restored account did not list yet add to its total.
+				int unitsOwnBefore = PersistentDataController.Instance.User.Records.ServerUpdated.UnitsOwnBefore.Count;
 				PersistentDataController.Instance.User.Records.ServerUpdated.AddUnitsOwnBeforeIfNotExist(InitialUnitSelectionPanel.Instance.SelectedUnitNum);
 				PersistentDataController.Instance.User.Records.ServerUpdated.AddUnitsOwnBeforeIfNotExist(TutorialUnits.FUSION_UNIT);
 				PersistentDataController.Instance.User.Records.ServerUpdated.AddUnitsOwnBeforeIfNotExist(TutorialUnits.EVOLVE_UNIT);
 				PersistentDataController.Instance.User.Records.ServerUpdated.AddUnitsOwnBeforeIfNotExist(TutorialUnits.EVOLVE_MAT_1);
-				PersistentDataController.Instance.User.Records.ServerUpdated.TotalUnitsEverOwned += 4;
+				PersistentDataController.Instance.User.Records.ServerUpdated.TotalUnitsEverOwned += PersistentDataController.Instance.User.Records.ServerUpdated.UnitsOwnBefore.Count - unitsOwnBefore;
 				AnimateOut(true);
 
 				if (GameGlobals.ActivateAnalytics)
