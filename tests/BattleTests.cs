@@ -80,7 +80,7 @@ static class Arena
 public class BattleTests
 {
 	[Fact]
-	public void Job16_BattleRunsPlayerAndCreepTurnsAndEndsWhenATeamIsEmpty()
+	public void BattleRunsPlayerAndCreepTurnsAndEndsWhenATeamIsEmpty()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 200).With("EggBomb", "Jolt", "BossGuardian:2"), Unit("B", 1000, 300, x: 900).With("SporeBurst", null) },
 			Unit("Imp", 500, 50, y: 100).Creep(1, "EggBomb"), Unit("Ogre", 2000, 100, x: 2000).Creep(2, null));
@@ -113,7 +113,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void Job17_BossGuardianReducesDamageTaken()
+	public void BossGuardianReducesDamageTaken()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 200) }, Unit("Boss", 1000, 0).Creep(3, null, "BossGuardian"));
 		Flick();
@@ -123,7 +123,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void Job18_CriticalStrikeAddsHalfTheDamage()
+	public void CriticalStrikeAddsHalfTheDamage()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 200).With(null, null, "CriticalStrike:46") }, Target());
 		Assert.Equal(1f, gm.PlayerUnits[0].StatusControl.Parameters.CriticalPctChance, 3);
@@ -133,7 +133,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void Job19_DoubleStrikeLandsASecondHit()
+	public void DoubleStrikeLandsASecondHit()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 200).With(null, null, "DoubleStrike:28") }, Target());
 		Flick();
@@ -144,7 +144,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void Job20_DeadlyAddsAShareOfTheDamage()
+	public void DeadlyAddsAShareOfTheDamage()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 200).With(null, null, "Deadly:28") }, Target());
 		Flick();
@@ -154,7 +154,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void Job21_CriticalMassFiresTheSupportSkillAfterAStrike()
+	public void CriticalMassFiresTheSupportSkillAfterAStrike()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 200).With("EggBomb", null, "CriticalMass:30") }, Target());
 		Flick();
@@ -165,7 +165,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void Job22_CreepRetreatEscapesBelowItsThresholdWithTheHitZeroed()
+	public void CreepRetreatEscapesBelowItsThresholdWithTheHitZeroed()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 300) }, Unit("Imp", 1000, 0).Creep(3, null, "CreepRetreat"), Unit("Ogre", 5000, 0).Creep(3, null));
 		var imp = gm.Creeps[0];
@@ -181,7 +181,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void Job23_BuffOnHighHpHoldsWhileHpIsHighAndDropsAtTheNextTurn()
+	public void BuffOnHighHpHoldsWhileHpIsHighAndDropsAtTheNextTurn()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 200).With(null, null, "BuffOnHighHpOnTurnStart") }, Unit("C", 5000, 400, y: 100).Creep(1, "EggBomb"));
 		var a = gm.PlayerUnits[0];
@@ -193,7 +193,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void Job24_ChainReactionBoostsHitsOnceTheComboPassesItsCount()
+	public void ChainReactionBoostsHitsOnceTheComboPassesItsCount()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 200).With(null, null, "ChainReaction") }, Target(0, 10000));
 		var c = gm.Creeps[0];
@@ -207,7 +207,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void Job25_DrawPowerGainsAtkPerSameRaceTeammateAtEachTurnChange()
+	public void DrawPowerGainsAtkPerSameRaceTeammateAtEachTurnChange()
 	{
 		var gm = Start(new[] { Unit("Dew1", 1000, 200, race: 2).With(null, null, "DrawPower"), Unit("Dew2", 1000, 100, race: 2), Unit("Rose", 1000, 100, race: 1) },
 			Target());
@@ -220,7 +220,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void Job26_EasterBlessingHealsTeammatesInTheEggBomb()
+	public void EasterBlessingHealsTeammatesInTheEggBomb()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 100, rec: 300), Unit("B", 1000, 100, x: 50).With("EggBomb", null, "EasterBlessing:15") }, Target(2000));
 		var a = gm.PlayerUnits[0];
@@ -231,7 +231,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void Job27_BrittleExplodesOnDeathHittingTheEnemiesAroundIt()
+	public void BrittleExplodesOnDeathHittingTheEnemiesAroundIt()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 500), Unit("B", 1000, 100, x: 150), Unit("Far", 1000, 100, x: 600) },
 			Unit("Shard", 100, 100).Creep(3, null, "Brittle"), Unit("Ogre", 5000, 0, x: 2000).Creep(3, null));
@@ -245,7 +245,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void Job28_BoostPercentStatsOnTeammateKilledStacksPerKill()
+	public void BoostPercentStatsOnTeammateKilledStacksPerKill()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 500) }, Unit("Chief", 5000, 100).Creep(3, null, "BoostAtkOnTeammateKilled"),
 			Unit("Imp1", 100, 0).Creep(3, null), Unit("Imp2", 100, 0).Creep(3, null));
@@ -258,7 +258,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void Job29_DebuffOnFSHitLowersTheStatOfSupportSkillTargets()
+	public void DebuffOnFSHitLowersTheStatOfSupportSkillTargets()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 100), Unit("B", 1000, 100, x: 50).With("EggBomb", null, "DebuffOnFSHit:15") }, Unit("C", 1000, 0, def: 50, x: 100).Creep(3, null));
 		Flick();
@@ -270,7 +270,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void Job30_EggCantripInflictsAStatusByTheTargetsElement()
+	public void EggCantripInflictsAStatusByTheTargetsElement()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 100), Unit("B", 1000, 100, x: 50).With("EggBomb", null, "EggCantrip:15") },
 			Unit("Fire", 1000, 100, def: 100, x: 100).Creep(3, null), Unit("Nature", 1000, 0, x: 100, elem: ElementEnum.Nature).Creep(3, null),

@@ -143,7 +143,7 @@ public class BootTests : IDisposable
     }
 
     [Fact]
-    public void Job1_ReturningPlayerBootsToMainMenuAndBacksUpTheMongoId()
+    public void ReturningPlayerBootsToMainMenuAndBacksUpTheMongoId()
     {
         var account = Account("ret");
         account.UnclaimedPackages.Add("gems_60");
@@ -171,7 +171,7 @@ public class BootTests : IDisposable
     [InlineData(ReleaseRegion.EU, "VietnameseBtn", Language.Vietnamese)]
     [InlineData(ReleaseRegion.MiddleEast, "ArabicBtn", Language.Arabic)]
     [InlineData(ReleaseRegion.China, null, Language.ChineseSimplified)]
-    public void Job2_FirstRunPicksTheLanguageAndPullsItsPack(ReleaseRegion region, string button, Language language)
+    public void FirstRunPicksTheLanguageAndPullsItsPack(ReleaseRegion region, string button, Language language)
     {
         GameGlobals.Region = region;
         Boot();
@@ -190,7 +190,7 @@ public class BootTests : IDisposable
     }
 
     [Fact]
-    public void Job3_NewPlayerStartsTheDemoThenSignsUpAsGuest()
+    public void NewPlayerStartsTheDemoThenSignsUpAsGuest()
     {
         BootToTheStartButton();
         Assert.True(_boot.RestoreGroupGO.activeSelf);
@@ -223,7 +223,7 @@ public class BootTests : IDisposable
     [InlineData("GoPlay")]
     [InlineData("Lenovo")]
     [InlineData("Baidu")]
-    public void Job4_SignUpWithFacebookGoPlayOrTheStorePlatform(string method)
+    public void SignUpWithFacebookGoPlayOrTheStorePlatform(string method)
     {
         if (method == "Lenovo" || method == "Baidu")
             China(Enum.Parse<CNPlatformTypes>(method));
@@ -255,7 +255,7 @@ public class BootTests : IDisposable
     }
 
     [Fact]
-    public void Job6_BaishanLogsInRegistersAndResetsThePassword()
+    public void BaishanLogsInRegistersAndResetsThePassword()
     {
         China(CNPlatformTypes.baishan);
         var existing = Account("bsold");
@@ -318,7 +318,7 @@ public class BootTests : IDisposable
     [InlineData("Lenovo", true)]
     [InlineData("GoPlay", true)]
     [InlineData("GoPlay", false)]
-    public void Job7_RestoreFromTheBootScreen(string method, bool known)
+    public void RestoreFromTheBootScreen(string method, bool known)
     {
         var account = Account("restored");
         if (method == "Facebook")
@@ -366,7 +366,7 @@ public class BootTests : IDisposable
     }
 
     [Fact]
-    public void Job8_ResumeDialogYesResumesTheSavedBattleNoReportsTheEarnings()
+    public void ResumeDialogYesResumesTheSavedBattleNoReportsTheEarnings()
     {
         foreach (bool resume in new[] { true, false })
         {
@@ -401,7 +401,7 @@ public class BootTests : IDisposable
     }
 
     [Fact]
-    public void Job9_RetryDialogStaysUntilTheNetworkIsBack()
+    public void RetryDialogStaysUntilTheNetworkIsBack()
     {
         Application.internetReachability = NetworkReachability.NotReachable;
         Boot();
@@ -416,7 +416,7 @@ public class BootTests : IDisposable
     }
 
     [Fact]
-    public void Job10_BackKeyAsksToQuitOrHandsOverToTheStoresQuit()
+    public void BackKeyAsksToQuitOrHandsOverToTheStoresQuit()
     {
         // Over a dialog the back key does nothing.
         Application.internetReachability = NetworkReachability.NotReachable;
@@ -461,7 +461,7 @@ public class BootTests : IDisposable
     [InlineData(ReleaseRegion.World, Language.English, "a.b-c_d", null)]
     [InlineData(ReleaseRegion.EU, Language.English, "x", null)]
     [InlineData(ReleaseRegion.China, Language.ChineseSimplified, "王王", null)]
-    public void Job5_NameRulesPerRegionWithTheirMessages(ReleaseRegion region, Language language, string name, string message)
+    public void NameRulesPerRegionWithTheirMessages(ReleaseRegion region, Language language, string name, string message)
     {
         GameGlobals.Region = region;
         Data.User.PreferredLanguage = language;

@@ -39,7 +39,7 @@ public class NotificationTests : IDisposable
     }
 
     [Fact]
-    public void Job14_NewDeviceTokenReachesServerEncryptedAndIsStored()
+    public void NewDeviceTokenReachesServerEncryptedAndIsStored()
     {
         Boot();
         NotificationService.Instance.enabled = true;
@@ -88,7 +88,7 @@ public class NotificationTests : IDisposable
     }
 
     [Fact]
-    public void Job15_StaminaAndArenaNotificationsCarryTheChinaText()
+    public void StaminaAndArenaNotificationsCarryTheChinaText()
     {
         GameGlobals.Region = ReleaseRegion.China;
         PersistentDataController.Instance.User.PreferredLanguage = Language.ChineseSimplified;

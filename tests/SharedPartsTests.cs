@@ -12,7 +12,7 @@ public class PooledProbe : MonoBehaviour, IExtraPoolingProcedures
 public class SharedPartsTests
 {
     [Fact]
-    public void Job43_ObjectPoolHandsOutRecyclesOnceAndMakesFreshWhenEmpty()
+    public void ObjectPoolHandsOutRecyclesOnceAndMakesFreshWhenEmpty()
     {
         Host.Reset();
         GameObject prefab = new GameObject("Probe", typeof(PooledProbe));
@@ -38,7 +38,7 @@ public class SharedPartsTests
     }
 
     [Fact]
-    public void Job44_LanguagePackTranslatesKnownStringsAndKeepsUnknownOnes()
+    public void LanguagePackTranslatesKnownStringsAndKeepsUnknownOnes()
     {
         TranslationData pack = new TranslationData() { CurrentLanguage = Language.Arabic, Dictionary = new Dictionary<string, string>() { { "Shop", "متجر" } } };
         Assert.Equal("متجر", pack.Translate("Shop"));
@@ -46,7 +46,7 @@ public class SharedPartsTests
     }
 
     [Fact]
-    public void Job45_DeployPathsFollowTheDeployLanguage()
+    public void DeployPathsFollowTheDeployLanguage()
     {
         TranslationDataEditor editor = ScriptableObject.CreateInstance<TranslationDataEditor>();
         editor.DeployPath = "deploy/";

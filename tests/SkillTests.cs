@@ -22,7 +22,7 @@ public class SkillTests
 	}
 
 	[Fact]
-	public void Job31_JoltFiresTheActiveUnitsSupportSkillOncePerCooldown()
+	public void JoltFiresTheActiveUnitsSupportSkillOncePerCooldown()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 200).With("EggBomb", "Jolt") }, Target(100));
 		Tap(0);
@@ -34,7 +34,7 @@ public class SkillTests
 	}
 
 	[Fact]
-	public void Job32_LovingHeartsDropsHealItemsOnWallReboundsUpToItsMaximumUntilItsTurnEnds()
+	public void LovingHeartsDropsHealItemsOnWallReboundsUpToItsMaximumUntilItsTurnEnds()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 200).With(null, "LovingHearts:15") }, Target(900));
 		Tap(0);
@@ -58,7 +58,7 @@ public class SkillTests
 	}
 
 	[Fact]
-	public void Job33_HealingWaveHealsEveryTeammateCappedAndLocksInputMeanwhile()
+	public void HealingWaveHealsEveryTeammateCappedAndLocksInputMeanwhile()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 100), Unit("B", 1000, 100, rec: 300).With(null, "HealingWave") }, Target(900));
 		gm.PlayerUnits[0].CurHp = 500;
@@ -75,7 +75,7 @@ public class SkillTests
 	}
 
 	[Fact]
-	public void Job34_EnergyManipulationExtendsPositiveBuffsAndHealsFromTheTeamsRec()
+	public void EnergyManipulationExtendsPositiveBuffsAndHealsFromTheTeamsRec()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 100, rec: 100).With(null, "EnergyManipulation"), Unit("B", 1000, 100, rec: 200) }, Target(900));
 		var a = gm.PlayerUnits[0];
@@ -92,7 +92,7 @@ public class SkillTests
 	}
 
 	[Fact]
-	public void Job35_HealingStrikeHealsEachBumpedAllyOnceForTheTurn()
+	public void HealingStrikeHealsEachBumpedAllyOnceForTheTurn()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 100, rec: 200).With(null, "HealingStrike"), Unit("B", 1000, 100, x: 100), Unit("D", 1000, 100, x: 200) }, Target(900));
 		var b = gm.PlayerUnits[1];
@@ -110,7 +110,7 @@ public class SkillTests
 	}
 
 	[Fact]
-	public void Job36_EnvenomPoisonsTheNextHitsTargetsAndEndsWhenItsHitsRunOut()
+	public void EnvenomPoisonsTheNextHitsTargetsAndEndsWhenItsHitsRunOut()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 100).With(null, "Envenom:3") }, Target(900), Target(900), Target(900));
 		Tap(0);
@@ -145,7 +145,7 @@ public class SkillTests
 	}
 
 	[Fact]
-	public void Job37_FullBloomReleasesItsBurstsAtRandomPointsWithinTheField()
+	public void FullBloomReleasesItsBurstsAtRandomPointsWithinTheField()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 100).With(null, "FullBloom") }, Target());
 		GameField.Instance.transform.position = new Vector3(1000, 1000, 0);
@@ -158,7 +158,7 @@ public class SkillTests
 	}
 
 	[Fact]
-	public void Job38_FesterBlocksHealingOnTheStruckEnemiesForItsHits()
+	public void FesterBlocksHealingOnTheStruckEnemiesForItsHits()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 300).With(null, "Fester") }, Target(900, 5000), Target(900, 5000));
 		gm.PlayerUnits[0].Level = 30;
@@ -175,7 +175,7 @@ public class SkillTests
 	}
 
 	[Fact]
-	public void Job39_JoyfulHymnCuresNegativeStatusesAndBuffsTwiceForEach()
+	public void JoyfulHymnCuresNegativeStatusesAndBuffsTwiceForEach()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 100), Unit("B", 1000, 100).With(null, "JoyfulHymn") }, Target(900));
 		var a = gm.PlayerUnits[0];
@@ -194,7 +194,7 @@ public class SkillTests
 	}
 
 	[Fact]
-	public void Job40_FungalArmorGivesImmunityAndHealingAndARecastRenewsThem()
+	public void FungalArmorGivesImmunityAndHealingAndARecastRenewsThem()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 100, rec: 200).With(null, "FungalArmor") }, Target(2000));
 		var a = gm.PlayerUnits[0];
@@ -224,7 +224,7 @@ public class SkillTests
 	}
 
 	[Fact]
-	public void Job42_PressAndHoldOpensTheDescriptionOnceAndMovingOffCancels()
+	public void PressAndHoldOpensTheDescriptionOnceAndMovingOffCancels()
 	{
 		var gm = Start(new[] { Unit("A", 1000, 100).With("EggBomb", "Jolt"), Unit("B", 1000, 100) }, Target(900));
 		var hint = UIInfoHintTextController.Instance;
@@ -251,7 +251,7 @@ public class SkillTests
 	}
 
 	[Fact]
-	public void Job41_SkillDescriptionsAsTheUnitDescriptionShowsThem()
+	public void SkillDescriptionsAsTheUnitDescriptionShowsThem()
 	{
 		string[] specials = { "Jolt", "LovingHearts", "HealingWave", "EnergyManipulation", "HealingStrike", "Envenom", "FullBloom", "Fester", "JoyfulHymn", "FungalArmor" };
 		string[] passives = { "BossGuardian", "CriticalStrike", "DoubleStrike", "Deadly", "CriticalMass", "CreepRetreat", "BuffOnHighHpOnTurnStart", "ChainReaction",

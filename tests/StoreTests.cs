@@ -45,7 +45,7 @@ public class StoreTests : IDisposable
     }
 
     [Fact]
-    public void Job11_Cn360LoginGoesThroughUserInfoWithSpinnerAndIsRelayed()
+    public void Cn360LoginGoesThroughUserInfoWithSpinnerAndIsRelayed()
     {
         StartStore(CNPlatformTypes.CN360);
         bool? loggedIn = null;
@@ -78,7 +78,7 @@ public class StoreTests : IDisposable
     [Theory]
     [InlineData(CNPlatformTypes.M4399)]
     [InlineData(CNPlatformTypes.Baidu)]
-    public void Job13_AccountSwitchDialogOkClearsUserAndPrefsAndQuits(CNPlatformTypes platform)
+    public void AccountSwitchDialogOkClearsUserAndPrefsAndQuits(CNPlatformTypes platform)
     {
         StartStore(platform);
         PlayerPrefs.SetString("MongoId", "backup");
@@ -132,7 +132,7 @@ public class StoreTests : IDisposable
     // The item costs 127.5: rounded to even (128) where the bridge rounds, cut to 127 where it does not.
     [Theory]
     [MemberData(nameof(PayArguments))]
-    public void Job12_EachBridgeSendsItsOwnPayArgumentsOnStaging(CNPlatformTypes platform, object[] expected)
+    public void EachBridgeSendsItsOwnPayArgumentsOnStaging(CNPlatformTypes platform, object[] expected)
     {
         GameGlobals.ConnectionType = ConnectionType.Local;
         StartStore(platform);
