@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-#if UNITY_ANDR || UNITY_WIP
+#if UNITY_ANDROID || UNITY_WIP
 #else
 #if UNITY_IPHONE
 using WithAllOfYourHeart.Notifications;
@@ -12,7 +12,7 @@ public class SolvaraLocalNotification
 {
 	public static void ClearAllNotification()
 	{
-#if UNITY_ANDR || UNITY_WIP
+#if UNITY_ANDROID || UNITY_WIP
 #else
 #if UNITY_IPHONE
         NotificationCenter.Instance.CancelAllNotifications();
@@ -23,7 +23,7 @@ public class SolvaraLocalNotification
 	public static void QueueLivesFullLocalNotification(int fullLifeTimeInSecs)
 	{
         if (Debug.isDebugBuild) Debug.Log("Queue lives notification in "+fullLifeTimeInSecs+"s");
-#if UNITY_ANDR || UNITY_WIP
+#if UNITY_ANDROID || UNITY_WIP
         EtceteraAndroid.cancelNotification(2);
         if (SolvaraMonoSingleton<PersistentDataController>.Instance.UserPref != null && !SolvaraMonoSingleton<PersistentDataController>.Instance.UserPref.NotificationOn)
         {
@@ -81,7 +81,7 @@ public class SolvaraLocalNotification
 	public static void QueueArenaLivesFullLocalNotification(int fullLifeTimeInSecs)
 	{
         if (Debug.isDebugBuild) Debug.Log("Queue arena lives notification in "+fullLifeTimeInSecs+"s");
-#if UNITY_ANDR || UNITY_WIP
+#if UNITY_ANDROID || UNITY_WIP
         EtceteraAndroid.cancelNotification(3);
         if (SolvaraMonoSingleton<PersistentDataController>.Instance.UserPref != null && !SolvaraMonoSingleton<PersistentDataController>.Instance.UserPref.NotificationOn)
         {
