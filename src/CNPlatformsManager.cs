@@ -78,22 +78,22 @@ public static class CNPlatformsManager
         {
             // The static action is read when the event fires, so handlers added after Init are
             // still called.
-            _platform.OnLoginComplete += (arg1, arg2) => 
+            _platform.OnLoginComplete += (success, msg) => 
             {
                 if (OnLoginComplete != null)
-                    OnLoginComplete(arg1, arg2);
+                    OnLoginComplete(success, msg);
             }; 
 
-            _platform.OnLogoutComplete += (arg1, arg2) =>
+            _platform.OnLogoutComplete += (success, msg) =>
             {
                 if (OnLogoutComplete != null)
-                    OnLogoutComplete(arg1, arg2);
+                    OnLogoutComplete(success, msg);
             }; 
 
-            _platform.OnPayComplete += (arg1, arg2) =>
+            _platform.OnPayComplete += (success, msg) =>
                 {
                     if (OnPayComplete != null)
-                        OnPayComplete(arg1, arg2);
+                        OnPayComplete(success, msg);
                 }; 
 
             // Bridge Init runs after the relays are attached, so callbacks raised during init are

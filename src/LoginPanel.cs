@@ -321,12 +321,12 @@ public class LoginPanel : NonStackablePanel<LoginPanel>
 			return;
 		}
 
-		UserDataService.Instance.ForgetPassword(NameInput.Text, EmailInputField.Text, (arg1, arg2) =>
+		UserDataService.Instance.ForgetPassword(NameInput.Text, EmailInputField.Text, (success, msg) =>
 		{
 			DialogPanel.Instance.AnimateIn();
-			DialogPanel.Instance.UpdatePanel("Reset Pasword", arg2, "Ok");
+			DialogPanel.Instance.UpdatePanel("Reset Pasword", msg, "Ok");
 
-			if (arg1)
+			if (success)
 			{
 				// On success the back button's click handler runs, which returns to the start
 				// view.
@@ -395,13 +395,13 @@ public class LoginPanel : NonStackablePanel<LoginPanel>
 			return;
 		}
 
-		SolvaraFacebook.Instance.InitAndLogin(obj =>
+		SolvaraFacebook.Instance.InitAndLogin(loggedIn =>
 		{
-			if (obj)
+			if (loggedIn)
 			{
-				SolvaraFacebook.Instance.GetMe((arg1, arg2) =>
+				SolvaraFacebook.Instance.GetMe((error, me) =>
 				{
-					if (arg1 != null)
+					if (error != null)
 					{
 						DialogPanel.Instance.AnimateIn();
 						DialogPanel.Instance.UpdatePanel("Error", "Failed to connect to Facebook!", "Ok");
@@ -410,7 +410,7 @@ public class LoginPanel : NonStackablePanel<LoginPanel>
 					{
 						UserDataService.Instance.OnSignupComplete -= HandleOnSignupComplete;
 						UserDataService.Instance.OnSignupComplete += HandleOnSignupComplete;
-						UserDataService.Instance.Signup(NameInput.Text, InitialUnitSelectionPanel.Instance.SelectedUnitNum, arg2.id);
+						UserDataService.Instance.Signup(NameInput.Text, InitialUnitSelectionPanel.Instance.SelectedUnitNum, me.id);
 					}
 				}, false);
 			}

@@ -578,15 +578,15 @@ public class PreLoadSceneManager : SolvaraMonoBehaviour
     {
         if (GameGlobals.Region == ReleaseRegion.EU)
         {
-            SolvaraMonoSingleton<SolvaraFacebook>.Instance.InitAndLogin((arg1) =>
+            SolvaraMonoSingleton<SolvaraFacebook>.Instance.InitAndLogin((loggedIn) =>
                 {
-                    if (arg1)
+                    if (loggedIn)
                     {
                         LoadSpinnerDialogPanel.Instance.AnimateIn(0);
-                        SolvaraFacebook.Instance.GetMe((arg2, arg3) =>
+                        SolvaraFacebook.Instance.GetMe((error, me) =>
                             {
                                 // A non-null first argument from GetMe is treated as an error.
-                                if (arg2 != null)
+                                if (error != null)
                                 {
                                     LoadSpinnerDialogPanel.Instance.AnimateOut(true);
                                     DialogPanel.Instance.AnimateIn(0);
@@ -595,7 +595,7 @@ public class PreLoadSceneManager : SolvaraMonoBehaviour
                                 else
                                 {
                                     UserDataService.Instance.OnRestoreUsingFacebookComplete += HandleOnRestoreUsingFacebookComplete;
-                                    UserDataService.Instance.RestoreUsingFacebook(arg3.id, arg3.name); 
+                                    UserDataService.Instance.RestoreUsingFacebook(me.id, me.name); 
                                 }
                             });
                     }
@@ -605,21 +605,21 @@ public class PreLoadSceneManager : SolvaraMonoBehaviour
         {
             if (!CNPlatformsManager.IsLoggedIn())
             {
-                CNPlatformsManager.OnLoginComplete = ( arg1 ,  arg2 ) =>
+                CNPlatformsManager.OnLoginComplete = ( loggedIn ,  loginMsg ) =>
                     {
                         // The callback clears itself, so a later login does not restore again.
                         CNPlatformsManager.OnLoginComplete = null;
 
-                        if (!arg1)
+                        if (!loggedIn)
                             return;
                         
-                        UserDataService.Instance.RestoreCNPlatform(CNPlatformsManager.GetPlatformUserId(), CNPlatformsManager.GetPlatformSessionKey(), (arg3, arg4) => { HandleOnRestoreUsingFacebookComplete(arg3, arg4); });
+                        UserDataService.Instance.RestoreCNPlatform(CNPlatformsManager.GetPlatformUserId(), CNPlatformsManager.GetPlatformSessionKey(), (success, msg) => { HandleOnRestoreUsingFacebookComplete(success, msg); });
                     };
                 CNPlatformsManager.Login();
             }
             else
             {
-                UserDataService.Instance.RestoreCNPlatform(CNPlatformsManager.GetPlatformUserId(), CNPlatformsManager.GetPlatformSessionKey(), (arg3, arg4) => { HandleOnRestoreUsingFacebookComplete(arg3, arg4); });
+                UserDataService.Instance.RestoreCNPlatform(CNPlatformsManager.GetPlatformUserId(), CNPlatformsManager.GetPlatformSessionKey(), (success, msg) => { HandleOnRestoreUsingFacebookComplete(success, msg); });
             }
         }
     }
