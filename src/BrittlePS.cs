@@ -36,12 +36,12 @@ public class BrittlePS : PassiveSkillBase
 	{
 		this._isActive = true;
 		var radius = this.Radius;
-		var deadlyUnit = this._unitEntity as CreepUnit;
-		if(deadlyUnit != null)
+		var creep = this._unitEntity as CreepUnit;
+		if(creep != null)
 		{
 			// Creep size is added as the half-diagonal of radius and half height; radius 30 and
 			// half height 40 add 50.
-			radius += Mathf.Sqrt(deadlyUnit.Radius * deadlyUnit.Radius + deadlyUnit.HalfHeight * deadlyUnit.HalfHeight);
+			radius += Mathf.Sqrt(creep.Radius * creep.Radius + creep.HalfHeight * creep.HalfHeight);
 		}
 
 		GameObject explosionGO = null;

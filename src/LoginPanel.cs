@@ -474,9 +474,9 @@ public class LoginPanel : NonStackablePanel<LoginPanel>
 	bool BSNameCheckValid()
 	{
 		bool valid = true;
-		string emailRegex = @"^[a-zA-Z0-9.\-_]+$";
+		string nameRegex = @"^[a-zA-Z0-9.\-_]+$";
 		// The character set applies to World only, so China names may use other scripts.
-		if (!Regex.IsMatch(NameInput.Text, emailRegex) && GameGlobals.Region == ReleaseRegion.World)
+		if (!Regex.IsMatch(NameInput.Text, nameRegex) && GameGlobals.Region == ReleaseRegion.World)
 		{
 			DialogPanel.Instance.AnimateIn();
 			switch (PersistentDataController.Instance.User.PreferredLanguage)

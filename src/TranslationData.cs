@@ -11,7 +11,7 @@ public partial class TranslationData
     public string Translate(string originalString)
     {
         // The ref flag filled by the other overload is discarded here.
-        bool bogus = false;
-        return Translate(originalString, ref bogus);
+        bool found = false;
+        return Translate(originalString, ref found);
     }
 }

@@ -14,7 +14,7 @@ public class UIUnitsPanelUnitIcon : SolvaraMonoBehaviour
     public Transform ScaleTransform;
     public ParticleSystem ReadyEffectPS;
     
-    private WanJiaQiu _associatedData;
+    private WanJiaQiu _associatedUserUnit;
     /// <summary>
     /// Handlers are subscribed only on the first non-null assignment, so reassigning a unit never
     /// adds a second handler; setting null does not unsubscribe.
@@ -23,12 +23,12 @@ public class UIUnitsPanelUnitIcon : SolvaraMonoBehaviour
     
     public WanJiaQiu AssociatedUserUnit
     {
-        get { return _associatedData; }
+        get { return _associatedUserUnit; }
         set
         {
-            _associatedData = value;
+            _associatedUserUnit = value;
             
-            if (_associatedData != null
+            if (_associatedUserUnit != null
                 && !_assignedBefore)
             {
                 _assignedBefore = true;
@@ -52,7 +52,7 @@ public class UIUnitsPanelUnitIcon : SolvaraMonoBehaviour
         if (!(SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput))
             return;
             
-        if (_associatedData == null)
+        if (_associatedUserUnit == null)
             return;
             
         _startOfHoldTime = Time.realtimeSinceStartup;
@@ -65,7 +65,7 @@ public class UIUnitsPanelUnitIcon : SolvaraMonoBehaviour
         if (!(SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput))
             return;
             
-        if (_associatedData == null)
+        if (_associatedUserUnit == null)
             return;
         
         // The press has moved off this icon, so the hold is cancelled.
@@ -82,7 +82,7 @@ public class UIUnitsPanelUnitIcon : SolvaraMonoBehaviour
         {
             SolvaraMonoSingletonPanel<UnitDescriptionPanel>.Instance.BackBtnPanelToCall = null;
             SolvaraMonoSingletonPanel<UnitDescriptionPanel>.Instance.DisplayMode = UnitDescriptionPanel.DisplayModeEnum.ShowCoreGameUnit;
-            SolvaraMonoSingletonPanel<UnitDescriptionPanel>.Instance.UnitEntityToShow = _associatedData;
+            SolvaraMonoSingletonPanel<UnitDescriptionPanel>.Instance.UnitEntityToShow = _associatedUserUnit;
             SolvaraMonoSingletonPanel<UnitDescriptionPanel>.Instance.AnimateIn(0);
             
             // Reset so the panel opens only once per hold.
