@@ -33,7 +33,7 @@ public class BaiduBridge : CNPlatformSingleton<BaiduBridge> {
 		if(GameGlobals.ConnectionType == ConnectionType.Local) {
 			serverCallbackUrl = "https://staging.game-backend.example/iapServerCallback_Baidu.php";
 		}
-		PurchasableItem iapItem = (PurchasableItem)SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
+		PurchasableItem iapItem = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
 		// decimal.Round uses banker's rounding: 5.5 becomes 6, 4.5 becomes 4 and 6.4 becomes 6.
 		// decimal.ToInt32 then gives the store a whole number.
 		_pluginClass.CallStatic("doPay", 

@@ -25,7 +25,7 @@ public class CN360Bridge : CNPlatformSingleton<CN360Bridge> {
 	override public void Pay(string productId, string packageId) {
 		base.Pay(productId, packageId);
 
-		PurchasableItem iapItem = (PurchasableItem)SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
+		PurchasableItem iapItem = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
 		string serverCallbackUrl = "https://servercn.game-backend.example/iapServerCallback_CN360.php";
 		if(GameGlobals.ConnectionType == ConnectionType.Local) {
 			serverCallbackUrl = "https://staging.game-backend.example/iapServerCallback_CN360.php";

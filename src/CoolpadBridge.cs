@@ -32,7 +32,7 @@ public class CoolpadBridge : CNPlatformSingleton<CoolpadBridge> {
 			serverCallbackUrl = "https://staging.game-backend.example/iapServerCallback_Coolpad.php";
 			createSubscriptionOrderUrl = "https://staging.game-backend.example/iapOrderCreate_Coolpad.php";
 		}
-		PurchasableItem iapItem = (PurchasableItem)SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
+		PurchasableItem iapItem = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
 		// The price is rounded with banker's rounding (2.5 becomes 2, 3.5 becomes 4) and then
 		// passed as a double.
 		_pluginClass.CallStatic("doPay", iapItem.CoolpadWareId, SolvaraMonoSingleton<PersistentDataController>.Instance.User.MongoId, productId, packageId, decimal.ToDouble(decimal.Round(iapItem.priceInLocalCurrency)), serverCallbackUrl, createSubscriptionOrderUrl);

@@ -30,7 +30,7 @@ public class HuaweiBridge : CNPlatformSingleton<HuaweiBridge> {
 		if(GameGlobals.ConnectionType == ConnectionType.Local) {
 			createSubscriptionOrderUrl = "https://staging.game-backend.example/iapOrderCreate_Huawei.php";
 		}
-		PurchasableItem iapItem = (PurchasableItem)SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
+		PurchasableItem iapItem = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
 		// Translated name and description go first. The price is then rounded with banker's
 		// rounding (7.5 becomes 8, 8.5 becomes 8).
 		_pluginClass.CallStatic("doPay", 

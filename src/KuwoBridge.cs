@@ -30,7 +30,7 @@ public class KuwoBridge : CNPlatformSingleton<KuwoBridge> {
 			serverCallbackUrl = "https://staging.game-backend.example/iapServerCallback_Coolpad.php";
 			createSubscriptionOrderUrl = "https://staging.game-backend.example/iapOrderCreate_Coolpad.php";
 		}
-		PurchasableItem iapItem = (PurchasableItem)SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
+		PurchasableItem iapItem = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
 		// Arguments are sent in this order: ware id, user id, product id, package id, price,
 		// callback address, order address. The price is rounded with banker's rounding and passed
 		// as a double.

@@ -28,7 +28,7 @@ public class LenovoBridge : CNPlatformSingleton<LenovoBridge> {
 
 	override public void Pay(string productId, string packageId) {
 		base.Pay(productId, packageId);
-		PurchasableItem iapItem = (PurchasableItem)SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
+		PurchasableItem iapItem = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
 		// No server addresses are sent. The price is rounded with banker's rounding, so 4.5
 		// becomes 4.
 		_pluginClass.CallStatic("doPay", iapItem.LenovoWareId, 

@@ -33,7 +33,7 @@ public class ObjectPool
 		for (int i=0; i < numberToInitialise; ++i) 
 		{
 			// instantiate gameobject
-			GameObject obj = (GameObject)MonoBehaviour.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject obj = MonoBehaviour.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
 			// set it to inactive
 			obj.SetActive(false);
 			// child it to the poolmanager
@@ -51,7 +51,7 @@ public class ObjectPool
 		for (int i=0; i < numberToInitialise; ++i) 
 		{
 			// instantiate gameobject
-			GameObject obj = (GameObject)MonoBehaviour.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject obj = MonoBehaviour.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
 			// set it to inactive
 			obj.SetActive(false);
 			// child it to the poolmanager
@@ -107,7 +107,7 @@ public class ObjectPool
 		else 
 		{
 			// instantiate gameobject at position
-			toInstantiate = (GameObject)MonoBehaviour.Instantiate(prefab, position, rotation) as GameObject;
+			toInstantiate = MonoBehaviour.Instantiate(prefab, position, rotation) as GameObject;
 		}
 		
 		return toInstantiate;
