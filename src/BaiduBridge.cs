@@ -16,7 +16,7 @@ public class BaiduBridge : CNPlatformSingleton<BaiduBridge> {
 	override public void Login() {
 		_pluginClass.CallStatic("doLogin");
 		// The spinner is shown after the login call is sent and is hidden again in LoginCallback.
-		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateIn();
+		LoadSpinnerDialogPanel.Instance.AnimateIn();
 	}
 
 	override public void Logout() {
@@ -33,13 +33,13 @@ public class BaiduBridge : CNPlatformSingleton<BaiduBridge> {
 		if(GameGlobals.ConnectionType == ConnectionType.Local) {
 			serverCallbackUrl = "https://staging.game-backend.example/iapServerCallback_Baidu.php";
 		}
-		PurchasableItem iapItem = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
+		PurchasableItem iapItem = IAPService.Instance.GetIAPItem(productId);
 		// decimal.Round uses banker's rounding: 5.5 becomes 6, 4.5 becomes 4 and 6.4 becomes 6.
 		// decimal.ToInt32 then gives the store a whole number.
 		_pluginClass.CallStatic("doPay", 
-			SolvaraMonoSingleton<PersistentDataController>.Instance.LanguagePack.Translate(iapItem.name), 
-			SolvaraMonoSingleton<PersistentDataController>.Instance.LanguagePack.Translate(iapItem.description),
-			serverCallbackUrl,SolvaraMonoSingleton<PersistentDataController>.Instance.User.MongoId,
+			PersistentDataController.Instance.LanguagePack.Translate(iapItem.name), 
+			PersistentDataController.Instance.LanguagePack.Translate(iapItem.description),
+			serverCallbackUrl,PersistentDataController.Instance.User.MongoId,
 			productId, packageId, decimal.ToInt32(decimal.Round(iapItem.priceInLocalCurrency)));
 	}
 
@@ -70,7 +70,7 @@ public class BaiduBridge : CNPlatformSingleton<BaiduBridge> {
 	private void LoginCallback(string data) {
 		Debug.Log("LoginCallback: " + data);
 
-		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
+		LoadSpinnerDialogPanel.Instance.AnimateOut();
 
 		// Any non-empty payload counts as success. Its content is only logged, never parsed.
 		if(!string.IsNullOrEmpty(data)) {

@@ -14,7 +14,7 @@ public class CN360Bridge : CNPlatformSingleton<CN360Bridge> {
 	override public void Login() {
 		// Here the spinner is shown before the login call. It stays up through the user-info
 		// request and is hidden in GotUserInfoCallback or on a failed login.
-		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateIn();
+		LoadSpinnerDialogPanel.Instance.AnimateIn();
 		_pluginClass.CallStatic("doLogin");
 	}
 
@@ -25,14 +25,14 @@ public class CN360Bridge : CNPlatformSingleton<CN360Bridge> {
 	override public void Pay(string productId, string packageId) {
 		base.Pay(productId, packageId);
 
-		PurchasableItem iapItem = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
+		PurchasableItem iapItem = IAPService.Instance.GetIAPItem(productId);
 		string serverCallbackUrl = "https://servercn.game-backend.example/iapServerCallback_CN360.php";
 		if(GameGlobals.ConnectionType == ConnectionType.Local) {
 			serverCallbackUrl = "https://staging.game-backend.example/iapServerCallback_CN360.php";
 		}
 		// The price is sent in hundredths as a formatted string. For example, 6.00 becomes "600".
 		// Format "F0" rounds to a whole number with no group separators, so 1234.00 gives "123400".
-		_pluginClass.CallStatic("doPay", "BattleSpheres", SolvaraMonoSingleton<PersistentDataController>.Instance.User.MongoId, SolvaraMonoSingleton<PersistentDataController>.Instance.LanguagePack.Translate(iapItem.name), productId, serverCallbackUrl, packageId, string.Empty, (iapItem.priceInLocalCurrency * 100).ToString("F0"));
+		_pluginClass.CallStatic("doPay", "BattleSpheres", PersistentDataController.Instance.User.MongoId, PersistentDataController.Instance.LanguagePack.Translate(iapItem.name), productId, serverCallbackUrl, packageId, string.Empty, (iapItem.priceInLocalCurrency * 100).ToString("F0"));
 	}
 
 	/// <summary>
@@ -75,11 +75,11 @@ public class CN360Bridge : CNPlatformSingleton<CN360Bridge> {
 		Debug.Log("LoginCallback: " + data);
 
 		if(!string.IsNullOrEmpty(data)) {
-			SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateIn();
+			LoadSpinnerDialogPanel.Instance.AnimateIn();
 			GetUserInfo();
 		}
 		else {
-			SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
+			LoadSpinnerDialogPanel.Instance.AnimateOut();
 		}
 	}
 
@@ -97,7 +97,7 @@ public class CN360Bridge : CNPlatformSingleton<CN360Bridge> {
 	private void GotUserInfoCallback(string data) {
 		Debug.Log("GotUserInfoCallback: " + data);
 
-		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
+		LoadSpinnerDialogPanel.Instance.AnimateOut();
 
 		if(!string.IsNullOrEmpty(data)) {
 			if(this.OnLoginComplete != null) this.OnLoginComplete(true, null);

@@ -159,30 +159,30 @@ public abstract class CNPlatformSingleton<T> : CNPlatform where T : CNPlatformSi
     protected void ShowPurchaseCompleteDialog()
     {
         // Display dialog
-        SolvaraMonoSingletonPanel<DialogPanel>.Instance.AnimateIn();
-        SolvaraMonoSingletonPanel<DialogPanel>.Instance.UpdatePanel("Shop", "Your purchase is complete. It will be sent your mailbox once it has been processed.", "Ok", null, true);
+        DialogPanel.Instance.AnimateIn();
+        DialogPanel.Instance.UpdatePanel("Shop", "Your purchase is complete. It will be sent your mailbox once it has been processed.", "Ok", null, true);
 
         // The record uses the last product passed to Pay. With two payments open, both records
         // would name the later product.
-        SolvaraMonoSingleton<PersistentDataController>.Instance.User.IAPRecords.IAPPurchased.Add(new IAPPurchaseRecord() { Id = _instance.LastPayingProductId, Timestamp = SolvaraMonoSingleton<GeneralService>.Instance.TryGetServerTime });
+        PersistentDataController.Instance.User.IAPRecords.IAPPurchased.Add(new IAPPurchaseRecord() { Id = _instance.LastPayingProductId, Timestamp = GeneralService.Instance.TryGetServerTime });
 
         // The gem shop is refreshed only when the panel already exists and is shown. Reference
         // does not create one.
-        if (SolvaraMonoSingletonPanel<ShopPanel>.Reference != null && SolvaraMonoSingletonPanel<ShopPanel>.Reference.IsShowing) SolvaraMonoSingletonPanel<ShopPanel>.Reference.RefreshGemShop();
-        SolvaraMonoSingleton<IAPService>.Instance.CNInformClientOfPotentialSuccessPurchase(LastPayingProductId);
+        if (ShopPanel.Reference != null && ShopPanel.Reference.IsShowing) ShopPanel.Reference.RefreshGemShop();
+        IAPService.Instance.CNInformClientOfPotentialSuccessPurchase(LastPayingProductId);
     }
 
     protected void ShowAccountSwitchCompleteDialog()
     {
         // Display dialog
-        SolvaraMonoSingletonPanel<DialogPanel>.Instance.AnimateIn();
-        SolvaraMonoSingletonPanel<DialogPanel>.Instance.UpdatePanel("Account", "Account switch detected. Please restart the game.", "Ok", null, true);
+        DialogPanel.Instance.AnimateIn();
+        DialogPanel.Instance.UpdatePanel("Account", "Account switch detected. Please restart the game.", "Ok", null, true);
         // Each call adds another OnClick handler to the shared OK button.
-        SolvaraMonoSingletonPanel<DialogPanel>.Instance.OkBtn.OnClick += () => 
+        DialogPanel.Instance.OkBtn.OnClick += () => 
         {
             // User data and all prefs are wiped before quitting, so the next start begins without
             // the old account.
-            SolvaraMonoSingleton<PersistentDataController>.Instance.ClearUserData();
+            PersistentDataController.Instance.ClearUserData();
             PlayerPrefs.DeleteAll();
             Application.Quit();
         };

@@ -23,7 +23,7 @@ public class XiaomiBridge : CNPlatformSingleton<XiaomiBridge>
         _pluginClass.CallStatic("doLogin");
         // The spinner stays up until LoginCallback hides it. If the kit never calls back, it never
         // closes.
-        SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateIn();
+        LoadSpinnerDialogPanel.Instance.AnimateIn();
     }
 
     public override void Logout()
@@ -38,10 +38,10 @@ public class XiaomiBridge : CNPlatformSingleton<XiaomiBridge>
         base.Pay(productId, packageId);
         
         // If GetIAPItem returns null, iap.priceInLocalCurrency throws before the kit is called.
-        var iap = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);        
+        var iap = IAPService.Instance.GetIAPItem(productId);        
         // The price is rounded with banker's rounding and passed as a whole int. For example, 6.5
         // becomes 6 and 7.5 becomes 8. A value outside the int range throws OverflowException.
-        _pluginClass.CallStatic("doPay", SolvaraMonoSingleton<PersistentDataController>.Instance.User.MongoId, productId, packageId, decimal.ToInt32(decimal.Round(iap.priceInLocalCurrency)));
+        _pluginClass.CallStatic("doPay", PersistentDataController.Instance.User.MongoId, productId, packageId, decimal.ToInt32(decimal.Round(iap.priceInLocalCurrency)));
     }
 
     public override bool IsLoggedIn()
@@ -76,7 +76,7 @@ public class XiaomiBridge : CNPlatformSingleton<XiaomiBridge>
     {
         Debug.Log("LoginCallback: " + data);
 
-        SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
+        LoadSpinnerDialogPanel.Instance.AnimateOut();
         if (!string.IsNullOrEmpty(data))
         {
             if (OnLoginComplete != null)
@@ -168,7 +168,7 @@ public class WDJBridge : CNPlatformSingleton<WDJBridge>
     public override void Login()
     {
         _pluginClass.CallStatic("doLogin");
-        SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateIn();
+        LoadSpinnerDialogPanel.Instance.AnimateIn();
     }
 
     public override void Logout()
@@ -180,11 +180,11 @@ public class WDJBridge : CNPlatformSingleton<WDJBridge>
     {
         base.Pay(productId, packageId);
         
-        var iap = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);        
+        var iap = IAPService.Instance.GetIAPItem(productId);        
         // WDJ takes the translated item name, with product and package joined by a comma into one
         // string. A comma inside either id would make the pair ambiguous. The price is truncated
         // toward zero to a long, so 6.99 becomes 6, with no rounding.
-        _pluginClass.CallStatic("doPay", SolvaraMonoSingleton<PersistentDataController>.Instance.LanguagePack.Translate(iap.name), productId + "," + packageId, decimal.ToInt64(iap.priceInLocalCurrency));
+        _pluginClass.CallStatic("doPay", PersistentDataController.Instance.LanguagePack.Translate(iap.name), productId + "," + packageId, decimal.ToInt64(iap.priceInLocalCurrency));
     }
 
     public override bool IsLoggedIn()
@@ -216,7 +216,7 @@ public class WDJBridge : CNPlatformSingleton<WDJBridge>
     {
         Debug.Log("LoginCallback: " + data);
 
-        SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
+        LoadSpinnerDialogPanel.Instance.AnimateOut();
         if (!string.IsNullOrEmpty(data))
         {
             if (OnLoginComplete != null)
@@ -303,7 +303,7 @@ public class OppoBridge : CNPlatformSingleton<OppoBridge>
     public override void Login()
     {
         _pluginClass.CallStatic("doLogin");
-        SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateIn();
+        LoadSpinnerDialogPanel.Instance.AnimateIn();
     }
 
     public override void Logout()
@@ -320,10 +320,10 @@ public class OppoBridge : CNPlatformSingleton<OppoBridge>
         var notifyUrl = "https://servercn.game.example/iapServerCallback_Oppo.php";
         if (GameGlobals.ConnectionType == ConnectionType.Local) notifyUrl = "https://staging.game.example/iapServerCallback_Oppo.php";
 
-        var iap = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);        
+        var iap = IAPService.Instance.GetIAPItem(productId);        
         // The argument order must match the Java doPay signature: name, description, notify
         // address, user id, product, package, rounded int price.
-        _pluginClass.CallStatic("doPay", SolvaraMonoSingleton<PersistentDataController>.Instance.LanguagePack.Translate(iap.name), SolvaraMonoSingleton<PersistentDataController>.Instance.LanguagePack.Translate(iap.description), notifyUrl, SolvaraMonoSingleton<PersistentDataController>.Instance.User.MongoId, productId, packageId, decimal.ToInt32(decimal.Round(iap.priceInLocalCurrency)));
+        _pluginClass.CallStatic("doPay", PersistentDataController.Instance.LanguagePack.Translate(iap.name), PersistentDataController.Instance.LanguagePack.Translate(iap.description), notifyUrl, PersistentDataController.Instance.User.MongoId, productId, packageId, decimal.ToInt32(decimal.Round(iap.priceInLocalCurrency)));
     }
 
     /// <summary>
@@ -365,7 +365,7 @@ public class OppoBridge : CNPlatformSingleton<OppoBridge>
     {
         Debug.Log("LoginCallback: " + data);
 
-        SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
+        LoadSpinnerDialogPanel.Instance.AnimateOut();
         if (!string.IsNullOrEmpty(data))
         {
             if (OnLoginComplete != null)
@@ -454,7 +454,7 @@ public class UCBridge : CNPlatformSingleton<UCBridge>
     public override void Login()
     {
         _pluginClass.CallStatic("doLogin");
-        SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateIn();
+        LoadSpinnerDialogPanel.Instance.AnimateIn();
     }
 
     public override void Logout()
@@ -469,11 +469,11 @@ public class UCBridge : CNPlatformSingleton<UCBridge>
         var notifyUrl = "https://servercn.game.example/iapServerCallback_UC.php";
         if (GameGlobals.ConnectionType == ConnectionType.Local) notifyUrl = "https://staging.game.example/iapServerCallback_UC.php";
 
-        var iap = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);        
+        var iap = IAPService.Instance.GetIAPItem(productId);        
 
         // UC takes the price as a float after rounding, for example 6.5 becomes 6.0f. The notify
         // address comes last here, unlike Oppo where it comes third.
-        _pluginClass.CallStatic("doPay", SolvaraMonoSingleton<PersistentDataController>.Instance.User.MongoId, SolvaraMonoSingleton<PersistentDataController>.Instance.User.Name, productId, packageId, decimal.ToSingle(decimal.Round(iap.priceInLocalCurrency)), notifyUrl);
+        _pluginClass.CallStatic("doPay", PersistentDataController.Instance.User.MongoId, PersistentDataController.Instance.User.Name, productId, packageId, decimal.ToSingle(decimal.Round(iap.priceInLocalCurrency)), notifyUrl);
     }
 
     public override bool Quit()
@@ -511,7 +511,7 @@ public class UCBridge : CNPlatformSingleton<UCBridge>
     {
         Debug.Log("LoginCallback: " + data);
 
-        SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
+        LoadSpinnerDialogPanel.Instance.AnimateOut();
         if (!string.IsNullOrEmpty(data))
         {
             if (OnLoginComplete != null)
@@ -597,7 +597,7 @@ public class MzBridge : CNPlatformSingleton<MzBridge>
     public override void Login()
     {
         _pluginClass.CallStatic("doLogin");
-        SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateIn();
+        LoadSpinnerDialogPanel.Instance.AnimateIn();
     }
 
     public override void Logout()
@@ -614,10 +614,10 @@ public class MzBridge : CNPlatformSingleton<MzBridge>
         var notifyUrl = "https://servercn.game.example/iapOrderCreate_Mz.php";
         if (GameGlobals.ConnectionType == ConnectionType.Local) notifyUrl = "https://staging.game.example/iapOrderCreate_Mz.php";
         
-        var iap = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
+        var iap = IAPService.Instance.GetIAPItem(productId);
         // The argument order must match the Java doPay signature: name, description, user id,
         // product, package, rounded int price, address.
-        _pluginClass.CallStatic("doPay", SolvaraMonoSingleton<PersistentDataController>.Instance.LanguagePack.Translate(iap.name), SolvaraMonoSingleton<PersistentDataController>.Instance.LanguagePack.Translate(iap.description), SolvaraMonoSingleton<PersistentDataController>.Instance.User.MongoId, productId, packageId, decimal.ToInt32(decimal.Round(iap.priceInLocalCurrency)), notifyUrl);
+        _pluginClass.CallStatic("doPay", PersistentDataController.Instance.LanguagePack.Translate(iap.name), PersistentDataController.Instance.LanguagePack.Translate(iap.description), PersistentDataController.Instance.User.MongoId, productId, packageId, decimal.ToInt32(decimal.Round(iap.priceInLocalCurrency)), notifyUrl);
     }
 
     public override bool IsLoggedIn()
@@ -649,7 +649,7 @@ public class MzBridge : CNPlatformSingleton<MzBridge>
     {
         Debug.Log("LoginCallback: " + data);
 
-        SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
+        LoadSpinnerDialogPanel.Instance.AnimateOut();
         if (!string.IsNullOrEmpty(data))
         {
             if (OnLoginComplete != null)

@@ -14,7 +14,7 @@ public class CoolpadBridge : CNPlatformSingleton<CoolpadBridge> {
 
 	override public void Login() {
 		_pluginClass.CallStatic("doLogin");
-		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateIn();
+		LoadSpinnerDialogPanel.Instance.AnimateIn();
 	}
 
 	override public void Logout() {
@@ -32,10 +32,10 @@ public class CoolpadBridge : CNPlatformSingleton<CoolpadBridge> {
 			serverCallbackUrl = "https://staging.game-backend.example/iapServerCallback_Coolpad.php";
 			createSubscriptionOrderUrl = "https://staging.game-backend.example/iapOrderCreate_Coolpad.php";
 		}
-		PurchasableItem iapItem = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
+		PurchasableItem iapItem = IAPService.Instance.GetIAPItem(productId);
 		// The price is rounded with banker's rounding (2.5 becomes 2, 3.5 becomes 4) and then
 		// passed as a double.
-		_pluginClass.CallStatic("doPay", iapItem.CoolpadWareId, SolvaraMonoSingleton<PersistentDataController>.Instance.User.MongoId, productId, packageId, decimal.ToDouble(decimal.Round(iapItem.priceInLocalCurrency)), serverCallbackUrl, createSubscriptionOrderUrl);
+		_pluginClass.CallStatic("doPay", iapItem.CoolpadWareId, PersistentDataController.Instance.User.MongoId, productId, packageId, decimal.ToDouble(decimal.Round(iapItem.priceInLocalCurrency)), serverCallbackUrl, createSubscriptionOrderUrl);
 	}
 
 	override public bool IsLoggedIn () {
@@ -65,7 +65,7 @@ public class CoolpadBridge : CNPlatformSingleton<CoolpadBridge> {
 	private void LoginCallback(string data) {
 		Debug.Log("LoginCallback: " + data);
 
-		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
+		LoadSpinnerDialogPanel.Instance.AnimateOut();
 
 		if(!string.IsNullOrEmpty(data)) {
 			if(OnLoginComplete != null) OnLoginComplete(true, null);

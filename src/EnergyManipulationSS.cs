@@ -28,7 +28,7 @@ public class EnergyManipulationSS : SpecialSkillBase
 
         // One pass over the team does both jobs: buff extension on every unit and summing REC from
         // units without fester stacks.
-        UnitEntity[] units = SolvaraMonoSingleton<CoreGameManager>.Instance.GetUnitsFromTeam(_unitEntity.TeamIndex);
+        UnitEntity[] units = CoreGameManager.Instance.GetUnitsFromTeam(_unitEntity.TeamIndex);
         for (int j = 0; j < units.Length; j++)
         {
             if (units[j] != null)

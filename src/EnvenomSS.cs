@@ -23,31 +23,31 @@ public class EnvenomSS : SpecialSkillBase
     {
         // When cast from a unit other than the active one, input stays locked while the aura flies
         // over, plus half the tween time again.
-        if (_unitEntity != SolvaraMonoSingleton<CoreGameManager>.Instance.CurActivePlayerUnit)
+        if (_unitEntity != CoreGameManager.Instance.CurActivePlayerUnit)
         {
-            SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput = false;
-            _auraEffect.TransferToUnitTween(SolvaraMonoSingleton<CoreGameManager>.Instance.CurActivePlayerUnit);
-            SolvaraMonoSingleton<CoreGameFixedUpdateController>.Instance.AddFixedEnumerator(Utility.WaitForSecondsCallBackCoroutine(UnitEntitySSAuraAnimationEffect.TransferTweenDuration * 1.5f, delegate
+            CoreGameInputController.Instance.EnableUserInput = false;
+            _auraEffect.TransferToUnitTween(CoreGameManager.Instance.CurActivePlayerUnit);
+            CoreGameFixedUpdateController.Instance.AddFixedEnumerator(Utility.WaitForSecondsCallBackCoroutine(UnitEntitySSAuraAnimationEffect.TransferTweenDuration * 1.5f, delegate
             {
-                SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput = true;
+                CoreGameInputController.Instance.EnableUserInput = true;
             }));
         }
 
         _totalPoisonHits = BasePoisonHits + Utility.FloatToInt((_skillLvl % 2 == 1 ? (_skillLvl - 1) * GainPerLvl : _skillLvl * GainPerLvl));
 
-        _skillActiveOnUnit = SolvaraMonoSingleton<CoreGameManager>.Instance.CurActivePlayerUnit;
+        _skillActiveOnUnit = CoreGameManager.Instance.CurActivePlayerUnit;
         // Hooks the unit active at cast time; Deactivate unhooks the same stored unit even if the
         // active unit has changed.
         _skillActiveOnUnit.AfterStrikeHit += HandleStrikeHit;
 
         // Turn end is a second exit, so unused hits never carry over into later turns.
-        SolvaraMonoSingleton<CoreGameManager>.Instance.OnPlayerTurnEnd += Deactivate;
+        CoreGameManager.Instance.OnPlayerTurnEnd += Deactivate;
     }
 
     public override void Deactivate()
     {
         _skillActiveOnUnit.AfterStrikeHit -= HandleStrikeHit;
-        SolvaraMonoSingleton<CoreGameManager>.Instance.OnPlayerTurnEnd -= Deactivate;
+        CoreGameManager.Instance.OnPlayerTurnEnd -= Deactivate;
         base.Deactivate();
     }
 

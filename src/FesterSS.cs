@@ -24,13 +24,13 @@ public class FesterSS : SpecialSkillBase
 
     public override void Activate()
     {
-        if (_unitEntity != SolvaraMonoSingleton<CoreGameManager>.Instance.CurActivePlayerUnit)
+        if (_unitEntity != CoreGameManager.Instance.CurActivePlayerUnit)
         {
-            SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput = false;
-            _auraEffect.TransferToUnitTween(SolvaraMonoSingleton<CoreGameManager>.Instance.CurActivePlayerUnit);
-            SolvaraMonoSingleton<CoreGameFixedUpdateController>.Instance.AddFixedEnumerator(Utility.WaitForSecondsCallBackCoroutine(UnitEntitySSAuraAnimationEffect.TransferTweenDuration * 1.5f, delegate
+            CoreGameInputController.Instance.EnableUserInput = false;
+            _auraEffect.TransferToUnitTween(CoreGameManager.Instance.CurActivePlayerUnit);
+            CoreGameFixedUpdateController.Instance.AddFixedEnumerator(Utility.WaitForSecondsCallBackCoroutine(UnitEntitySSAuraAnimationEffect.TransferTweenDuration * 1.5f, delegate
             {
-                SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput = true;
+                CoreGameInputController.Instance.EnableUserInput = true;
             }));
         }
 
@@ -40,17 +40,17 @@ public class FesterSS : SpecialSkillBase
         // total.
         _hitsLeft += CalculateAdditionalHits();
 
-        _skillActiveOnUnit = SolvaraMonoSingleton<CoreGameManager>.Instance.CurActivePlayerUnit;
+        _skillActiveOnUnit = CoreGameManager.Instance.CurActivePlayerUnit;
         _skillActiveOnUnit.AfterStrikeHit += HandleCollisionWithEnemyUnit;
 
         // As with Envenom, turn end removes both handlers even when hits remain.
-        SolvaraMonoSingleton<CoreGameManager>.Instance.OnPlayerTurnEnd += Deactivate;
+        CoreGameManager.Instance.OnPlayerTurnEnd += Deactivate;
     }
 
     public override void Deactivate()
     {
         _skillActiveOnUnit.AfterStrikeHit -= HandleCollisionWithEnemyUnit;
-        SolvaraMonoSingleton<CoreGameManager>.Instance.OnPlayerTurnEnd -= Deactivate;
+        CoreGameManager.Instance.OnPlayerTurnEnd -= Deactivate;
         base.Deactivate();
     }
 
@@ -83,7 +83,7 @@ public class FesterSS : SpecialSkillBase
                     festerStatus.Name = name;
                 }
             }
-            SolvaraMonoSingleton<UIToastController>.Instance.CreateTextToast(dmgObj.WorldPos, "FESTER", SolvaraColor.ElementColor1[(int)_unitEntity.AssignedUnitData.Elem], SolvaraColor.ElementColor2[(int)_unitEntity.AssignedUnitData.Elem], 0.7f);
+            UIToastController.Instance.CreateTextToast(dmgObj.WorldPos, "FESTER", SolvaraColor.ElementColor1[(int)_unitEntity.AssignedUnitData.Elem], SolvaraColor.ElementColor2[(int)_unitEntity.AssignedUnitData.Elem], 0.7f);
         }
 
         // Runs after every hit, so the skill also ends on a hit that arrives when the count is

@@ -26,7 +26,7 @@ public class FullBloomSS : SpecialSkillBase
         // Seeded from unit index plus the match seed, so burst positions repeat for the same
         // setup.
         _random = new UnityRandom(_unitEntity.UnitIdx + CoreGameManager.Setup.RandomSeed);
-        _sporeBurst = SolvaraMonoSingleton<DynamicAssetsManager>.Instance.LoadSkill(SkillType.fs, SporeBurstFSSOName) as SporeBurstFS;
+        _sporeBurst = DynamicAssetsManager.Instance.LoadSkill(SkillType.fs, SporeBurstFSSOName) as SporeBurstFS;
         _sporeBurst.Init(unitEntity, 1);
 
         // The pool is sized for one explosion per burst, but each burst fires NumberOfShots
@@ -45,12 +45,12 @@ public class FullBloomSS : SpecialSkillBase
             return;
         }
 
-        SolvaraMonoSingleton<CoreGameFixedUpdateController>.Instance.AddFixedEnumerator(ActivateEnumerator());
+        CoreGameFixedUpdateController.Instance.AddFixedEnumerator(ActivateEnumerator());
     }
 
     private IEnumerator ActivateEnumerator()
     {
-        SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput = false;
+        CoreGameInputController.Instance.EnableUserInput = false;
         
         var numOfBursts = NumOfSporeBurst + (BurstGainPerLvl * (_skillLvl - 1));
         for (int i = 0; i < numOfBursts; i++)
@@ -64,8 +64,8 @@ public class FullBloomSS : SpecialSkillBase
             }
 
             // Offsets are relative to the game field origin, keeping bursts inside its area.
-            var burstPos = new Vector3(_random.Range(155, 900) + SolvaraMonoSingleton<GameField>.Instance.transform.position.x,
-                                       _random.Range(250, 1200) + SolvaraMonoSingleton<GameField>.Instance.transform.position.y,
+            var burstPos = new Vector3(_random.Range(155, 900) + GameField.Instance.transform.position.x,
+                                       _random.Range(250, 1200) + GameField.Instance.transform.position.y,
                                        LayerGuide.CREEP_UNITS_Z_POS);
 
             for (int j = 0; j < _sporeBurst.NumberOfShots; j++)
@@ -99,7 +99,7 @@ public class FullBloomSS : SpecialSkillBase
         }
 
         // Input is unlocked only once every burst has finished.
-        SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput = true;
+        CoreGameInputController.Instance.EnableUserInput = true;
         Deactivate();
     }
 }

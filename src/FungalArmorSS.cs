@@ -35,23 +35,23 @@ public class FungalArmorSS : SpecialSkillBase
     public override void Activate()
     {
         base.Activate();
-        SolvaraMonoSingleton<CoreGameFixedUpdateController>.Instance.AddFixedEnumerator(ActivationCoroutine());
+        CoreGameFixedUpdateController.Instance.AddFixedEnumerator(ActivationCoroutine());
     }
 
     IEnumerator ActivationCoroutine()
     {
-        SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput = false;
+        CoreGameInputController.Instance.EnableUserInput = false;
 
         UnitEntity targetUnit = null;
         // Player casters always target the active unit; creep casters pick a boss first, otherwise
         // a random living ally.
         if (_unitEntity as WanJiaQiu != null)
         {
-            targetUnit = SolvaraMonoSingleton<CoreGameManager>.Instance.CurActivePlayerUnit;
+            targetUnit = CoreGameManager.Instance.CurActivePlayerUnit;
         }
         else if (_unitEntity as CreepUnit != null)
         {
-            UnitEntity[] targets = SolvaraMonoSingleton<CoreGameManager>.Instance.GetUnitsFromTeam(_unitEntity.TeamIndex);
+            UnitEntity[] targets = CoreGameManager.Instance.GetUnitsFromTeam(_unitEntity.TeamIndex);
             for (var i = 0; i < targets.Length; i++)
             {
                 if (targets[i] == null) continue;
@@ -89,7 +89,7 @@ public class FungalArmorSS : SpecialSkillBase
         if (targetUnit == null)
         {
             Deactivate();
-            SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput = true;
+            CoreGameInputController.Instance.EnableUserInput = true;
             yield break;
         }
 
@@ -133,6 +133,6 @@ public class FungalArmorSS : SpecialSkillBase
             status.Remaining = status.Duration;
         }
         Deactivate();
-        SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput = true;
+        CoreGameInputController.Instance.EnableUserInput = true;
     }
 }

@@ -31,28 +31,28 @@ public class HealingStrikeSS : SpecialSkillBase
     {
         // All setup runs after the aura transfer delay; calling Deactivate before that would
         // unhook a null unit.
-        SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput = false;
-        _auraEffect.TransferToUnitTween(SolvaraMonoSingleton<CoreGameManager>.Instance.CurActivePlayerUnit);
-        SolvaraMonoSingleton<CoreGameFixedUpdateController>.Instance.AddFixedEnumerator(Utility.WaitForSecondsCallBackCoroutine(UnitEntitySSAuraAnimationEffect.TransferTweenDuration * 1.5f, delegate
+        CoreGameInputController.Instance.EnableUserInput = false;
+        _auraEffect.TransferToUnitTween(CoreGameManager.Instance.CurActivePlayerUnit);
+        CoreGameFixedUpdateController.Instance.AddFixedEnumerator(Utility.WaitForSecondsCallBackCoroutine(UnitEntitySSAuraAnimationEffect.TransferTweenDuration * 1.5f, delegate
         {
-            GameObject go = ObjectPoolManager.InstantiateGO(PowerBoostPrefab.gameObject, SolvaraMonoSingleton<CoreGameManager>.Instance.CurActivePlayerUnit.transform.position, Quaternion.identity);
+            GameObject go = ObjectPoolManager.InstantiateGO(PowerBoostPrefab.gameObject, CoreGameManager.Instance.CurActivePlayerUnit.transform.position, Quaternion.identity);
             PowerBoostEffect effect = go.GetComponent<PowerBoostEffect>();
-            go.transform.parent = SolvaraMonoSingleton<CoreGameManager>.Instance.CurActivePlayerUnit.transform;
-            effect.Play(SolvaraMonoSingleton<CoreGameManager>.Instance.CurActivePlayerUnit, SolvaraColor.ElementColor2[(int)_unitEntity.AssignedUnitData.Elem]);
+            go.transform.parent = CoreGameManager.Instance.CurActivePlayerUnit.transform;
+            effect.Play(CoreGameManager.Instance.CurActivePlayerUnit, SolvaraColor.ElementColor2[(int)_unitEntity.AssignedUnitData.Elem]);
 
-            _skillActiveOnUnit = SolvaraMonoSingleton<CoreGameManager>.Instance.CurActivePlayerUnit;
+            _skillActiveOnUnit = CoreGameManager.Instance.CurActivePlayerUnit;
             _skillActiveOnUnit.CollidedWithUserUnit += HandleCollisionWithUserUnit;
 
-            SolvaraMonoSingleton<CoreGameManager>.Instance.OnPlayerTurnEnd += Deactivate;
+            CoreGameManager.Instance.OnPlayerTurnEnd += Deactivate;
 
-            SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput = true;
+            CoreGameInputController.Instance.EnableUserInput = true;
         }));
     }
 
     public override void Deactivate()
     {
         _skillActiveOnUnit.CollidedWithUserUnit -= HandleCollisionWithUserUnit;
-        SolvaraMonoSingleton<CoreGameManager>.Instance.OnPlayerTurnEnd -= Deactivate;
+        CoreGameManager.Instance.OnPlayerTurnEnd -= Deactivate;
         // Cleared so a later cast can heal the same allies again.
         _uniqueUnitsBumped.Clear();
         base.Deactivate();

@@ -17,9 +17,9 @@ public class HealingWaveSS : SpecialSkillBase
     public override void Activate()
     {
         base.Activate();
-        SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput = false;
+        CoreGameInputController.Instance.EnableUserInput = false;
 
-        UnitEntity[] units = SolvaraMonoSingleton<CoreGameManager>.Instance.GetUnitsFromTeam(_unitEntity.TeamIndex);
+        UnitEntity[] units = CoreGameManager.Instance.GetUnitsFromTeam(_unitEntity.TeamIndex);
         for (int j = 0; j < units.Length; j++)
         {
             if (units[j] != null)
@@ -36,9 +36,9 @@ public class HealingWaveSS : SpecialSkillBase
         }
 
         // Deactivation waits for the wave animation so input and skill end together.
-        SolvaraMonoSingleton<CoreGameFixedUpdateController>.Instance.AddFixedEnumerator(Utility.WaitForSecondsCallBackCoroutine(HealingWaveEntity.AnimationDuration, delegate
+        CoreGameFixedUpdateController.Instance.AddFixedEnumerator(Utility.WaitForSecondsCallBackCoroutine(HealingWaveEntity.AnimationDuration, delegate
         {
-            SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput = true;
+            CoreGameInputController.Instance.EnableUserInput = true;
             Deactivate();
         }));
     }

@@ -13,7 +13,7 @@ public class HuaweiBridge : CNPlatformSingleton<HuaweiBridge> {
 
 	override public void Login() {
 		_pluginClass.CallStatic("doLogin");
-		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateIn();
+		LoadSpinnerDialogPanel.Instance.AnimateIn();
 	}
 
 	override public void Logout() {
@@ -30,13 +30,13 @@ public class HuaweiBridge : CNPlatformSingleton<HuaweiBridge> {
 		if(GameGlobals.ConnectionType == ConnectionType.Local) {
 			createSubscriptionOrderUrl = "https://staging.game-backend.example/iapOrderCreate_Huawei.php";
 		}
-		PurchasableItem iapItem = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
+		PurchasableItem iapItem = IAPService.Instance.GetIAPItem(productId);
 		// Translated name and description go first. The price is then rounded with banker's
 		// rounding (7.5 becomes 8, 8.5 becomes 8).
 		_pluginClass.CallStatic("doPay", 
-			SolvaraMonoSingleton<PersistentDataController>.Instance.LanguagePack.Translate(iapItem.name), 
-			SolvaraMonoSingleton<PersistentDataController>.Instance.LanguagePack.Translate(iapItem.description),
-			SolvaraMonoSingleton<PersistentDataController>.Instance.User.MongoId,
+			PersistentDataController.Instance.LanguagePack.Translate(iapItem.name), 
+			PersistentDataController.Instance.LanguagePack.Translate(iapItem.description),
+			PersistentDataController.Instance.User.MongoId,
 			productId, packageId, decimal.ToInt32(decimal.Round(iapItem.priceInLocalCurrency)), createSubscriptionOrderUrl);
 	}
 
@@ -66,7 +66,7 @@ public class HuaweiBridge : CNPlatformSingleton<HuaweiBridge> {
 	private void LoginCallback(string data) {
 		Debug.Log("LoginCallback: " + data);
 
-		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
+		LoadSpinnerDialogPanel.Instance.AnimateOut();
 
 		if(!string.IsNullOrEmpty(data)) {
 			if(OnLoginComplete != null) OnLoginComplete(true, null);

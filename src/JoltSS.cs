@@ -13,6 +13,6 @@ public class JoltSS : SpecialSkillBase
     public override void Activate()
     {
         // Never calls base.Activate or Deactivate.
-        SolvaraMonoSingleton<CoreGameManager>.Instance.CurActivePlayerUnit.FSSkill.Activate();
+        CoreGameManager.Instance.CurActivePlayerUnit.FSSkill.Activate();
     }
 }

@@ -30,9 +30,9 @@ public class JoyfulHymnSS : SpecialSkillBase
     public override void Activate()
     {
         base.Activate();
-        SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput = false;
+        CoreGameInputController.Instance.EnableUserInput = false;
 
-        UnitEntity[] units = SolvaraMonoSingleton<CoreGameManager>.Instance.GetUnitsFromTeam(_unitEntity.TeamIndex);
+        UnitEntity[] units = CoreGameManager.Instance.GetUnitsFromTeam(_unitEntity.TeamIndex);
         for (int j = 0; j < units.Length; j++)
         {
             if (units[j] != null)
@@ -45,9 +45,9 @@ public class JoyfulHymnSS : SpecialSkillBase
         }
 
         // Input unlocks after the animation, but the skill deactivates at the end of this call.
-        SolvaraMonoSingleton<CoreGameFixedUpdateController>.Instance.AddFixedEnumerator(Utility.WaitForSecondsCallBackCoroutine(HealingWaveEntity.AnimationDuration, delegate
+        CoreGameFixedUpdateController.Instance.AddFixedEnumerator(Utility.WaitForSecondsCallBackCoroutine(HealingWaveEntity.AnimationDuration, delegate
         {
-            SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput = true;
+            CoreGameInputController.Instance.EnableUserInput = true;
         }));
 
         for (int j = 0; j < units.Length; j++)
@@ -67,7 +67,7 @@ public class JoyfulHymnSS : SpecialSkillBase
                         // seeded buff picks.
                         worldPos.x += UnityEngine.Random.Range(-60f, 60f);
                         worldPos.y += UnityEngine.Random.Range(-60f, 60f);
-                        SolvaraMonoSingleton<UIToastController>.Instance.CreateTextToast(worldPos, "-" + units[j].StatusControl.Statuses[i].ShortForm, SolvaraColor.Green, SolvaraColor.Green, 0.8f);                        
+                        UIToastController.Instance.CreateTextToast(worldPos, "-" + units[j].StatusControl.Statuses[i].ShortForm, SolvaraColor.Green, SolvaraColor.Green, 0.8f);                        
                         units[j].StatusControl.Remove(units[j].StatusControl.Statuses[i]);
                         // Apply buff when status is removed (Random between ATK | DEF)
                         var modTypePicker = _random.Range(0, 2);

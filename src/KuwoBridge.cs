@@ -13,7 +13,7 @@ public class KuwoBridge : CNPlatformSingleton<KuwoBridge> {
 
 	override public void Login() {
 		_pluginClass.CallStatic("doLogin");
-		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateIn();
+		LoadSpinnerDialogPanel.Instance.AnimateIn();
 	}
 
 	override public void Logout() {
@@ -30,11 +30,11 @@ public class KuwoBridge : CNPlatformSingleton<KuwoBridge> {
 			serverCallbackUrl = "https://staging.game-backend.example/iapServerCallback_Coolpad.php";
 			createSubscriptionOrderUrl = "https://staging.game-backend.example/iapOrderCreate_Coolpad.php";
 		}
-		PurchasableItem iapItem = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
+		PurchasableItem iapItem = IAPService.Instance.GetIAPItem(productId);
 		// Arguments are sent in this order: ware id, user id, product id, package id, price,
 		// callback address, order address. The price is rounded with banker's rounding and passed
 		// as a double.
-		_pluginClass.CallStatic("doPay", iapItem.CoolpadWareId, SolvaraMonoSingleton<PersistentDataController>.Instance.User.MongoId, productId, packageId, decimal.ToDouble(decimal.Round(iapItem.priceInLocalCurrency)), serverCallbackUrl, createSubscriptionOrderUrl);
+		_pluginClass.CallStatic("doPay", iapItem.CoolpadWareId, PersistentDataController.Instance.User.MongoId, productId, packageId, decimal.ToDouble(decimal.Round(iapItem.priceInLocalCurrency)), serverCallbackUrl, createSubscriptionOrderUrl);
 	}
 
 	override public bool IsLoggedIn () {
@@ -63,7 +63,7 @@ public class KuwoBridge : CNPlatformSingleton<KuwoBridge> {
 	private void LoginCallback(string data) {
 		Debug.Log("LoginCallback: " + data);
 
-		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
+		LoadSpinnerDialogPanel.Instance.AnimateOut();
 
 		if(!string.IsNullOrEmpty(data)) {
 			if(OnLoginComplete != null) OnLoginComplete(true, null);

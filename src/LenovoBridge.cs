@@ -28,11 +28,11 @@ public class LenovoBridge : CNPlatformSingleton<LenovoBridge> {
 
 	override public void Pay(string productId, string packageId) {
 		base.Pay(productId, packageId);
-		PurchasableItem iapItem = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
+		PurchasableItem iapItem = IAPService.Instance.GetIAPItem(productId);
 		// No server addresses are sent. The price is rounded with banker's rounding, so 4.5
 		// becomes 4.
 		_pluginClass.CallStatic("doPay", iapItem.LenovoWareId, 
-		                        SolvaraMonoSingleton<PersistentDataController>.Instance.User.MongoId, 
+		                        PersistentDataController.Instance.User.MongoId, 
 		                        productId,
 		                        packageId,
 		                        decimal.ToInt32(decimal.Round(iapItem.priceInLocalCurrency)));
@@ -69,7 +69,7 @@ public class LenovoBridge : CNPlatformSingleton<LenovoBridge> {
 	private void LoginCallback(string data) {
 		Debug.Log("LoginCallback: " + data);
 
-		SolvaraMonoSingletonPanel<LoadSpinnerDialogPanel>.Instance.AnimateOut();
+		LoadSpinnerDialogPanel.Instance.AnimateOut();
 
 		if(!string.IsNullOrEmpty(data)) {
 			if(OnLoginComplete != null) OnLoginComplete(true, null);

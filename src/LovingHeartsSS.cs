@@ -43,7 +43,7 @@ public class LovingHeartsSS : SpecialSkillBase
         if (_count < MaxHeartsSpawnable && _random.Range(0f,1f) < (BasePercentBonus + (PercentGainPerLvl * (_skillLvl - 1))))
         {
             _count++;
-            SolvaraMonoSingleton<CoreGameManager>.Instance.CreateDeposit("Heal", collisionPos);
+            CoreGameManager.Instance.CreateDeposit("Heal", collisionPos);
         }
     }
 }

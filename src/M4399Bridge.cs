@@ -26,11 +26,11 @@ public class M4399Bridge : CNPlatformSingleton<M4399Bridge> {
 
 	override public void Pay(string productId, string packageId) {
 		base.Pay(productId, packageId);
-		PurchasableItem iapItem = SolvaraMonoSingleton<IAPService>.Instance.GetIAPItem(productId);
+		PurchasableItem iapItem = IAPService.Instance.GetIAPItem(productId);
 		// The store's id is sent as a string. decimal.ToInt32 drops the fraction without rounding,
 		// so 6.9 becomes 6.
 		_pluginClass.CallStatic("doPay", iapItem.M4399Id.ToString(), packageId, 
-			SolvaraMonoSingleton<PersistentDataController>.Instance.LanguagePack.Translate(iapItem.name),
+			PersistentDataController.Instance.LanguagePack.Translate(iapItem.name),
 			decimal.ToInt32(iapItem.priceInLocalCurrency));
 	}
 	

@@ -28,12 +28,12 @@ public class NotificationService : SolvaraMonoSingleton<NotificationService>
 	private IEnumerator Start()
 	{
 		// wait for data from server
-		while (!SolvaraMonoSingleton<PersistentDataController>.Instance.IsInitialised)
+		while (!PersistentDataController.Instance.IsInitialised)
 		{
 			yield return null;
 		}
 
-		while (!SolvaraMonoSingleton<GeneralService>.Instance.IsServerClockLoaded)
+		while (!GeneralService.Instance.IsServerClockLoaded)
 		{
 			yield return null;
 		}
@@ -88,16 +88,16 @@ public class NotificationService : SolvaraMonoSingleton<NotificationService>
 	private IEnumerator CheckDeviceTokenAndUpdate(string deviceToken, DeviceTypeEnum deviceType)
 	{
 		// The token check must wait until user data is pulled so that the stored token is current.
-		while (!SolvaraMonoSingleton<UserDataService>.Instance.IsUserDataPulled)
+		while (!UserDataService.Instance.IsUserDataPulled)
 		{
 			yield return null;
 		}
 		
 		// Only a token that differs from the stored one is sent to the server; the analytics union
 		// below runs on every registration either way.
-		if (String.Compare(SolvaraMonoSingleton<PersistentDataController>.Instance.UserPref.DeviceToken, deviceToken) != 0)
+		if (String.Compare(PersistentDataController.Instance.UserPref.DeviceToken, deviceToken) != 0)
 		{
-			updateServerNotification(deviceToken, SolvaraMonoSingleton<PersistentDataController>.Instance.UserPref.DeviceToken, deviceType);
+			updateServerNotification(deviceToken, PersistentDataController.Instance.UserPref.DeviceToken, deviceType);
 		}
 		Mixpanel.SendProfile("$union", new string[]{ "$android_devices" }, new object[]{ new string[]{ deviceToken } });
 	}
@@ -105,7 +105,7 @@ public class NotificationService : SolvaraMonoSingleton<NotificationService>
 	private void updateServerNotification(string deviceToken, string oldDeviceToken, DeviceTypeEnum deviceType)
 	{
 		// With no server user id yet, nothing is sent and the stored token stays unchanged.
-		if (SolvaraMonoSingleton<PersistentDataController>.Instance.User.MongoId == null)
+		if (PersistentDataController.Instance.User.MongoId == null)
 		{
 			return;
 		}
@@ -118,7 +118,7 @@ public class NotificationService : SolvaraMonoSingleton<NotificationService>
 		form.AddField("iv", iv);
 
 		var data = new Dictionary<string, string>();
-	    data["user"] = SolvaraMonoSingleton<PersistentDataController>.Instance.User.MongoId;
+	    data["user"] = PersistentDataController.Instance.User.MongoId;
 	    data["deviceToken"] = deviceToken;
 		data["oldDeviceToken"] = oldDeviceToken;
 		data["deviceType"] = ((int)deviceType).ToString();
@@ -148,7 +148,7 @@ public class NotificationService : SolvaraMonoSingleton<NotificationService>
                         Debug.Log("notificationRegistration.php: " + text);
 
 					// Successfully updated
-					SolvaraMonoSingleton<PersistentDataController>.Instance.UserPref.DeviceToken = deviceToken;
+					PersistentDataController.Instance.UserPref.DeviceToken = deviceToken;
 					return true;
 				}
 		});

@@ -578,7 +578,7 @@ public class PreLoadSceneManager : SolvaraMonoBehaviour
     {
         if (GameGlobals.Region == ReleaseRegion.EU)
         {
-            SolvaraMonoSingleton<SolvaraFacebook>.Instance.InitAndLogin((loggedIn) =>
+            SolvaraFacebook.Instance.InitAndLogin((loggedIn) =>
                 {
                     if (loggedIn)
                     {

@@ -25,11 +25,11 @@ public class SolvaraLocalNotification
         if (Debug.isDebugBuild) Debug.Log("Queue lives notification in "+fullLifeTimeInSecs+"s");
 #if UNITY_ANDROID || UNITY_WIP
         EtceteraAndroid.cancelNotification(2);
-        if (SolvaraMonoSingleton<PersistentDataController>.Instance.UserPref != null && !SolvaraMonoSingleton<PersistentDataController>.Instance.UserPref.NotificationOn)
+        if (PersistentDataController.Instance.UserPref != null && !PersistentDataController.Instance.UserPref.NotificationOn)
         {
             return;
         }
-        switch (SolvaraMonoSingleton<PersistentDataController>.Instance.User.PreferredLanguage)
+        switch (PersistentDataController.Instance.User.PreferredLanguage)
         {
             case Language.Arabic:
                 EtceteraAndroid.scheduleNotification(fullLifeTimeInSecs, "Battle Spheres", "لقد إستعدت كل قوتك البدنية! لنذهب إلى المعركة الان!", "لقد إستعدت كل قوتك البدنية! لنذهب إلى المعركة الان!", string.Empty, "icon_small", "icon_big", 2);
@@ -64,7 +64,7 @@ public class SolvaraLocalNotification
 #else
 #if UNITY_IPHONE
         NotificationCenter.Instance.CancelAllNotifications();
-        if (SolvaraMonoSingleton<PersistentDataController>.Instance.UserPref != null && !SolvaraMonoSingleton<PersistentDataController>.Instance.UserPref.NotificationOn)
+        if (PersistentDataController.Instance.UserPref != null && !PersistentDataController.Instance.UserPref.NotificationOn)
             return;
 
         NotificationCenter.Instance.PostNotification(fullLifeTimeInSecs, GameKeys.Battle_Sphere, "Stamina restored!");
@@ -83,11 +83,11 @@ public class SolvaraLocalNotification
         if (Debug.isDebugBuild) Debug.Log("Queue arena lives notification in "+fullLifeTimeInSecs+"s");
 #if UNITY_ANDROID || UNITY_WIP
         EtceteraAndroid.cancelNotification(3);
-        if (SolvaraMonoSingleton<PersistentDataController>.Instance.UserPref != null && !SolvaraMonoSingleton<PersistentDataController>.Instance.UserPref.NotificationOn)
+        if (PersistentDataController.Instance.UserPref != null && !PersistentDataController.Instance.UserPref.NotificationOn)
         {
             return;
         }
-        switch (SolvaraMonoSingleton<PersistentDataController>.Instance.User.PreferredLanguage)
+        switch (PersistentDataController.Instance.User.PreferredLanguage)
         {
             case Language.Arabic:
                 EtceteraAndroid.scheduleNotification(fullLifeTimeInSecs, "Battle Spheres", "تم إستعادة تذاكر الحلبة! لنذهب إلى المعركة الان!", "تم إستعادة تذاكر الحلبة! لنذهب إلى المعركة الان!", string.Empty, "icon_small", "icon_big", 3);
@@ -121,7 +121,7 @@ public class SolvaraLocalNotification
         }
 #else
 #if UNITY_IPHONE
-        if (SolvaraMonoSingleton<PersistentDataController>.Instance.UserPref != null && !SolvaraMonoSingleton<PersistentDataController>.Instance.UserPref.NotificationOn)
+        if (PersistentDataController.Instance.UserPref != null && !PersistentDataController.Instance.UserPref.NotificationOn)
             return;
 
         NotificationCenter.Instance.PostNotification(fullLifeTimeInSecs, GameKeys.Battle_Sphere, "Arena tickets restored!");

@@ -49,7 +49,7 @@ public class UIUnitsPanelUnitIcon : SolvaraMonoBehaviour
     
     private void HandleOnDown()
     {
-        if (!(SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput))
+        if (!(CoreGameInputController.Instance.EnableUserInput))
             return;
             
         if (_associatedUserUnit == null)
@@ -57,12 +57,12 @@ public class UIUnitsPanelUnitIcon : SolvaraMonoBehaviour
             
         _startOfHoldTime = Time.realtimeSinceStartup;
         
-        SolvaraMonoSingleton<UIInfoHintTextController>.Instance.ShowHintText();
+        UIInfoHintTextController.Instance.ShowHintText();
     }
     
     private void HandleOnDownAndHold()
     {
-        if (!(SolvaraMonoSingleton<CoreGameInputController>.Instance.EnableUserInput))
+        if (!(CoreGameInputController.Instance.EnableUserInput))
             return;
             
         if (_associatedUserUnit == null)
@@ -76,18 +76,18 @@ public class UIUnitsPanelUnitIcon : SolvaraMonoBehaviour
         }
             
         // Fraction of the hold done, e.g. 0.3 s held against a 1.2 s duration gives 0.25.
-        SolvaraMonoSingleton<UIInfoHintTextController>.Instance.RevealPercent = (Time.realtimeSinceStartup - _startOfHoldTime) / GameGlobals.PressAndHoldDuration;
+        UIInfoHintTextController.Instance.RevealPercent = (Time.realtimeSinceStartup - _startOfHoldTime) / GameGlobals.PressAndHoldDuration;
         
         if (Time.realtimeSinceStartup - _startOfHoldTime > GameGlobals.PressAndHoldDuration)
         {
-            SolvaraMonoSingletonPanel<UnitDescriptionPanel>.Instance.BackBtnPanelToCall = null;
-            SolvaraMonoSingletonPanel<UnitDescriptionPanel>.Instance.DisplayMode = UnitDescriptionPanel.DisplayModeEnum.ShowCoreGameUnit;
-            SolvaraMonoSingletonPanel<UnitDescriptionPanel>.Instance.UnitEntityToShow = _associatedUserUnit;
-            SolvaraMonoSingletonPanel<UnitDescriptionPanel>.Instance.AnimateIn(0);
+            UnitDescriptionPanel.Instance.BackBtnPanelToCall = null;
+            UnitDescriptionPanel.Instance.DisplayMode = UnitDescriptionPanel.DisplayModeEnum.ShowCoreGameUnit;
+            UnitDescriptionPanel.Instance.UnitEntityToShow = _associatedUserUnit;
+            UnitDescriptionPanel.Instance.AnimateIn(0);
             
             // Reset so the panel opens only once per hold.
             _startOfHoldTime = float.PositiveInfinity;
-            SolvaraMonoSingleton<UIInfoHintTextController>.Instance.HideHintText();
+            UIInfoHintTextController.Instance.HideHintText();
         }
     }
 }
