@@ -53,7 +53,7 @@ public class PreLoadSceneManager : SolvaraMonoBehaviour
             CNPlatformsManager.EarlyLogin();
         }
 
-        GoPlaySDK.Singleton<GoPlaySdk>.Instance.UseLiveServer = true;
+        GoPlaySdk.Instance.UseLiveServer = true;
 
 
         Application.targetFrameRate = 60;
